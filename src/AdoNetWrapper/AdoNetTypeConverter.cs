@@ -15,8 +15,8 @@ namespace Devart.AdoNetWrapper
       typeMap = new Dictionary<Type, DbType>();
       typeMap[typeof(byte)] = System.Data.DbType.Byte;
       typeMap[typeof(sbyte)] = System.Data.DbType.SByte;
-      typeMap[typeof(Int16)] = System.Data.DbType.UInt16;
-      typeMap[typeof(short)] = System.Data.DbType.UInt16;
+      typeMap[typeof(Int16)] = System.Data.DbType.Int16;
+      typeMap[typeof(short)] = System.Data.DbType.Int16;
       typeMap[typeof(ushort)] = System.Data.DbType.UInt16;
       typeMap[typeof(int)] = System.Data.DbType.Int32;
       typeMap[typeof(uint)] = System.Data.DbType.UInt32;
@@ -34,7 +34,7 @@ namespace Devart.AdoNetWrapper
       typeMap[typeof(byte[])] = System.Data.DbType.Binary;
       typeMap[typeof(byte?)] = System.Data.DbType.Byte;
       typeMap[typeof(sbyte?)] = System.Data.DbType.SByte;
-      typeMap[typeof(short?)] = System.Data.DbType.UInt16;
+      typeMap[typeof(short?)] = System.Data.DbType.Int16;
       typeMap[typeof(ushort?)] = System.Data.DbType.UInt16;
       typeMap[typeof(int?)] = System.Data.DbType.Int32;
       typeMap[typeof(uint?)] = System.Data.DbType.UInt32;

@@ -287,10 +287,9 @@ namespace Devart.AdoNetWrapper
     public IDataReaderWrapper ExecuteIReader() { return ExecuteReader(); }
     public DataReaderWrapper ExecuteReader(CommandBehavior behavior)
     {
-      // This line is written before the Trace.Disabled check, and it dereferences
-      // command.Connection, so a command with no connection throws NullReferenceException here,
-      // outside the try block.
-      Trace.WriteLog("ExecuteReader(" + behavior.ToString() + "), connection: " + command.Connection.State.ToString());
+      // This line is written before the Trace.Disabled check; a command with no connection logs
+      // an empty state.
+      Trace.WriteLog("ExecuteReader(" + behavior.ToString() + "), connection: " + command.Connection?.State.ToString());
 
       DbDataReader dataReader;
 

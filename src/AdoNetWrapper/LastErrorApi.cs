@@ -7,7 +7,7 @@ namespace Devart.AdoNetWrapper
     /// Keeps the most recent exception per API object. A later successful call does not clear it,
     /// so the message can belong to an earlier failure.
     /// </summary>
-    public class LastErrorApi : BaseApi
+    public partial class LastErrorApi : BaseApi
     {
         public delegate IntPtr GetLastErrorDelegate(IntPtr handle);
         private System.Exception lastException = null;

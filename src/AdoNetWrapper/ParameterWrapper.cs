@@ -237,7 +237,7 @@ namespace Devart.AdoNetWrapper
 
     public string GetDecimal()
     {
-      return parameter.Value.ToString();
+      return Convert.ToString(parameter.Value, WrappedNumberFormatInfo.NumberFormat);
     }
 
     public void SetDecimal(string value)
@@ -249,7 +249,7 @@ namespace Devart.AdoNetWrapper
 
     public string GetCurrency()
     {
-      return parameter.Value.ToString();
+      return Convert.ToString(parameter.Value, WrappedNumberFormatInfo.NumberFormat);
     }
 
     public void SetCurrency(string value)

@@ -74,7 +74,7 @@ namespace Devart.AdoNetWrapper
       try
       {
         GCHandle h = GCHandle.FromIntPtr(handle);
-        if (h.Target is ProviderFactoryWrapper)
+        if (h.Target is ProviderFactoryApi)
         {
           h.Free();
           return 0;

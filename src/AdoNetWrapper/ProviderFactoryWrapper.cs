@@ -6,36 +6,6 @@ using Devart.Data;
 namespace Devart.AdoNetWrapper
 {
   [ClassInterface(ClassInterfaceType.None)]
-  public abstract class ProviderFactoryWrapper : BaseProviderFactoryWrapper
-  {
-    internal DbProviderFactory factory;
-    
-    internal abstract DbProviderFactory GetProviderFactory();
-    /// <summary>
-    /// The base constructor runs first, so GetProviderFactory is called before any derived
-    /// constructor body. Overrides must not rely on state set there.
-    /// </summary>
-    public ProviderFactoryWrapper()
-    {
-      this.factory = GetProviderFactory();
-    }
-
-    internal override ConnectionWrapper CreateConnection()
-    {
-      return new ConnectionWrapper(factory.CreateConnection());
-    }
-
-    internal override ConnectionWrapper CreateConnection(int version)
-    {
-      if (version != 0)
-        throw new Exception("Invalid connection version: " + version);
-
-      return new ConnectionWrapper(factory.CreateConnection());
-    }
-  }
-
-
-  [ClassInterface(ClassInterfaceType.None)]
   public abstract class BaseProviderFactoryWrapper : IProviderFactoryWrapper
   {
     public BaseProviderFactoryWrapper()

@@ -60,7 +60,7 @@ namespace Devart.AdoNetWrapper
     /// Does nothing when no log file is set. Each value becomes one line prefixed with "  ADO.NET:
     /// ".
     /// </summary>
-    public static void WriteLog(string[] values)
+    public static void WriteLog(params string[] values)
     {
       if (string.IsNullOrEmpty(logFileName))
         return;

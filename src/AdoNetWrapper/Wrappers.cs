@@ -1386,9 +1386,8 @@ namespace Devart.AdoNetWrapper
             int len = res.Length;
             for (int i = 0; i < len; ++i)
             {
-                // Any other backslash pair that Escape produced is dropped without being written
-                // out. Escape sequences for other metacharacters, such as "\.", lose their
-                // backslash here, so the next character is appended as a bare regex token.
+                // Any other backslash pair that Escape produced, such as "\.", is written out whole,
+                // so the metacharacter still matches literally.
                 if (res[i] == '\\')
                 {
                     // The bound i < len - 2 keeps i + 2 inside the string. The three-character
@@ -1400,6 +1399,8 @@ namespace Devart.AdoNetWrapper
                         i += 2;
                         str.Append(res[i]);
                     }
+                    else
+                        str.Append(res[i]).Append(res[++i]);
                 }
                 else if (res[i] == '%')
                     str.Append(@".*?");
@@ -1410,14 +1411,13 @@ namespace Devart.AdoNetWrapper
             }
 
             res = str.ToString();
-            // Anchoring depends on the raw pattern, not the translated one. A pattern that does
-            // not start with '%' must match from the start of the value, and one that does not end
-            // with '%' must match to the end. An escaped trailing "\%" still ends in '%', so it
-            // leaves the end unanchored.
+            // A pattern that does not start with '%' must match from the start of the value, and one
+            // that does not end with a wildcard '%' must match to the end. The end is read from the
+            // translated text, so an escaped trailing "\%" anchors it.
             if (pattern[0] != '%')
                 res = '^' + res;
 
-            if (pattern[pattern.Length - 1] != '%')
+            if (!res.EndsWith(".*?"))
                 res = res + '$';
 
             return res;
