@@ -66,29 +66,38 @@ namespace Devart.Data.Salesforce
       // while others keep them; the constructor must use the exact canonical form or it silently
       // gets the default.
       parseSynonyms.Add("authentication type", "authenticationtype");
+      parseSynonyms.Add("authenticationtype", "authenticationtype");
       parseSynonyms.Add("security token", "security token");
+      parseSynonyms.Add("securitytoken", "security token");
       parseSynonyms.Add("session id", "sessionid");
+      parseSynonyms.Add("sessionid", "sessionid");
       parseSynonyms.Add("organization id", "organizationid");
+      parseSynonyms.Add("organizationid", "organizationid");
       parseSynonyms.Add("refresh token", "refreshtoken");
+      parseSynonyms.Add("refreshtoken", "refreshtoken");
       parseSynonyms.Add("client id", "clientid");
+      parseSynonyms.Add("clientid", "clientid");
       parseSynonyms.Add("client secret", "clientsecret");
+      parseSynonyms.Add("clientsecret", "clientsecret");
       // "token" is a second alias for the security token, so both spellings fill the same value.
       parseSynonyms.Add("token", "security token");
       parseSynonyms.Add("deferred login", "deferred login");
       parseSynonyms.Add("deferredlogin", "deferred login");
       parseSynonyms.Add("system objects", "system objects");
+      parseSynonyms.Add("systemobjects", "system objects");
       parseSynonyms.Add("preserve names", "preserve names");
       parseSynonyms.Add("preservenames", "preserve names");
-      parseSynonyms.Add("sobjects", "sobjects");
       parseSynonyms.Add("data cache", "data cache");
+      parseSynonyms.Add("datacache", "data cache");
       parseSynonyms.Add("metadata cache", "metadata cache");
+      parseSynonyms.Add("metadatacache", "metadata cache");
       parseSynonyms.Add("upgrade cache", "upgrade cache");
+      parseSynonyms.Add("upgradecache", "upgrade cache");
       parseSynonyms.Add("cache all", "cache all");
       parseSynonyms.Add("cacheall", "cache all");
 
       parseSynonyms.Add("default refresh interval", "default refresh interval");
       parseSynonyms.Add("defaultrefreshinterval", "default refresh interval");
-      parseSynonyms.Add("refresh metadata", "refresh metadata");
 
       // Header keywords map to themselves, so only the exact keyword is accepted, with no
       // alternate spelling.

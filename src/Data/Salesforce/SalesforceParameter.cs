@@ -13,7 +13,7 @@ namespace Devart.Data.Salesforce
   /// </summary>
   internal class SalesforceParameter : SqlShimParameter
   {
-    private SalesforceType sfType;
+    private SalesforceType sfType = (SalesforceType)(-1);
 
     public SalesforceParameter()
     {
@@ -85,6 +85,7 @@ namespace Devart.Data.Salesforce
     {
       ParameterName = parameterName;
       Direction = direction;
+      IsNullable = isNullable;
       SourceColumn = sourceColumn;
       SourceVersion = sourceVersion;
       Value = value;
@@ -141,7 +142,7 @@ namespace Devart.Data.Salesforce
 
     public override void ResetDbType()
     {
-      sfType = SalesforceType.Binary;
+      sfType = (SalesforceType)(-1);
     }
 
     /// <summary>

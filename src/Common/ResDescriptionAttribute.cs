@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Resources;
 
-namespace Devart.Data.Salesforce
+namespace Devart.Common
 {
 	/// <summary>
 	/// Replaces the description key with a localized string from the assembly resources the first
