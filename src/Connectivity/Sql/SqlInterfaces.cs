@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+
+namespace Devart.Connectivity.Sql
+{
+  public enum SqlOperationBehavior
+  {
+    Default,
+    SchemaOnly
+  }
+
+  /// <summary>
+  /// An operation built from a SQL statement. With SchemaOnly it returns only the columns.
+  /// </summary>
+  public interface ISqlOperation : IOperation
+  {
+    IResultSet Execute(IParameters parameters, SqlOperationBehavior behavior);
+  }
+
+  /// <summary>
+  /// The local SQL engine: runs statements that the service can't, over temporary tables.
+  /// </summary>
+  public interface IServiceCache
+  {
+  }
+
+  /// <summary>
+  /// A service that runs SQL statements. UtcDates tells that DateTime values are kept in UTC.
+  /// </summary>
+  public interface ISqlConnectorService
+  {
+    IServiceCache Cache { get; }
+
+    IServiceMetadata Metadata { get; }
+
+    bool UtcDates { get; }
+  }
+}
