@@ -149,10 +149,10 @@ namespace Devart.Data.Salesforce {
                       new SqlBinary(BinaryOperation.NotEquals) { Left = new SqlColumn { Name = lastModifiedByField.Name, TableName = mdObject.Name }, Right = new SqlConstant { Value = modifyById, ValueType = SqlDataType.String } });
                     if (start != null)
                       condition = new SqlBinary(BinaryOperation.And, condition,
-                          new SqlBinary(startInclusive ? BinaryOperation.GreaterThanOrEqual : BinaryOperation.GreaterThan) { Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = mdObject.Name }, Right = new SqlConstant { Value = start.Value, ValueType = SqlDataType.DateTime } });
+                          new SqlBinary(startInclusive ? BinaryOperation.GreaterThanOrEquals : BinaryOperation.GreaterThan) { Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = mdObject.Name }, Right = new SqlConstant { Value = start.Value, ValueType = SqlDataType.DateTime } });
                     if (end != null)
                       condition = new SqlBinary(BinaryOperation.And, condition,
-                        new SqlBinary(endIExclusive ? BinaryOperation.LessThanOrEqual : BinaryOperation.LessThan) { Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = mdObject.Name }, Right = new SqlConstant { Value = end.Value, ValueType = SqlDataType.DateTime } });
+                        new SqlBinary(endIExclusive ? BinaryOperation.LessThanOrEquals : BinaryOperation.LessThan) { Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = mdObject.Name }, Right = new SqlConstant { Value = end.Value, ValueType = SqlDataType.DateTime } });
                     var select = new SqlSelect {
                       From = new SqlTable(mdObject.Name),
                       Columns = new List<SqlColumn> { new SqlColumn { Name = idField.Name } },
@@ -200,13 +200,13 @@ namespace Devart.Data.Salesforce {
                 };
                 if (start != null)
                   condition = new SqlBinary(BinaryOperation.And, condition,
-                      new SqlBinary(startInclusive ? BinaryOperation.GreaterThanOrEqual : BinaryOperation.GreaterThan) {
+                      new SqlBinary(startInclusive ? BinaryOperation.GreaterThanOrEquals : BinaryOperation.GreaterThan) {
                         Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = srcObject.Name },
                         Right = new SqlConstant { Value = start.Value, ValueType = SqlDataType.DateTime }
                       });
                 if (end != null)
                   condition = new SqlBinary(BinaryOperation.And, condition,
-                    new SqlBinary(endIExclusive ? BinaryOperation.LessThanOrEqual : BinaryOperation.LessThan) {
+                    new SqlBinary(endIExclusive ? BinaryOperation.LessThanOrEquals : BinaryOperation.LessThan) {
                       Left = new SqlColumn { Name = lastModifiedDate.Name, TableName = srcObject.Name },
                       Right = new SqlConstant { Value = end.Value, ValueType = SqlDataType.DateTime }
                     });
