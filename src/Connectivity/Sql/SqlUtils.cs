@@ -1,5 +1,6 @@
 using System;
 using Devart.Connectivity.Sql.Expressions;
+using Devart.Connectivity.Sql.Internal.Parser;
 
 namespace Devart.Connectivity.Sql
 {
@@ -10,7 +11,7 @@ namespace Devart.Connectivity.Sql
     /// </summary>
     public static SqlNode Parse(string sql)
     {
-      throw new NotImplementedException();
+      return new SqlParser(sql).ParseStatement();
     }
 
     /// <summary>
@@ -18,7 +19,10 @@ namespace Devart.Connectivity.Sql
     /// </summary>
     public static SqlSelect ParseSql(string sql)
     {
-      throw new NotImplementedException();
+      var select = Parse(sql) as SqlSelect;
+      if (select == null)
+        throw new InvalidOperationException("A single SELECT statement is expected.");
+      return select;
     }
 
     /// <summary>
@@ -26,7 +30,7 @@ namespace Devart.Connectivity.Sql
     /// </summary>
     public static string ToSql(SqlNode node)
     {
-      throw new NotImplementedException();
+      return SqlWriter.Write(node);
     }
   }
 }

@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using Devart.Connectivity.Sql;
+using Devart.Connectivity.Sql.Expressions;
+using Devart.Connectivity.Sql.Internal.Parser;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace SalesforceEngine.Tests
+{
+  public class SqlParserTests
+  {
+    // Prefix form of an expression tree: Op(args), columns by name, constants by value.
+    static string Shape(SqlNode n)
+    {
+      switch (n)
+      {
+        case SqlBinary b: return b.Operation + "(" + Shape(b.Left) + "," + Shape(b.Right) + ")";
+        case SqlUnary u: return u.Operation + "(" + Shape(u.Argument) + ")";
+        case SqlColumn c: return (c.OwnerAlias != null ? c.OwnerAlias + "." : "") + c.Name;
+        case SqlConstant k: return k.Value is string ? "'" + k.Value + "'" : Convert.ToString(k.Value, System.Globalization.CultureInfo.InvariantCulture);
+        case SqlParameter p: return "@" + p.Name;
+        case SqlLike l: return "Like(" + Shape(l.Argument) + "," + Shape(l.Pattern) + (l.Escape != null ? "," + Shape(l.Escape) : "") + ")";
+        case SqlIn i: return "In(" + Shape(i.Argument) + "," + string.Join(",", i.Expressions.Select(Shape)) + ")";
+        case SqlBetween w: return "Between(" + Shape(w.Argument) + "," + Shape(w.Begin) + "," + Shape(w.End) + ")";
+        default: return n.Type.ToString();
+      }
+    }
+
+    static SqlNode Where(string condition) => SqlUtils.ParseSql("SELECT a FROM t WHERE " + condition).Where;
+
+    [Theory]
+    [InlineData("a = 1 OR b = 2 AND c = 3", "Or(Equals(a,1),And(Equals(b,2),Equals(c,3)))")]
+    [InlineData("(a = 1 OR b = 2) AND NOT c = 3", "And(Or(Equals(a,1),Equals(b,2)),Not(Equals(c,3)))")]
+    [InlineData("a + b * c >= -7", "GreaterThanOrEquals(Add(a,Multiply(b,c)),-7)")]
+    [InlineData("a - b - (c - d) / 2 <> 0", "NotEquals(Subtract(Subtract(a,b),Divide(Subtract(c,d),2)),0)")]
+    [InlineData("x NOT LIKE 'a%' ESCAPE '\\' OR y IS NOT NULL", "Or(Not(Like(x,'a%','\\')),IsNotNull(y))")]
+    [InlineData("t.x NOT IN (1, 2) AND y BETWEEN @lo AND :hi AND z IS NULL", "And(And(Not(In(t.x,1,2)),Between(y,@lo,@hi)),IsNull(z))")]
+    public void Precedence(string condition, string shape)
+    {
+      Assert.Equal(shape, Shape(Where(condition)));
+    }
+
+    [Theory]
+    [InlineData("'it''s'", "it's", SqlDataType.String)]
+    [InlineData("12", 12, SqlDataType.Int32)]
+    [InlineData("1.5e1", 15.0, SqlDataType.Double)]
+    [InlineData("FALSE", false, SqlDataType.Boolean)]
+    public void Literals(string literal, object value, SqlDataType type)
+    {
+      var c = (SqlConstant)((SqlBinary)Where("a = " + literal)).Right;
+      Assert.Equal(value, c.Value);
+      Assert.Equal(type, c.ValueType);
+    }
+
+    [Fact]
+    public void DateLiteralsAndNull()
+    {
+      var w = (SqlBinary)Where("d = DATE '2024-01-02' AND ts < {ts '2024-01-02 03:04:05'} AND n = NULL");
+      var d = (SqlConstant)((SqlBinary)((SqlBinary)w.Left).Left).Right;
+      var ts = (SqlConstant)((SqlBinary)((SqlBinary)w.Left).Right).Right;
+      Assert.Equal((new DateTime(2024, 1, 2), SqlDataType.Date), ((DateTime)d.Value, d.ValueType));
+      Assert.Equal((new DateTime(2024, 1, 2, 3, 4, 5), SqlDataType.DateTime), ((DateTime)ts.Value, ts.ValueType));
+      Assert.IsType<SqlNull>(((SqlBinary)w.Right).Right);
+    }
+
+    [Fact]
+    public void SelectClauses()
+    {
+      var s = SqlUtils.ParseSql("SELECT DISTINCT t.Name AS n, COUNT(DISTINCT t.Id) c, COUNT(*), UPPER(\"Name\"), t.*, CASE WHEN a > 1 THEN 'x' END" +
+        " FROM Account t GROUP BY t.Name HAVING COUNT(*) > 1 ORDER BY n DESC, 2 LIMIT 10 OFFSET 5");
+      Assert.True(s.IsDistinct);
+      Assert.Equal(("t", "Name", "n"), (s.Columns[0].OwnerAlias, s.Columns[0].Name, s.Columns[0].Alias));
+      var count = (SqlAggregateFunction)s.Columns[1].Expression;
+      Assert.Equal((SqlAggregationType.Count, true, "c"), (count.AggregationType, count.IsDistinct, s.Columns[1].Alias));
+      Assert.True(((SqlColumn)((SqlAggregateFunction)s.Columns[2].Expression).Argument).IsStar);
+      Assert.Equal("UPPER", ((SqlCoreFunction)s.Columns[3].Expression).Name);
+      Assert.True(s.Columns[4].IsStar && s.Columns[4].OwnerAlias == "t");
+      Assert.IsType<SqlCase>(s.Columns[5].Expression);
+      Assert.Equal(("Account", "t"), (((SqlTable)s.From).Name, ((SqlTable)s.From).Alias));
+      Assert.Equal("t.Name", Shape(s.GroupBy.Single()));
+      Assert.Equal("GreaterThan(AggregateFunction,1)", Shape(s.Having));
+      Assert.Equal(new[] { false, true }, s.OrderBy.Select(o => o.Ascending));
+      Assert.Equal("10/5", Shape(s.Limit.Count) + "/" + Shape(s.Limit.Offset));
+    }
+
+    [Theory]
+    [InlineData("JOIN", SqlJoinType.Empty)]
+    [InlineData("INNER JOIN", SqlJoinType.Inner)]
+    [InlineData("LEFT OUTER JOIN", SqlJoinType.Left)]
+    [InlineData("RIGHT JOIN", SqlJoinType.Right)]
+    [InlineData("FULL JOIN", SqlJoinType.Full)]
+    public void Joins(string join, SqlJoinType type)
+    {
+      var from = (SqlJoin)SqlUtils.ParseSql($"SELECT c.Name FROM Contact c {join} Account a ON c.AccountId = a.Id CROSS JOIN \"User\" u").From;
+      Assert.Equal(SqlJoinType.Cross, from.JoinType);
+      Assert.Null(from.Condition);
+      var inner = (SqlJoin)from.Left;
+      Assert.Equal(type, inner.JoinType);
+      Assert.Equal(("c", "a", "Equals(c.AccountId,a.Id)"), (((SqlTable)inner.Left).Alias, ((SqlTable)inner.Right).Alias, Shape(inner.Condition)));
+    }
+
+    [Fact]
+    public void UnionAndSubqueries()
+    {
+      var u = (SqlUnion)SqlUtils.Parse("SELECT a FROM t UNION ALL SELECT a FROM u WHERE a IN (SELECT b FROM v) AND EXISTS (SELECT 1 FROM w)");
+      Assert.True(u.IsAll);
+      var w = (SqlBinary)((SqlSelect)u.Right).Where;
+      Assert.True(((SqlIn)w.Left).IsSubquery);
+      Assert.IsType<SqlExists>(w.Right);
+    }
+
+    [Fact]
+    public void DmlAndCall()
+    {
+      var i = (SqlInsert)SqlUtils.Parse("INSERT INTO \"Account\"(\"Name\", Rating) VALUES (@p0, 'Hot') RETURNING Id");
+      Assert.Equal(("Account", "Name", "p0"), (i.Table.Name, i.Columns[0].Name, ((SqlParameter)i.Values[0]).Name));
+      Assert.Equal("Hot", ((SqlConstant)i.Values[1]).Value);
+      Assert.Equal(("Id", "Account"), (i.Returning.Columns.Single().Name, i.Returning.Columns[0].TableName));
+
+      var up = (SqlUpdate)SqlUtils.Parse("UPDATE \"Account\" SET \"Name\"=@p0, Rating = :r WHERE \"Id\"=@p1;");
+      Assert.Equal("Name=@p0,Rating=@r|Equals(Id,@p1)", string.Join(",", up.Columns.Select((c, k) => c.Name + "=" + Shape(up.Values[k]))) + "|" + Shape(up.Where));
+
+      var d = (SqlDelete)SqlUtils.Parse("DELETE FROM \"Account\" WHERE \"Id\"=@p0");
+      Assert.Equal("Account|Equals(Id,@p0)", d.Table.Name + "|" + Shape(d.Where));
+
+      var call = (SqlStoredProcedure)SqlUtils.Parse("CALL getdeleted('Account', @start, NULL)");
+      Assert.Equal("getdeleted:'Account',@start,Null", call.Name + ":" + string.Join(",", call.Arguments.Select(Shape)));
+    }
+
+    [Theory]
+    [InlineData("SELECT a FROM t WHERE", 1, 22, "<end of statement>")]
+    [InlineData("SELECT a,\n  FROM t", 2, 3, "FROM")]
+    [InlineData("SELECT a FROM t x y", 1, 19, "y")]
+    [InlineData("UPDATE t SET a = 1 WHERE b = 'x", 1, 30, "'x")]
+    [InlineData("SELECT a FROM t WHERE a = #", 1, 27, "#")]
+    public void SyntaxErrorSaysWhere(string sql, int line, int column, string token)
+    {
+      var e = Assert.Throws<SqlParserException>(() => SqlUtils.Parse(sql));
+      Assert.Equal((line, column, token), (e.Line, e.Column, e.TokenText));
+      Assert.Contains(token, e.Message);
+    }
+
+    [Theory]
+    [InlineData("SELECT DISTINCT \"t\".\"a\" AS \"x\", COUNT(*) AS \"n\" FROM \"T\" AS \"t\" LEFT JOIN \"U\" ON \"t\".\"id\" = \"U\".\"tid\" WHERE (\"a\" = 1 OR \"b\" LIKE 'x''%') AND NOT \"c\" IN (@p0, 2.5) GROUP BY \"t\".\"a\" ORDER BY \"x\" DESC LIMIT 5 OFFSET 1")]
+    [InlineData("SELECT \"a\" - (\"b\" - \"c\") * 2 FROM \"T\" WHERE \"a\" IS NOT NULL UNION SELECT \"a\" FROM \"U\" WHERE EXISTS (SELECT 1 FROM \"V\")")]
+    [InlineData("INSERT INTO \"T\" (\"a\", \"b\") VALUES (@p0, @p1) RETURNING \"Id\"")]
+    [InlineData("UPDATE \"T\" SET \"a\" = @p0 WHERE \"Id\" = @p1")]
+    [InlineData("DELETE FROM \"T\" WHERE \"Id\" = @p0")]
+    public void WriterRoundTrip(string sql)
+    {
+      Assert.Equal(sql, SqlUtils.ToSql(SqlUtils.Parse(sql)));
+    }
+
+    [Fact]
+    public void WrittenStatementsRunOnSqlite()
+    {
+      using var cn = new SqliteConnection("Data Source=:memory:");
+      cn.Open();
+      void Run(SqlNode node, params (string, object)[] args)
+      {
+        using var cmd = cn.CreateCommand();
+        cmd.CommandText = SqlUtils.ToSql(node);
+        foreach (var (n, v) in args)
+          cmd.Parameters.AddWithValue("@" + n, v);
+        cmd.ExecuteNonQuery();
+      }
+      var table = new SqlTableDeclaration("T_1");
+      table.ColumnDeclarations.Add(new SqlColumnDeclaration("Name", SqlDataType.String, false, false));
+      table.ColumnDeclarations.Add(new SqlColumnDeclaration("Amount", SqlDataType.Double, false, false));
+      Run(new SqlDropTable("T_1"));
+      Run(table);
+      var insert = new SqlInsert { Table = new SqlTable("T_1") };
+      insert.AddColumn(new SqlColumn { Name = "Name" });
+      insert.AddColumn(new SqlColumn { Name = "Amount" });
+      insert.AddValue(new SqlParameter("c0", SqlDataType.String));
+      insert.AddValue(new SqlParameter("c1", SqlDataType.Double));
+      Run(insert, ("c0", "a"), ("c1", 2.0));
+      Run(insert, ("c0", "a"), ("c1", 3.0));
+      using var q = cn.CreateCommand();
+      q.CommandText = SqlUtils.ToSql(SqlUtils.Parse("SELECT Name, SUM(Amount) s FROM T_1 GROUP BY Name HAVING COUNT(*) > 1"));
+      using var r = q.ExecuteReader();
+      Assert.True(r.Read());
+      Assert.Equal(("a", 5.0), (r.GetString(0), r.GetDouble(1)));
+    }
+  }
+}
