@@ -7,11 +7,9 @@ using System.Data.Common;
 
 using Devart.Data;
 using Devart.Common;
-using Devart.Common.Design;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql;
 using Devart.Connectivity.Sql.Expressions;
-using Devart.Connectivity.Salesforce;
 #endregion
 
 namespace Devart.Data.Salesforce
@@ -244,12 +242,14 @@ namespace Devart.Data.Salesforce
 
 		protected override SqlShimCommand InternalClone()
 		{
-			// Only queryAll and its override flag are copied here; the other scripting options and
-			// parameters are handled separately. Parameters are cloned one by one so the copy
-			// never shares parameter objects with this command.
+			// The scripting options are copied with queryAll and its override flag. Parameters are
+			// cloned one by one so the copy never shares parameter objects with this command.
 			var cmd = (SalesforceCommand)base.InternalClone();
 			cmd.queryAll = queryAll;
 			cmd.queryAllChanged = queryAllChanged;
+			cmd.optimizeQuery = optimizeQuery;
+			cmd.bulkQuery = bulkQuery;
+			cmd.assignmentRuleId = assignmentRuleId;
 			// Checking the field rather than the property avoids creating an empty collection on
 			// the source just to clone it.
 			if (parameters != null)

@@ -10,7 +10,7 @@ namespace Devart.Data.Salesforce
 {
   [ResDescription("SalesforceConnection_Description")]
   ///<include file='CommonDocs.xml' path='docs/class[@name="SalesforceConnection"]/node()'/>
-  internal class SalesforceConnection : SqlShimConnection, ICloneable
+  internal partial class SalesforceConnection : SqlShimConnection, ICloneable
   {
     private SalesforceCache cache = null;
     private ProxyOptions proxyOptions = null;
