@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using Devart.Data.Salesforce;
+using Xunit;
+
+namespace SalesforceEngine.Tests
+{
+  public class ConnectionTests
+  {
+    // Every spelling that the builder takes, the options take too, with the same meaning: the
+    // builder's own connection string parses to the same options.
+    [Theory]
+    [InlineData("Host=h;User Id=u;Password=p;Security Token=t")]
+    [InlineData("Server=h;UserId=u;Pwd=p;SecurityToken=t")]
+    [InlineData("host=h;Uid=u;Token=t;AuthenticationType=2;SessionId=s;OrganizationId=o")]
+    [InlineData("RefreshToken=r;ClientId=c;ClientSecret=x;Authentication Type=ClientCredentials")]
+    [InlineData("SystemObjects=false;DataCache=d;MetadataCache=m;UpgradeCache=false;Batch Size=100")]
+    [InlineData("License Key=k;Local Failover=true;Read Only=true;Proxy Port=8080;Connect Timeout=5;Persist Security Info=true")]
+    public void BuilderAndOptionsAcceptTheSameKeys(string connectionString)
+    {
+      var options = new SalesforceConnectionOptions(connectionString);
+      var builder = new SalesforceConnectionStringBuilder(connectionString);
+      Assert.Equal(options, new SalesforceConnectionOptions(builder.ConnectionString));
+    }
+
+    [Fact]
+    public void UnknownKeysAreRejectedByBoth()
+    {
+      Assert.Throws<ArgumentException>(() => new SalesforceConnectionOptions("Host=h;SObjects=Account"));
+      Assert.Throws<ArgumentException>(() => new SalesforceConnectionStringBuilder("Host=h;SObjects=Account"));
+    }
+
+    [Theory]
+    [InlineData("Host=http://127.0.0.1:5055", "http://127.0.0.1:5055/services/Soap/u/64.0")]
+    [InlineData("Server=example.my.salesforce.com", "https://example.my.salesforce.com/services/Soap/u/64.0")]
+    [InlineData("User Id=u", "https://login.salesforce.com/services/Soap/u/64.0")]
+    public void HostBecomesTheLoginUrl(string connectionString, string url)
+    {
+      Assert.Equal(url, new SalesforceConnectionOptions(connectionString).Server);
+    }
+
+    [Fact]
+    public void ParameterTypeComesFromTheTypeSetElseFromTheValue()
+    {
+      Assert.Equal(DbType.Int32, new SalesforceParameter("p", 5).DbType);
+      Assert.Equal(DbType.String, new SalesforceParameter("p").DbType);
+      Assert.Equal(DbType.Date, new SalesforceParameter("p", SalesforceType.Date).DbType);
+
+      var parameter = new SalesforceParameter("p", SalesforceType.String) { Value = 2.5 };
+      parameter.ResetDbType();
+      Assert.Equal(DbType.Double, parameter.DbType);
+
+      Assert.True(new SalesforceParameter("p", ParameterDirection.Input, true, "c", DataRowVersion.Current, 1).IsNullable);
+      Assert.Throws<NotSupportedException>(() => parameter.DbType = DbType.Guid);
+    }
+  }
+}
