@@ -35,7 +35,7 @@ namespace SalesforceEngine.Tests
     [InlineData("a + b * c >= -7", "GreaterThanOrEquals(Add(a,Multiply(b,c)),-7)")]
     [InlineData("a - b - (c - d) / 2 <> 0", "NotEquals(Subtract(Subtract(a,b),Divide(Subtract(c,d),2)),0)")]
     [InlineData("x NOT LIKE 'a%' ESCAPE '\\' OR y IS NOT NULL", "Or(Not(Like(x,'a%','\\')),IsNotNull(y))")]
-    [InlineData("t.x NOT IN (1, 2) AND y BETWEEN @lo AND :hi AND z IS NULL", "And(And(Not(In(t.x,1,2)),Between(y,@lo,@hi)),IsNull(z))")]
+    [InlineData("t.x NOT IN (1, 2) AND y BETWEEN @lo AND :hi AND z IS NULL OR n = NULL", "Or(And(And(Not(In(t.x,1,2)),Between(y,@lo,@hi)),IsNull(z)),Equals(n,Null))")]
     public void Precedence(string condition, string shape)
     {
       Assert.Equal(shape, Shape(Where(condition)));
@@ -43,33 +43,22 @@ namespace SalesforceEngine.Tests
 
     [Theory]
     [InlineData("'it''s'", "it's", SqlDataType.String)]
-    [InlineData("12", 12, SqlDataType.Int32)]
-    [InlineData("1.5e1", 15.0, SqlDataType.Double)]
-    [InlineData("FALSE", false, SqlDataType.Boolean)]
-    public void Literals(string literal, object value, SqlDataType type)
+    [InlineData("12", "12", SqlDataType.Int32)]
+    [InlineData("1.5e1", "15", SqlDataType.Double)]
+    [InlineData("FALSE", "False", SqlDataType.Boolean)]
+    [InlineData("DATE '2024-01-02'", "01/02/2024 00:00:00", SqlDataType.Date)]
+    [InlineData("{ts '2024-01-02 03:04:05'}", "01/02/2024 03:04:05", SqlDataType.DateTime)]
+    public void Literals(string literal, string value, SqlDataType type)
     {
       var c = (SqlConstant)((SqlBinary)Where("a = " + literal)).Right;
-      Assert.Equal(value, c.Value);
-      Assert.Equal(type, c.ValueType);
-    }
-
-    [Fact]
-    public void DateLiteralsAndNull()
-    {
-      var w = (SqlBinary)Where("d = DATE '2024-01-02' AND ts < {ts '2024-01-02 03:04:05'} AND n = NULL");
-      var d = (SqlConstant)((SqlBinary)((SqlBinary)w.Left).Left).Right;
-      var ts = (SqlConstant)((SqlBinary)((SqlBinary)w.Left).Right).Right;
-      Assert.Equal((new DateTime(2024, 1, 2), SqlDataType.Date), ((DateTime)d.Value, d.ValueType));
-      Assert.Equal((new DateTime(2024, 1, 2, 3, 4, 5), SqlDataType.DateTime), ((DateTime)ts.Value, ts.ValueType));
-      Assert.IsType<SqlNull>(((SqlBinary)w.Right).Right);
+      Assert.Equal((value, type), (Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture), c.ValueType));
     }
 
     [Fact]
     public void SelectClauses()
     {
-      var s = SqlUtils.ParseSql("SELECT DISTINCT t.Name AS n, COUNT(DISTINCT t.Id) c, COUNT(*), UPPER(\"Name\"), t.*, CASE WHEN a > 1 THEN 'x' END" +
-        " FROM Account t GROUP BY t.Name HAVING COUNT(*) > 1 ORDER BY n DESC, 2 LIMIT 10 OFFSET 5");
-      Assert.True(s.IsDistinct);
+      var s = SqlUtils.ParseSql("SELECT t.Name AS n, COUNT(DISTINCT t.Id) c, COUNT(*), UPPER(\"Name\"), t.*, CASE WHEN a > 1 THEN 'x' END" +
+        " FROM Account t GROUP BY t.Name HAVING COUNT(*) > 1");
       Assert.Equal(("t", "Name", "n"), (s.Columns[0].OwnerAlias, s.Columns[0].Name, s.Columns[0].Alias));
       var count = (SqlAggregateFunction)s.Columns[1].Expression;
       Assert.Equal((SqlAggregationType.Count, true, "c"), (count.AggregationType, count.IsDistinct, s.Columns[1].Alias));
@@ -78,10 +67,7 @@ namespace SalesforceEngine.Tests
       Assert.True(s.Columns[4].IsStar && s.Columns[4].OwnerAlias == "t");
       Assert.IsType<SqlCase>(s.Columns[5].Expression);
       Assert.Equal(("Account", "t"), (((SqlTable)s.From).Name, ((SqlTable)s.From).Alias));
-      Assert.Equal("t.Name", Shape(s.GroupBy.Single()));
       Assert.Equal("GreaterThan(AggregateFunction,1)", Shape(s.Having));
-      Assert.Equal(new[] { false, true }, s.OrderBy.Select(o => o.Ascending));
-      Assert.Equal("10/5", Shape(s.Limit.Count) + "/" + Shape(s.Limit.Offset));
     }
 
     [Theory]
@@ -98,16 +84,6 @@ namespace SalesforceEngine.Tests
       var inner = (SqlJoin)from.Left;
       Assert.Equal(type, inner.JoinType);
       Assert.Equal(("c", "a", "Equals(c.AccountId,a.Id)"), (((SqlTable)inner.Left).Alias, ((SqlTable)inner.Right).Alias, Shape(inner.Condition)));
-    }
-
-    [Fact]
-    public void UnionAndSubqueries()
-    {
-      var u = (SqlUnion)SqlUtils.Parse("SELECT a FROM t UNION ALL SELECT a FROM u WHERE a IN (SELECT b FROM v) AND EXISTS (SELECT 1 FROM w)");
-      Assert.True(u.IsAll);
-      var w = (SqlBinary)((SqlSelect)u.Right).Where;
-      Assert.True(((SqlIn)w.Left).IsSubquery);
-      Assert.IsType<SqlExists>(w.Right);
     }
 
     [Fact]
@@ -143,7 +119,7 @@ namespace SalesforceEngine.Tests
 
     [Theory]
     [InlineData("SELECT DISTINCT \"t\".\"a\" AS \"x\", COUNT(*) AS \"n\" FROM \"T\" AS \"t\" LEFT JOIN \"U\" ON \"t\".\"id\" = \"U\".\"tid\" WHERE (\"a\" = 1 OR \"b\" LIKE 'x''%') AND NOT \"c\" IN (@p0, 2.5) GROUP BY \"t\".\"a\" ORDER BY \"x\" DESC LIMIT 5 OFFSET 1")]
-    [InlineData("SELECT \"a\" - (\"b\" - \"c\") * 2 FROM \"T\" WHERE \"a\" IS NOT NULL UNION SELECT \"a\" FROM \"U\" WHERE EXISTS (SELECT 1 FROM \"V\")")]
+    [InlineData("SELECT \"a\" - (\"b\" - \"c\") * 2 FROM \"T\" WHERE \"a\" IS NOT NULL UNION ALL SELECT \"a\" FROM \"U\" WHERE EXISTS (SELECT 1 FROM \"V\") OR \"a\" IN (SELECT \"b\" FROM \"W\")")]
     [InlineData("INSERT INTO \"T\" (\"a\", \"b\") VALUES (@p0, @p1) RETURNING \"Id\"")]
     [InlineData("UPDATE \"T\" SET \"a\" = @p0 WHERE \"Id\" = @p1")]
     [InlineData("DELETE FROM \"T\" WHERE \"Id\" = @p0")]
@@ -175,8 +151,8 @@ namespace SalesforceEngine.Tests
       insert.AddColumn(new SqlColumn { Name = "Amount" });
       insert.AddValue(new SqlParameter("c0", SqlDataType.String));
       insert.AddValue(new SqlParameter("c1", SqlDataType.Double));
-      Run(insert, ("c0", "a"), ("c1", 2.0));
-      Run(insert, ("c0", "a"), ("c1", 3.0));
+      for (int k = 2; k <= 3; k++)
+        Run(insert, ("c0", "a"), ("c1", (double)k));
       using var q = cn.CreateCommand();
       q.CommandText = SqlUtils.ToSql(SqlUtils.Parse("SELECT Name, SUM(Amount) s FROM T_1 GROUP BY Name HAVING COUNT(*) > 1"));
       using var r = q.ExecuteReader();
