@@ -1,0 +1,31 @@
+// A stand-in for Salesforce: the program that serves the partner SOAP API over the records of seed.json.
+namespace SalesforceServer;
+
+public static class Program
+{
+  public static void Main(string[] args) => Build(args).Run();
+
+  // Builds the app; args as for `dotnet run` (e.g. --urls http://127.0.0.1:5055). The seed is
+  // seed.json beside the assembly unless --seed names another file.
+  public static WebApplication Build(string[] args)
+  {
+    var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
+    builder.Logging.ClearProviders();
+    var app = builder.Build();
+    var seed = app.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
+    var store = Store.Load(seed);
+    var soap = new SoapHandler(store);
+    app.MapPost("/services/Soap/u/{version}", soap.Handle);
+    app.MapPost("/services/Soap/u/{version}/{orgId}", soap.Handle);
+    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0");
+    return app;
+  }
+
+  // Starts the app in-process on url (http://127.0.0.1:0 picks a free port; read it from app.Urls).
+  public static WebApplication Start(string url)
+  {
+    var app = Build(new[] { "--urls", url });
+    app.StartAsync().GetAwaiter().GetResult();
+    return app;
+  }
+}
