@@ -75,6 +75,7 @@ public sealed class CmpCond : Cond
   public List<Token> Literals = new List<Token>();
   public List<object> Values = new List<object>();
   public SoqlQuery Sub;
+  public bool SubDone;
   public Regex Like;
 }
 
@@ -842,8 +843,11 @@ public static class Soql
       case "LIKE":
         return v != null && cmp.Like.IsMatch(FieldDef.Format(v, f));
       case "IN": case "NOT IN":
-        if (cmp.Sub != null && cmp.Values.Count == 0)
+        if (cmp.Sub != null && !cmp.SubDone)
+        {
+          cmp.SubDone = true;
           cmp.Values.AddRange(Execute(cmp.Sub, store, false).Select(r => Eval(cmp.Sub.Items[0].Expr, r, store)).Where(x => x != null).Distinct());
+        }
         bool found = v != null && cmp.Values.Any(x => x != null && Compare(v, x, f) == 0);
         return cmp.Op == "IN" ? found : v != null && !found;
       case "INCLUDES": case "EXCLUDES":
