@@ -10,14 +10,15 @@ public static class Program
   public static WebApplication Build(string[] args)
   {
     var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
-    builder.Logging.ClearProviders();
+    builder.Logging.SetMinimumLevel(LogLevel.Warning);
     var app = builder.Build();
     var seed = app.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
     var store = Store.Load(seed);
     var soap = new SoapHandler(store);
     app.MapPost("/services/Soap/u/{version}", soap.Handle);
     app.MapPost("/services/Soap/u/{version}/{orgId}", soap.Handle);
-    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0");
+    new BulkHandler(store, soap).Map(app);
+    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0, Bulk API v1 and v2, Analytics reports.");
     return app;
   }
 

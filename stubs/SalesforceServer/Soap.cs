@@ -107,13 +107,15 @@ public sealed class SoapHandler
       new XElement("detail", detail));
   }
 
-  static string Child(XElement e, string localName) =>
+  public static string Child(XElement e, string localName) =>
     e?.Elements().FirstOrDefault(c => c.Name.LocalName == localName)?.Value;
 
   static IEnumerable<XElement> Children(XElement e, string localName) =>
     e?.Elements().Where(c => c.Name.LocalName == localName) ?? Enumerable.Empty<XElement>();
 
   static bool IsNil(XElement e) => (string)e.Attribute(Xsi + "nil") is "true" or "1";
+
+  public bool ValidSession(string sid) => sid != null && store.Sessions.ContainsKey(sid);
 
   void CheckSession(XElement header)
   {
@@ -449,6 +451,21 @@ public sealed class SoapHandler
     return results;
   }
 
+  // One record of a bulk job: the same rules as the SOAP calls. Returns the error code and message, or nulls.
+  public (string Id, bool Created, string Code, string Message, string[] Fields) Apply(string op, ObjectDef o, XElement so, FieldDef ext)
+  {
+    string id = null;
+    bool created = false;
+    if (op is "delete" or "hardDelete")
+    {
+      id = Child(so, "Id");
+      var e = DeleteOne(id, op == "hardDelete", out var r);
+      return (r?.Id ?? id, false, e?.Code, e?.Message, e?.Fields);
+    }
+    var err = SaveOne(o, so, op == "insert" ? "create" : op, ext, ref id, ref created);
+    return (id, created, err?.Code, err?.Message, err?.Fields);
+  }
+
   SaveError SaveOne(ObjectDef o, XElement so, string op, FieldDef ext, ref string id, ref bool created)
   {
     var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -655,21 +672,32 @@ public sealed class SoapHandler
     var results = new List<XElement>();
     foreach (var givenId in ids)
     {
-      var err = FindForChange(null, givenId, out var r);
-      if (err == null && !r.Object.Deletable)
-        err = new SaveError { Code = "INSUFFICIENT_ACCESS_OR_READONLY", Message = "insufficient access rights on object id" };
-      if (err == null)
-      {
-        var now = store.Now();
-        r["IsDeleted"] = true;
-        r["LastModifiedDate"] = now;
-        r["LastModifiedById"] = store.UserId;
-        r["SystemModstamp"] = now;
-      }
+      var err = DeleteOne(givenId, false, out var r);
       results.Add(E("result", err == null ? null : ErrorsElement("errors", err),
         err == null ? E("id", r.Id) : Opt("id", Store.IsIdLike(givenId) ? Store.To18(givenId) : null), E("success", B(err == null))));
     }
     return results;
+  }
+
+  SaveError DeleteOne(string givenId, bool hard, out Rec r)
+  {
+    var err = FindForChange(null, givenId ?? "", out r);
+    if (err == null && !r.Object.Deletable)
+      err = new SaveError { Code = "INSUFFICIENT_ACCESS_OR_READONLY", Message = "insufficient access rights on object id" };
+    if (err != null)
+      return err;
+    if (hard)
+    {
+      r.Object.Records.Remove(r);
+      store.ById.Remove(r.Id);
+      return null;
+    }
+    var now = store.Now();
+    r["IsDeleted"] = true;
+    r["LastModifiedDate"] = now;
+    r["LastModifiedById"] = store.UserId;
+    r["SystemModstamp"] = now;
+    return null;
   }
 
   // ---------- replication ----------
