@@ -49,6 +49,14 @@ namespace Devart.Data.Internal.PartnerService
     {
     }
 
+    [XmlType(Namespace = "urn:fault.partner.soap.sforce.com")]
+    [Serializable()]
+    [DebuggerStepThrough()]
+    [DesignerCategory("code")]
+    public class LoginFault : ApiFault
+    {
+    }
+
     /// <summary>
     /// XmlInclude lists each subclass so the XmlSerializer can read a fault element whose xsi:type
     /// names a subclass into the right type; a new query fault subclass needs its own entry here,
