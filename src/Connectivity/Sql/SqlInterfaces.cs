@@ -18,10 +18,15 @@ namespace Devart.Connectivity.Sql
   }
 
   /// <summary>
-  /// The local SQL engine: runs statements that the service can't, over temporary tables.
+  /// The local SQL engine: runs statements that the service can't, over temporary tables that it
+  /// creates, fills (an insert run with BulkExecute) and drops; dropping a table that doesn't
+  /// exist is not an error. The dictionary names the service object behind each temp table.
   /// </summary>
   public interface IServiceCache
   {
+    ISqlOperation CreateOperation(Expressions.SqlNode statement);
+
+    ISqlOperation CreateOperation(Expressions.SqlNode statement, Dictionary<string, IMetadataObject> tables);
   }
 
   /// <summary>

@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Devart.Connectivity.Sql.Expressions;
+
+namespace Devart.Connectivity.Sql
+{
+  /// <summary>
+  /// The base of INSERT, UPDATE and DELETE. The constructor makes the remote operation through
+  /// CreateRemoteOperation. Literal values of the statement are turned into parameters first, so
+  /// the remote operation sees only parameters; their values are added to the parameters of each
+  /// execution.
+  /// </summary>
+  internal abstract class ModifyOperation<TService, TFormatter, TStatement> : ServiceOperation<TService>, ISqlOperation
+    where TService : ISqlConnectorService
+    where TFormatter : ParametersFormatter
+    where TStatement : SqlNode
+  {
+    private const string ValuePrefix = "__value";
+    private const string KeyPrefix = "__key";
+
+    private IOperation remoteOperation;
+    private readonly Parameters values = new Parameters();
+
+    protected ModifyOperation(TService service, TStatement statement)
+      : base(service)
+    {
+      if (statement == null)
+        throw new ArgumentNullException("statement");
+      Parametrize(statement);
+      remoteOperation = CreateRemoteOperation(statement);
+    }
+
+    protected abstract IOperation CreateRemoteOperation(TStatement statement);
+
+    /// <summary>
+    /// Whether the result of a RETURNING statement is one aggregated row rather than a row per
+    /// record.
+    /// </summary>
+    protected virtual bool IsAggregateRefreshResult
+    {
+      get { return false; }
+    }
+
+    private void Parametrize(SqlNode statement)
+    {
+      var update = statement as SqlUpdateStatementBase;
+      if (update != null)
+        for (int i = 0; i < update.Values.Count; i++)
+          update.Values[i] = OperationUtilities.Parametrize(update.Values[i], ValuePrefix + i, null, values);
+      SqlNode where = statement is SqlUpdate ? ((SqlUpdate)statement).Where : statement is SqlDelete ? ((SqlDelete)statement).Where : null;
+      ParametrizeWhere(where);
+    }
+
+    private void ParametrizeWhere(SqlNode node)
+    {
+      var binary = node as SqlBinary;
+      if (binary == null)
+        return;
+      if (binary.Operation == BinaryOperation.And)
+      {
+        ParametrizeWhere(binary.Left);
+        ParametrizeWhere(binary.Right);
+      }
+      else if (binary.Operation == BinaryOperation.Equals)
+      {
+        if (binary.Left is SqlColumn && binary.Right is SqlConstant)
+          binary.Right = OperationUtilities.Parametrize(binary.Right, KeyPrefix + values.Count, null, values);
+        else if (binary.Right is SqlColumn && binary.Left is SqlConstant)
+          binary.Left = OperationUtilities.Parametrize(binary.Left, KeyPrefix + values.Count, null, values);
+      }
+    }
+
+    public override IResultSet Execute(IParameters parameters = null)
+    {
+      return remoteOperation.Execute(OperationUtilities.Merge(parameters, values));
+    }
+
+    public IResultSet Execute(IParameters parameters, SqlOperationBehavior behavior)
+    {
+      return Execute(parameters);
+    }
+
+    public override IResultSet BulkExecute(IBulkParameters parameters)
+    {
+      return remoteOperation.BulkExecute((IBulkParameters)OperationUtilities.Merge(parameters, values) ?? parameters);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && remoteOperation != null)
+      {
+        remoteOperation.Dispose();
+        remoteOperation = null;
+      }
+      base.Dispose(disposing);
+    }
+
+    /// <summary>
+    /// Sends the statement to the service. The object is the statement's table; Fields are the
+    /// RETURNING columns; IdParams are the parameters that the WHERE clause compares the primary
+    /// key with. Each execution first makes the formatter (Query) through Prepare.
+    /// </summary>
+    internal abstract class RemoteOperationBase : OperationBase
+    {
+      protected RemoteOperationBase(TService service, TStatement statement)
+      {
+        this.Service = service;
+        this.Statement = statement;
+        var table = GetTable(statement);
+        this.MdObject = service.Metadata.GetObject(table.Name);
+        CheckSupported(statement, this.MdObject);
+
+        var update = statement as SqlUpdateStatementBase;
+        if (update != null && update.Returning != null)
+        {
+          var fields = new FieldInfoCollection();
+          foreach (var column in update.Returning.Columns)
+          {
+            if (column.IsStar)
+              foreach (var mdField in MdObject.Fields)
+                fields.Add(new FieldInfo(mdField) { Table = MdObject.Name });
+            else
+              fields.Add(OperationUtilities.DescribeField(MdObject, column));
+          }
+          fields.Lock();
+          this.Fields = fields;
+        }
+
+        SqlNode node = statement;
+        SqlNode where = node is SqlUpdate ? ((SqlUpdate)node).Where : node is SqlDelete ? ((SqlDelete)node).Where : null;
+        this.IdParams = new List<string>();
+        CollectIdParams(where);
+        if ((statement is SqlUpdate || statement is SqlDelete) && IdParams.Count == 0)
+          throw new NotSupportedException("UPDATE and DELETE need a WHERE clause that compares the primary key with a value or parameter.");
+      }
+
+      public TService Service { get; private set; }
+
+      protected TStatement Statement { get; private set; }
+
+      public IMetadataObject MdObject { get; private set; }
+
+      public FieldInfoCollection Fields { get; private set; }
+
+      public bool HasReturning
+      {
+        get { return Fields != null && Fields.Count > 0; }
+      }
+
+      /// <summary>
+      /// The RETURNING list is the primary key alone.
+      /// </summary>
+      public bool IsIdReturning
+      {
+        get
+        {
+          if (!HasReturning || Fields.Count != 1)
+            return false;
+          var mdField = MdObject.GetField(Fields[0].Name);
+          return mdField != null && mdField.Primary;
+        }
+      }
+
+      public List<string> IdParams { get; private set; }
+
+      public TFormatter Query { get; private set; }
+
+      protected abstract TFormatter Prepare(TStatement statement, IParameters parameters);
+
+      protected abstract IResultSet ExecuteRemote(IParameters parameters);
+
+      protected virtual IResultSet BulkExecuteRemote(IBulkParameters parameters)
+      {
+        return base.BulkExecute(parameters);
+      }
+
+      public override IResultSet Execute(IParameters parameters = null)
+      {
+        Query = Prepare(Statement, parameters);
+        return ExecuteRemote(parameters);
+      }
+
+      public override IResultSet BulkExecute(IBulkParameters parameters)
+      {
+        Query = Prepare(Statement, parameters);
+        return BulkExecuteRemote(parameters);
+      }
+
+      private static SqlTable GetTable(TStatement statement)
+      {
+        if (statement is SqlUpdateStatementBase)
+          return ((SqlUpdateStatementBase)(SqlNode)statement).Table;
+        if (statement is SqlDelete)
+          return ((SqlDelete)(SqlNode)statement).Table;
+        throw new NotSupportedException();
+      }
+
+      private static void CheckSupported(SqlNode statement, IMetadataObject mdObject)
+      {
+        string kind = null;
+        if (statement is SqlInsert && !mdObject.Createable)
+          kind = "INSERT";
+        else if (statement is SqlUpdate && !mdObject.Updateable)
+          kind = "UPDATE";
+        else if (statement is SqlDelete && !mdObject.Deletable)
+          kind = "DELETE";
+        if (kind != null)
+          throw new InvalidOperationException(string.Format("Table '{0}' does not support {1} statement.", mdObject.Name, kind));
+      }
+
+      private void CollectIdParams(SqlNode node)
+      {
+        var binary = node as SqlBinary;
+        if (binary == null)
+          return;
+        if (binary.Operation == BinaryOperation.And)
+        {
+          CollectIdParams(binary.Left);
+          CollectIdParams(binary.Right);
+          return;
+        }
+        if (binary.Operation != BinaryOperation.Equals)
+          return;
+        var column = (binary.Left as SqlColumn) ?? (binary.Right as SqlColumn);
+        var parameter = (binary.Right as SqlParameter) ?? (binary.Left as SqlParameter);
+        if (column == null || parameter == null || column.IsExpression)
+          return;
+        var mdField = MdObject.GetField(column.Name);
+        if (mdField != null && mdField.Primary)
+          IdParams.Add(parameter.Name);
+      }
+    }
+  }
+
+  internal abstract class InsertOperation<TService, TFormatter> : ModifyOperation<TService, TFormatter, SqlInsert>
+    where TService : ISqlConnectorService
+    where TFormatter : ParametersFormatter
+  {
+    protected InsertOperation(TService service, SqlInsert statement)
+      : base(service, statement)
+    {
+    }
+  }
+
+  internal abstract class UpdateOperation<TService, TFormatter> : ModifyOperation<TService, TFormatter, SqlUpdate>
+    where TService : ISqlConnectorService
+    where TFormatter : ParametersFormatter
+  {
+    protected UpdateOperation(TService service, SqlUpdate statement)
+      : base(service, statement)
+    {
+    }
+  }
+
+  internal abstract class DeleteOperation<TService, TFormatter> : ModifyOperation<TService, TFormatter, SqlDelete>
+    where TService : ISqlConnectorService
+    where TFormatter : ParametersFormatter
+  {
+    protected DeleteOperation(TService service, SqlDelete statement)
+      : base(service, statement)
+    {
+    }
+  }
+
+  /// <summary>
+  /// A procedure call. GetProcedureParameters declares the procedure's parameters (null: no such
+  /// procedure); the call must give every required one and no more than all. Literal arguments
+  /// become parameters of the declared types, so the remote operation reads every argument as a
+  /// parameter. SchemaOnly tells the remote operation that only the columns are asked for.
+  /// </summary>
+  internal abstract class ProcedureCallOperation<TService> : ServiceOperation<TService>, ISqlOperation
+    where TService : ISqlConnectorService
+  {
+    protected static readonly List<IMetadataProcedureParameter> emptyTypes = new List<IMetadataProcedureParameter>();
+
+    private const string ArgumentPrefix = "__arg";
+
+    private IOperation remoteOperation;
+    private readonly Parameters values = new Parameters();
+
+    protected ProcedureCallOperation(TService service, SqlStoredProcedure statement)
+      : base(service)
+    {
+      if (statement == null)
+        throw new ArgumentNullException("statement");
+      var declared = GetProcedureParameters(statement.Name);
+      if (declared == null)
+        throw new NotSupportedException(string.Format("Procedure '{0}' is not supported.", statement.Name));
+      int required = declared.Count(p => !p.Optional);
+      if (statement.Arguments.Count < required || statement.Arguments.Count > declared.Count)
+        throw new ArgumentException(string.Format("Procedure '{0}' takes {1} to {2} arguments; {3} given.", statement.Name, required, declared.Count, statement.Arguments.Count));
+      for (int i = 0; i < statement.Arguments.Count; i++)
+        statement.Arguments[i] = OperationUtilities.Parametrize(statement.Arguments[i], ArgumentPrefix + i, declared[i].DbType, values);
+      remoteOperation = CreateRemoteOperation(statement);
+    }
+
+    public bool SchemaOnly { get; private set; }
+
+    protected abstract List<IMetadataProcedureParameter> GetProcedureParameters(string name);
+
+    protected abstract IOperation CreateRemoteOperation(SqlStoredProcedure statement);
+
+    public override IResultSet Execute(IParameters parameters = null)
+    {
+      return Execute(parameters, SqlOperationBehavior.Default);
+    }
+
+    public IResultSet Execute(IParameters parameters, SqlOperationBehavior behavior)
+    {
+      SchemaOnly = behavior == SqlOperationBehavior.SchemaOnly;
+      OperationUtilities.PrepareParameters(parameters, Service.UtcDates);
+      return remoteOperation.Execute(OperationUtilities.Merge(parameters, values) ?? new Parameters());
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && remoteOperation != null)
+      {
+        remoteOperation.Dispose();
+        remoteOperation = null;
+      }
+      base.Dispose(disposing);
+    }
+  }
+}
