@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using System.Text;
 using Connectivity = Devart.Connectivity;
 using Common = Devart.Common;
+using Devart.Connectivity;
 using Devart.Data.Salesforce;
 
 namespace Devart.Data
