@@ -231,11 +231,13 @@ namespace Devart.Data.Salesforce
         if (record.ContainsKey(fi.Name))
           record[fi.Name] = null;
 
+      // Only the record's own fields are taken, not the Id and fields of a nested relationship.
+      int fieldDepth = xmlReader.Depth;
       while (xmlReader.Read())
       {
         if (xmlReader.NodeType == XmlNodeType.EndElement && xmlReader.LocalName == "records")
           break;
-        if (xmlReader.NodeType == XmlNodeType.Element)
+        if (xmlReader.NodeType == XmlNodeType.Element && xmlReader.Depth == fieldDepth)
         {
           string fieldName = xmlReader.LocalName;
           // An xsi:nil attribute marks an explicit null, which differs from an empty string.

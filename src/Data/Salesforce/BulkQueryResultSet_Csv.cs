@@ -211,7 +211,7 @@ namespace Devart.Data.Salesforce
     /// </summary>
     private void Init(ISalesforceService service, string sObject, string query)
     {
-      BulkJob job = service.CreateJob(sObject, BulkJobOperation.Query, null, true, null, false);
+      BulkJob job = service.CreateJob(sObject, BulkJobOperation.Query, null, true, null, true);
       BulkBatch firstBatch = null;
       try
       {
@@ -236,14 +236,13 @@ namespace Devart.Data.Salesforce
         throw new InvalidOperationException(message);
       }
 
-      // Only batches other than the first with processed records are queued, so the first batch is
-      // never queued here and the queue remains empty.
+      // Batches with processed records are queued.
       List<BulkBatch> batches = new List<BulkBatch>() { firstBatch };
       if (batches.Count > 0)
       {
         foreach (BulkBatch bulkBatch in batches)
         {
-          if (bulkBatch.ID != firstBatch.ID && bulkBatch.RecordsProcessed > 0)
+          if (bulkBatch.RecordsProcessed > 0)
             this.batches.Enqueue(bulkBatch);
         }
       }

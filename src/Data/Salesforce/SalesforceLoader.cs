@@ -411,7 +411,7 @@ internal sealed class SalesforceLoader : DbLoader
                 // Failed-record counts are summed from every job; only the error messages of
                 // failed jobs are collected.
                 failedRecords += job.Job.NumberRecordsFailed;
-                if ((state == JobV2State.Failed || state == JobV2State.Failed) && !String.IsNullOrEmpty(job.Job.ErrorMessage))
+                if ((state == JobV2State.Failed || state == JobV2State.Aborted) && !String.IsNullOrEmpty(job.Job.ErrorMessage))
                     errorMessage += (String.IsNullOrEmpty(errorMessage) ? "" : ", ") + job.Job.ErrorMessage;
             }
             
@@ -695,7 +695,7 @@ internal sealed class SalesforceLoader : DbLoader
                             this.failedRecords++;
                     }
                 }
-                else if (mode == SalesforceLoaderMode.Delete)
+                else if (mode == SalesforceLoaderMode.Delete || mode == SalesforceLoaderMode.HardDelete)
                 {
                     DeleteResult[] res = this.parent.service.Delete(s);
                     foreach (DeleteResult r in res)
