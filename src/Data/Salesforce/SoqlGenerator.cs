@@ -166,14 +166,14 @@ namespace Devart.Data.Salesforce
 				// or the casts throw.
 				SqlColumn col = (SqlColumn)expr.Argument;
 
-				// A LIKE on a base64Binary field is emitted as includes with the pattern's % signs
+				// A LIKE on a multi-select picklist field is emitted as includes with the pattern's % signs
 				// trimmed and backslashes and quotes escaped. Example: '%a'b%' becomes includes(
 				// 'a\'b').
 				bool needsIncludesInsteadOfLike = false;
 				if (mdObject.Name.Equals(col.TableName, StringComparison.OrdinalIgnoreCase))
-					needsIncludesInsteadOfLike = (mdObject.GetField(col.Name).NativeType == SoapDataType.base64Binary);
+					needsIncludesInsteadOfLike = (mdObject.GetField(col.Name).NativeType == (int)Devart.Data.Internal.PartnerService.fieldType.multipicklist);
 				else
-					needsIncludesInsteadOfLike = (mdObject.Metadata.GetObject(col.TableName).GetField(col.Name).NativeType == SoapDataType.base64Binary);
+					needsIncludesInsteadOfLike = (mdObject.Metadata.GetObject(col.TableName).GetField(col.Name).NativeType == (int)Devart.Data.Internal.PartnerService.fieldType.multipicklist);
 
 				if (needsIncludesInsteadOfLike)
 				{
