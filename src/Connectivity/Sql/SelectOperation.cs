@@ -606,7 +606,7 @@ namespace Devart.Connectivity.Sql
             }
 
             /// <summary>
-            /// COUNT is always Int64; AVG, MIN, MAX and SUM take the type of their argument column,
+            /// COUNT is always Int64, AVG Double; MIN, MAX and SUM take the type of their argument column,
             /// which must be a plain column.
             /// </summary>
             protected static DbType GetAggFuncDbType(IServiceMetadata metadata, SqlAggregateFunction func)
@@ -617,6 +617,8 @@ namespace Devart.Connectivity.Sql
                         return DbType.Int64;
 
                     case SqlAggregationType.Avg:
+                        return DbType.Double;
+
                     case SqlAggregationType.Min:
                     case SqlAggregationType.Max:
                     case SqlAggregationType.Sum:

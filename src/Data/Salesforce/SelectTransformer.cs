@@ -343,10 +343,9 @@ namespace Devart.Data.Salesforce
 				if (!hasNotConstantColumns)
 					return null;
 
-				// ORDER BY is dropped entirely, not rejected, once an aggregate has been seen.
-				// hasAgreggate is set while the select list is visited, which happens before this
-				// point.
-				if (expr.HasOrderBy && !hasAgreggate)
+				// ORDER BY is kept with aggregates too, so GROUP BY ... ORDER BY ... LIMIT picks the
+				// right groups.
+				if (expr.HasOrderBy)
 				{
 					inOrderByList = true;
 					for (int i = 0, count = expr.OrderBy.Count; i < count; i++)

@@ -91,7 +91,7 @@ namespace Devart.Data.Salesforce
 				{
 					SqlColumn item = expr.Columns[i];
           // Filter out duplicated columns to compose a valid SOQL query (SOQL does not allow duplication)
-          string mdFieldKey = (item.IsExpression ? item.Alias : GetFieldApiName(item));
+          string mdFieldKey = (item.IsExpression ? item.Alias ?? "#" + i : GetFieldApiName(item));
           if (!string.IsNullOrEmpty(item.OwnerAlias))
             mdFieldKey = item.OwnerAlias + "." + mdFieldKey;
           if (fieldsToSelect.Add(mdFieldKey))
