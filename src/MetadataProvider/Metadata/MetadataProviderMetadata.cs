@@ -1,0 +1,10 @@
+namespace Devart.MetadataProvider.Metadata
+{
+  /// <summary>
+  /// Connectivity/ConnectorServices.cs imports this namespace but uses none of its types; this
+  /// empty class only makes the namespace exist.
+  /// </summary>
+  internal static class MetadataProviderMetadata
+  {
+  }
+}
