@@ -191,7 +191,7 @@ namespace Devart.Data.Salesforce
 					// An inner join only keeps rows that have a related record, so the joined key
 					// column is required to be not null to keep those semantics once the join is
 					// flattened into a path.
-					if (join.JoinType == SqlJoinType.Inner)
+					if (join.JoinType == SqlJoinType.Inner || join.JoinType == SqlJoinType.Empty)
 					{
 						SqlColumn column = new SqlColumn();
 						column.Name = joinState.JoinedColumn;
