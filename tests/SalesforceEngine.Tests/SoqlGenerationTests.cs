@@ -21,6 +21,7 @@ namespace SalesforceEngine.Tests
     {
       internal SalesforceMetadata Metadata;
       internal readonly List<string> Queries = new List<string>();
+      internal sObject[] Records = new sObject[0];
 
       protected override object Invoke(MethodInfo method, object[] args)
       {
@@ -34,7 +35,7 @@ namespace SalesforceEngine.Tests
           case "Query":
           case "QueryAll":
             Queries.Add((method.Name == "QueryAll" ? "ALL " : "") + (string)args[0]);
-            return new QueryResult { done = true, records = new sObject[0] };
+            return new QueryResult { done = true, records = Records, size = Records.Length };
           default: throw new NotSupportedException(method.Name);
         }
       }
@@ -137,6 +138,40 @@ namespace SalesforceEngine.Tests
     {
       Assert.Equal("ALL SELECT Id FROM Account", Soql("SELECT Id FROM Account", queryAll: true));
       Assert.Equal("SELECT Name FROM Account ORDER BY Id ASC LIMIT 100000", Soql("SELECT Name FROM Account", optimize: true));
+    }
+
+    /// <summary>
+    /// Fields are read by position from the record's elements; a parent's fields sit inside its
+    /// element after its type and Id.
+    /// </summary>
+    [Fact]
+    public void RowsAreReadFromTheRecords()
+    {
+      ISalesforceService service;
+      var fake = CreateService(out service);
+      var doc = new System.Xml.XmlDocument();
+      doc.LoadXml("<r xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance'><LastName>Doe</LastName>" +
+        "<Account><type>Account</type><Id xsi:nil='true'/><Name>Acme</Name><Amount>1</Amount></Account><Probability xsi:nil='true'/></r>");
+      var elements = doc.DocumentElement.ChildNodes.OfType<System.Xml.XmlElement>().ToArray();
+      fake.Records = new[] { new sObject { type = "Contact", Any = elements.Take(2).ToArray() } };
+      using (var operation = new SalesforceSelectOperation(service, SqlUtils.ParseSql("SELECT c.LastName, a.Name AS Company FROM Contact c INNER JOIN Account a ON a.Id = c.AccountId"), true, false, false, false))
+      using (var rows = operation.Execute(null, SqlOperationBehavior.Default))
+      {
+        Assert.Equal(new[] { "LastName", "Company" }, Enumerable.Range(0, rows.FieldCount).Select(rows.GetName));
+        Assert.True(rows.Read());
+        Assert.Equal("Doe", rows.GetString(0));
+        Assert.Equal("Acme", rows.GetValue(1));
+        Assert.False(rows.Read());
+      }
+
+      doc.LoadXml("<r><StageName>Won</StageName><expr0>3</expr0><expr1>2.5</expr1></r>");
+      fake.Records = new[] { new sObject { type = "AggregateResult", Any = doc.DocumentElement.ChildNodes.OfType<System.Xml.XmlElement>().ToArray() } };
+      using (var operation = new SalesforceSelectOperation(service, SqlUtils.ParseSql("SELECT StageName, COUNT(Id), AVG(Probability) FROM Opportunity GROUP BY StageName"), true, false, false, false))
+      using (var rows = operation.Execute(null, SqlOperationBehavior.Default))
+      {
+        Assert.True(rows.Read());
+        Assert.Equal(new object[] { "Won", 3L, 2.5 }, new[] { rows.GetValue(0), rows.GetValue(1), rows.GetValue(2) });
+      }
     }
 
     [Theory]
