@@ -22,6 +22,7 @@ namespace SalesforceEngine.Tests
       internal SalesforceMetadata Metadata;
       internal readonly List<string> Queries = new List<string>();
       internal sObject[] Records = new sObject[0];
+      internal readonly List<object> Sent = new List<object>();
 
       protected override object Invoke(MethodInfo method, object[] args)
       {
@@ -30,12 +31,20 @@ namespace SalesforceEngine.Tests
           case "get_Metadata": return Metadata;
           case "get_UtcDates": return true;
           case "get_PreserveNames": return false;
+          case "get_IgnoreBlankValues": return false;
           case "DescribeGlobal": return Global();
           case "DescribeSOBject": return Describe((string)args[0]);
           case "Query":
           case "QueryAll":
             Queries.Add((method.Name == "QueryAll" ? "ALL " : "") + (string)args[0]);
             return new QueryResult { done = true, records = Records, size = Records.Length };
+          case "Create":
+          case "Update":
+            Sent.AddRange((sObject[])args[0]);
+            return ((sObject[])args[0]).Select((r, i) => "001000000000000AA" + i).ToArray();
+          case "Delete":
+            Sent.AddRange((string[])args[0]);
+            return ((string[])args[0]).Length;
           default: throw new NotSupportedException(method.Name);
         }
       }
@@ -79,7 +88,7 @@ namespace SalesforceEngine.Tests
       return new DescribeSObjectResult { name = name, fields = Objects[name] };
     }
 
-    private static FakeService CreateService(out ISalesforceService service)
+    internal static FakeService CreateService(out ISalesforceService service)
     {
       service = DispatchProxy.Create<ISalesforceService, FakeService>();
       var fake = (FakeService)(object)service;
