@@ -41,6 +41,16 @@ namespace SalesforceEngine.Tests
       Assert.Equal("006000000000001AAA", updated.Id);
       Assert.Equal("12.5", updated.Any.Single().InnerText);
 
+      // a WHERE clause of other fields: the keys come from a SELECT, then one batch goes out
+      fake.Sent.Clear();
+      var doc = new System.Xml.XmlDocument();
+      doc.LoadXml("<r><Id>006000000000002AAA</Id><Id>006000000000003AAA</Id></r>");
+      fake.Records = doc.DocumentElement.ChildNodes.OfType<System.Xml.XmlElement>().Select(e => new sObject { type = "Opportunity", Any = new[] { e } }).ToArray();
+      using (var update = new SalesforceUpdateOperation(service, (SqlUpdate)SqlUtils.Parse("UPDATE Opportunity SET Amount = @amount WHERE StageName = 'Won'"), null))
+        Assert.Equal(2, update.Execute(parameters).RecordsAffected);
+      Assert.Equal("SELECT Id FROM Opportunity WHERE StageName = 'Won'", fake.Queries.Last());
+      Assert.Equal(new[] { "006000000000002AAA", "006000000000003AAA" }, fake.Sent.Cast<sObject>().Select(r => r.Id));
+
       fake.Sent.Clear();
       using (var delete = new SalesforceDeleteOperation(service, (SqlDelete)SqlUtils.Parse("DELETE FROM Account WHERE Id = '001000000000009AAA'")))
         Assert.Equal(1, delete.Execute(null).RecordsAffected);

@@ -38,6 +38,8 @@ namespace SalesforceEngine.Tests
           case "QueryAll":
             Queries.Add((method.Name == "QueryAll" ? "ALL " : "") + (string)args[0]);
             return new QueryResult { done = true, records = Records, size = Records.Length };
+          case "CreateSqlOperation":
+            return new SalesforceSelectOperation((ISalesforceService)(object)this, (Devart.Connectivity.Sql.Expressions.SqlSelect)args[0], true, false, false, false);
           case "Create":
           case "Update":
             Sent.AddRange((sObject[])args[0]);

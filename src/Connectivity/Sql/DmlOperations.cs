@@ -10,7 +10,8 @@ namespace Devart.Connectivity.Sql
   /// The base of INSERT, UPDATE and DELETE. The constructor makes the remote operation through
   /// CreateRemoteOperation. Literal values of the statement are turned into parameters first, so
   /// the remote operation sees only parameters; their values are added to the parameters of each
-  /// execution.
+  /// execution. An UPDATE or DELETE whose WHERE clause does not give the primary key finds the
+  /// keys with a SELECT first, then changes those records as one bulk execution.
   /// </summary>
   internal abstract class ModifyOperation<TService, TFormatter, TStatement> : ServiceOperation<TService>, ISqlOperation
     where TService : ISqlConnectorService
@@ -19,8 +20,10 @@ namespace Devart.Connectivity.Sql
   {
     private const string ValuePrefix = "__value";
     private const string KeyPrefix = "__key";
+    private const string IdParameter = "__id";
 
     private IOperation remoteOperation;
+    private ISqlOperation keySelect;
     private readonly Parameters values = new Parameters();
 
     protected ModifyOperation(TService service, TStatement statement)
@@ -29,7 +32,52 @@ namespace Devart.Connectivity.Sql
       if (statement == null)
         throw new ArgumentNullException("statement");
       Parametrize(statement);
+      PrepareKeySelect(statement);
       remoteOperation = CreateRemoteOperation(statement);
+    }
+
+    /// <summary>
+    /// Without a key condition, the WHERE clause goes to a SELECT of the key, and the statement
+    /// takes the key from the parameter that the bulk execution fills record by record.
+    /// </summary>
+    private void PrepareKeySelect(TStatement statement)
+    {
+      SqlNode node = statement;
+      var update = node as SqlUpdate;
+      var delete = node as SqlDelete;
+      if (update == null && delete == null)
+        return;
+      var table = update != null ? update.Table : delete.Table;
+      var mdObject = Metadata.GetObject(table.Name);
+      var key = mdObject.Fields.FirstOrDefault(f => f.Primary);
+      SqlNode where = update != null ? update.Where : delete.Where;
+      if (key == null || HasKeyCondition(where, mdObject))
+        return;
+      var select = new SqlSelect { From = new SqlTable(table.Name), Where = where };
+      select.AddColumn(new SqlColumn { Name = key.Name });
+      keySelect = Service.CreateSqlOperation(select);
+      SqlNode keyCondition = new SqlBinary(BinaryOperation.Equals, new SqlColumn { Name = key.Name }, new SqlParameter(IdParameter, SqlDataType.String));
+      if (update != null)
+        update.Where = keyCondition;
+      else
+        delete.Where = keyCondition;
+    }
+
+    private static bool HasKeyCondition(SqlNode node, IMetadataObject mdObject)
+    {
+      var binary = node as SqlBinary;
+      if (binary == null)
+        return false;
+      if (binary.Operation == BinaryOperation.And)
+        return HasKeyCondition(binary.Left, mdObject) || HasKeyCondition(binary.Right, mdObject);
+      if (binary.Operation != BinaryOperation.Equals)
+        return false;
+      var column = (binary.Left as SqlColumn) ?? (binary.Right as SqlColumn);
+      var parameter = (binary.Right as SqlParameter) ?? (binary.Left as SqlParameter);
+      if (column == null || parameter == null || column.IsExpression)
+        return false;
+      var field = mdObject.GetField(column.Name);
+      return field != null && field.Primary;
     }
 
     protected abstract IOperation CreateRemoteOperation(TStatement statement);
@@ -74,7 +122,14 @@ namespace Devart.Connectivity.Sql
 
     public override IResultSet Execute(IParameters parameters = null)
     {
-      return remoteOperation.Execute(OperationUtilities.Merge(parameters, values));
+      var merged = OperationUtilities.Merge(parameters, values);
+      if (keySelect == null)
+        return remoteOperation.Execute(merged);
+      var ids = new List<string>();
+      using (var keys = keySelect.Execute(merged, SqlOperationBehavior.Default))
+        while (keys.Read())
+          ids.Add(keys.GetString(0));
+      return remoteOperation.BulkExecute(new KeyParameters(ids, merged));
     }
 
     public IResultSet Execute(IParameters parameters, SqlOperationBehavior behavior)
@@ -84,7 +139,76 @@ namespace Devart.Connectivity.Sql
 
     public override IResultSet BulkExecute(IBulkParameters parameters)
     {
+      if (keySelect != null)
+        return base.BulkExecute(parameters);
       return remoteOperation.BulkExecute((IBulkParameters)OperationUtilities.Merge(parameters, values) ?? parameters);
+    }
+
+    /// <summary>
+    /// One row per key: the key parameter first (DELETE reads it by position), then the
+    /// statement's parameters.
+    /// </summary>
+    private sealed class KeyParameters : IBulkParameters
+    {
+      private readonly List<string> ids;
+      private readonly IParameters inner;
+      private readonly Parameter key = new Parameter(IdParameter, DbType.String, null);
+      private int position = -1;
+
+      internal KeyParameters(List<string> ids, IParameters inner)
+      {
+        this.ids = ids;
+        this.inner = inner;
+      }
+
+      private int InnerCount
+      {
+        get { return inner != null ? inner.Count : 0; }
+      }
+
+      public int Count
+      {
+        get { return InnerCount + 1; }
+      }
+
+      public IParameter this[string name]
+      {
+        get { return string.Equals(name, IdParameter, StringComparison.OrdinalIgnoreCase) ? key : inner[name]; }
+      }
+
+      public IParameter this[int index]
+      {
+        get { return index == 0 ? key : inner[index - 1]; }
+      }
+
+      public int GetOrdinal(string name)
+      {
+        if (string.Equals(name, IdParameter, StringComparison.OrdinalIgnoreCase))
+          return 0;
+        int ordinal = inner != null ? inner.GetOrdinal(name) : -1;
+        return ordinal < 0 ? -1 : ordinal + 1;
+      }
+
+      public bool Next()
+      {
+        if (++position >= ids.Count)
+          return false;
+        key.Value = ids[position];
+        return true;
+      }
+
+      public IEnumerator<IParameter> GetEnumerator()
+      {
+        yield return key;
+        if (inner != null)
+          foreach (var parameter in inner)
+            yield return parameter;
+      }
+
+      System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+      {
+        return GetEnumerator();
+      }
     }
 
     protected override void Dispose(bool disposing)
@@ -93,6 +217,11 @@ namespace Devart.Connectivity.Sql
       {
         remoteOperation.Dispose();
         remoteOperation = null;
+      }
+      if (disposing && keySelect != null)
+      {
+        keySelect.Dispose();
+        keySelect = null;
       }
       base.Dispose(disposing);
     }

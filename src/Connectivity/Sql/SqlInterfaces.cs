@@ -39,5 +39,11 @@ namespace Devart.Connectivity.Sql
     IServiceMetadata Metadata { get; }
 
     bool UtcDates { get; }
+
+    /// <summary>
+    /// The operation for a statement with the session's own options (UPDATE and DELETE with a
+    /// WHERE clause of other fields find their records with a SELECT made so).
+    /// </summary>
+    ISqlOperation CreateSqlOperation(Expressions.SqlNode statement);
   }
 }

@@ -51,6 +51,11 @@ namespace Devart.Data.Salesforce
       }
     }
 
+    public ISqlOperation CreateSqlOperation(SqlNode statement)
+    {
+      return CreateSqlOperation(statement, false, false, false, false, null);
+    }
+
     private ISqlOperation CreateCustomOperation(SqlCustomStatement statement, bool includeDeleted)
     {
       throw new NotImplementedException("SOQL statements come with the service.");
