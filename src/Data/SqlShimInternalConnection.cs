@@ -36,22 +36,21 @@ namespace Devart.Data
     }
 
     /// <summary>
-    /// A metadata store needs the service to rebuild its metadata over it; no service offers that
-    /// yet, so none is supported.
+    /// The service rebuilds its metadata over a metadata store.
     /// </summary>
     public bool IsMetadataStoreSupported
     {
-      get { return false; }
+      get { return service is Devart.Data.Salesforce.SalesforceService; }
     }
 
     public void SetMetadataStore(IMetadataStore metadataStore)
     {
-      throw new NotImplementedException("The service does not take a metadata store yet.");
+      ((Devart.Data.Salesforce.SalesforceService)service).SetMetadataStore(metadataStore);
     }
 
     public void RefreshMetadata()
     {
-      throw new NotImplementedException("The service does not refresh its metadata yet.");
+      ((Devart.Data.Salesforce.SalesforceService)service).RefreshMetadata();
     }
 
     public override DataTable GetSchema(string collectionName, string[] restrictionValues)

@@ -23,8 +23,7 @@ namespace Devart.Data.Salesforce
 
     protected override IService CreateService(SqlShimConnectionOptions options)
     {
-      // The service class (SalesforceService) is not in the build yet.
-      throw new NotImplementedException("The Salesforce service is not available yet.");
+      return new SalesforceService((SalesforceConnectionOptions)options, SqlShimConnection.UserAgent);
     }
   }
 }

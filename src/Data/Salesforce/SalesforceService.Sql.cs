@@ -10,27 +10,11 @@ namespace Devart.Data.Salesforce
 {
   internal sealed partial class SalesforceService
   {
-    /// <summary>
-    /// The operation of a statement: selects and unions, DML, procedure calls, and native SOQL text.
-    /// </summary>
-    public ISqlOperation CreateSqlOperation(SqlNode statement, bool bypassCache, bool includeDeleted, bool optimizeQuery, bool bulkQuery, string assignmentRuleId)
+    private ISqlOperation CreateCustomOperation(SqlCustomStatement statement, bool includeDeleted)
     {
-      if (statement is SqlSelect)
-        return new SalesforceSelectOperation(this, (SqlSelect)statement, bypassCache, includeDeleted, optimizeQuery, bulkQuery);
-      if (statement is SqlUnion)
-        return new SalesforceSelectOperation(this, (SqlUnion)statement, bypassCache, includeDeleted, optimizeQuery, bulkQuery);
-      if (statement is SqlInsert)
-        return new SalesforceInsertOperation(this, (SqlInsert)statement, assignmentRuleId);
-      if (statement is SqlUpdate)
-        return new SalesforceUpdateOperation(this, (SqlUpdate)statement, assignmentRuleId);
-      if (statement is SqlDelete)
-        return new SalesforceDeleteOperation(this, (SqlDelete)statement);
-      if (statement is SqlStoredProcedure)
-        return new SalesforceCallOperation(this, (SqlStoredProcedure)statement, includeDeleted);
-      SqlCustomStatement custom = statement as SqlCustomStatement;
-      if (custom != null && string.Equals(custom.Kind, "soql", StringComparison.OrdinalIgnoreCase))
-        return new SoqlOperation(this, custom.Text, includeDeleted);
-      throw new NotSupportedException("The statement is not supported: " + statement.GetType().Name + ".");
+      if (!string.Equals(statement.Kind, "soql", StringComparison.OrdinalIgnoreCase))
+        throw new NotSupportedException(string.Format("The statement kind '{0}' is not supported.", statement.Kind));
+      return new SoqlOperation(this, statement.Text, includeDeleted);
     }
 
     partial void InitMetadata()

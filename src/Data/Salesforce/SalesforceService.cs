@@ -9,23 +9,10 @@ namespace Devart.Data.Salesforce
 {
   /// <summary>
   /// The Salesforce session. This part holds the dispatch of SQL statements to their operations;
-  /// the calls to the service come with the service over the SOAP client and throw
-  /// NotImplementedException until then.
+  /// the calls to the service are in SalesforceService.Soap.cs.
   /// </summary>
   internal partial class SalesforceService : ISalesforceService
   {
-    public IServiceCache Cache { get; protected set; }
-
-    public IServiceMetadata Metadata { get; protected set; }
-
-    public bool UtcDates { get; protected set; }
-
-    public bool PreserveNames { get; protected set; }
-
-    public bool IgnoreBlankValues { get; protected set; }
-
-    public int SendTimeout { protected get; set; }
-
     public ISqlOperation CreateSqlOperation(SqlNode statement, bool bypassCache, bool includeDeleted, bool optimizeQuery, bool bulkQuery, string assignmentRuleId)
     {
       if (statement == null)
@@ -55,52 +42,5 @@ namespace Devart.Data.Salesforce
     {
       return CreateSqlOperation(statement, false, false, false, false, null);
     }
-
-    private ISqlOperation CreateCustomOperation(SqlCustomStatement statement, bool includeDeleted)
-    {
-      throw new NotImplementedException("SOQL statements come with the service.");
-    }
-
-    public void Login() { throw new NotImplementedException(); }
-
-    public void Logout() { throw new NotImplementedException(); }
-
-    public void CreateHeaders(HeaderOptions options) { throw new NotImplementedException(); }
-
-    public UserInfo GetUserInfo() { throw new NotImplementedException(); }
-
-    public DescribeGlobalResult DescribeGlobal() { throw new NotImplementedException(); }
-
-    public DescribeSObjectResult DescribeSOBject(string apiName) { throw new NotImplementedException(); }
-
-    public QueryResult Query(string soql) { throw new NotImplementedException(); }
-
-    public QueryResult QueryAll(string soql) { throw new NotImplementedException(); }
-
-    public QueryResult QueryMore(string queryLocator) { throw new NotImplementedException(); }
-
-    public QueryResult Retrieve(string fieldList, string type, string[] ids) { throw new NotImplementedException(); }
-
-    public string[] Create(sObject[] records, string assignmentRuleId) { throw new NotImplementedException(); }
-
-    public string[] Update(sObject[] records, string assignmentRuleId) { throw new NotImplementedException(); }
-
-    public int Delete(string[] ids) { throw new NotImplementedException(); }
-
-    public SaveResult[] Create(string assignmentRuleId, sObject[] records) { throw new NotImplementedException(); }
-
-    public SaveResult[] Update(string assignmentRuleId, sObject[] records) { throw new NotImplementedException(); }
-
-    public UpsertResult[] Upsert(string externalIdField, string assignmentRuleId, sObject[] records) { throw new NotImplementedException(); }
-
-    public DeleteResult[] Delete(sObject[] records) { throw new NotImplementedException(); }
-
-    public string[] GetUpdated(string type, DateTime start, DateTime end, out DateTime latestDateCovered) { throw new NotImplementedException(); }
-
-    public string[] GetDeleted(string type, DateTime start, DateTime end, out DateTime latestDateCovered) { throw new NotImplementedException(); }
-
-    public JObject DescribeReportMetadata(string reportId) { throw new NotImplementedException(); }
-
-    public JObject RunReport(string reportId, string body) { throw new NotImplementedException(); }
   }
 }
