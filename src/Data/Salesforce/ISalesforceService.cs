@@ -12,7 +12,7 @@ namespace Devart.Data.Salesforce
   /// them. Calls that fail throw SalesforceException; a query timeout and an invalid query locator
   /// come as its InnerException (QueryTimeoutException, InvalidQueryLocatorException).
   /// </summary>
-  internal interface ISalesforceService : ISqlConnectorService, IService
+  internal partial interface ISalesforceService : ISqlConnectorService, IService
   {
     new IServiceCache Cache { get; }
 
