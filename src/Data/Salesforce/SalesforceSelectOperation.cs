@@ -79,11 +79,13 @@ namespace Devart.Data.Salesforce
       protected override IResultSet ExecuteRemote(IParameters parameters)
       {
         parameters = parameters ?? new Parameters();
-        // Until the Bulk API result sets are in the build, a query that could go through the
-        // Bulk API (BulkQueryAnalyzer.CanUseBulk) runs as a plain query; the rows are the same.
         if (owner.optimizeQuery && CanChunk(Statement, MdObject))
           return ExecuteChunked(parameters);
         var query = SoqlGenerator.Perform(MdObject, Statement, parameters);
+        // With bulkQuery a simple query runs as a Bulk API v1 query job (CSV results, read by
+        // position); the Bulk API has no queryAll job here, so that stays a plain query.
+        if (owner.bulkQuery && !owner.queryAll && BulkQueryAnalyzer.CanUseBulk(Statement, MdObject))
+          return new BulkQueryResultSet_Csv(Service, Fields, ((SalesforceMetadataObject)MdObject).ApiName, ((SoqlQuery)query).Format(parameters));
         return owner.CreateResultSet(Service, MdObject, Fields, query, parameters);
       }
 
