@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Text;
 using Devart.Common;
 using Devart.Common.LicenseSystem;
+using Devart.Connectivity;
 using System.ComponentModel;
 
 namespace Devart.Data.Salesforce
