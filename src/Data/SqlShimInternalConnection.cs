@@ -66,10 +66,7 @@ namespace Devart.Data
       }
       else
       {
-        IEnumerable<IMetadataObject> all = metadata as IEnumerable<IMetadataObject>;
-        if (all == null)
-          throw new NotImplementedException("The service metadata does not list its objects yet.");
-        objects.AddRange(all);
+        objects.AddRange(((ServiceMetadataBase)metadata).Objects);
       }
 
       DataTable table = new DataTable(collectionName);
