@@ -20,6 +20,7 @@ namespace Devart.Common
     private string sourceColumn = "";
     private DataRowVersion sourceVersion = DataRowVersion.Current;
     private bool sourceColumnNullMapping;
+    private object coercedValue;
 
     [DefaultValue("")]
     public override string ParameterName
@@ -31,7 +32,20 @@ namespace Devart.Common
     public override object Value
     {
       get { return value; }
-      set { this.value = value; }
+      set
+      {
+        this.value = value;
+        coercedValue = null;
+      }
+    }
+
+    /// <summary>
+    /// The value converted to the provider's type, kept until Value changes.
+    /// </summary>
+    protected object CoercedValue
+    {
+      get { return coercedValue; }
+      set { coercedValue = value; }
     }
 
     public override int Size

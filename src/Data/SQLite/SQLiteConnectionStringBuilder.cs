@@ -58,7 +58,7 @@ namespace Devart.Data.SQLite
     /// </example>
     /// <seealso cref="SQLiteConnection"/> 
     [System.Reflection.Obfuscation]
-    class SQLiteConnectionStringBuilder : Devart.Common.DbConnectionStringBuilder
+    partial class SQLiteConnectionStringBuilder : Devart.Common.DbConnectionStringBuilder
     {
         [System.Reflection.Obfuscation]
         private enum Keywords
