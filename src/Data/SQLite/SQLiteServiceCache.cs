@@ -193,29 +193,26 @@ namespace Devart.Data.SQLite
     private static FieldInfoCollection DescribeFields(SQLiteDataReader reader, Dictionary<string, IMetadataObject> tables)
     {
       var fields = new FieldInfoCollection();
-      DataTable schema = tables != null && tables.Count > 0 ? reader.GetSchemaTable() : null;
+      DataTable schema = reader.GetSchemaTable();
       for (int i = 0; i < reader.FieldCount; i++)
       {
         string name = reader.GetName(i);
+        string table = schema.Rows[i]["BaseTableName"] as string;
+        string column = schema.Rows[i]["BaseColumnName"] as string;
         FieldInfo field = null;
-        if (schema != null)
+        IMetadataObject mdObject;
+        if (tables != null && table != null && column != null && tables.TryGetValue(table, out mdObject) && mdObject.FieldExists(column))
         {
-          string table = schema.Rows[i]["BaseTableName"] as string;
-          string column = schema.Rows[i]["BaseColumnName"] as string;
-          IMetadataObject mdObject;
-          if (table != null && column != null && tables.TryGetValue(table, out mdObject) && mdObject.FieldExists(column))
-          {
-            field = new FieldInfo(mdObject.GetField(column));
-            if (field.Name != name)
-              field.Alias = name;
-          }
+          field = new FieldInfo(mdObject.GetField(column));
+          if (field.Name != name)
+            field.Alias = name;
         }
         if (field == null)
         {
           field = new FieldInfo();
           field.Name = name;
-          field.DbType = EngineDbType(reader, i);
-          field.IsExpression = true;
+          field.DbType = EngineDbType(reader, i, column != null);
+          field.IsExpression = column == null;
           field.IsReadOnly = true;
         }
         fields.Add(field);
@@ -224,29 +221,32 @@ namespace Devart.Data.SQLite
       return fields;
     }
 
-    private static DbType EngineDbType(SQLiteDataReader reader, int i)
+    /// <summary>
+    /// A table column has the type it was declared with.
+    /// </summary>
+    private static DbType EngineDbType(SQLiteDataReader reader, int i, bool tableColumn)
     {
-      switch ((reader.GetDataTypeName(i) ?? "").ToUpperInvariant())
-      {
-        case "INTEGER":
-          return DbType.Int64;
-        case "REAL":
-          return DbType.Double;
-        case "NUMERIC":
-          return DbType.Decimal;
-        case "BLOB":
-          return DbType.Binary;
-        case "TEXT":
-          return DbType.String;
-      }
-      // An expression has no declared type: the type of its value in the first row decides.
+      if (tableColumn)
+        switch ((reader.GetDataTypeName(i) ?? "").ToUpperInvariant())
+        {
+          case "INTEGER":
+            return DbType.Int64;
+          case "REAL":
+            return DbType.Double;
+          case "NUMERIC":
+            return DbType.Decimal;
+          case "BLOB":
+            return DbType.Binary;
+          case "TEXT":
+            return DbType.String;
+        }
+      // An expression has no declared type: the type of its value in the first row decides; with
+      // no row (or a NULL) the engine tells nothing, and the column is read as text.
       Type type = reader.GetFieldType(i);
       if (type == typeof(long))
         return DbType.Int64;
       if (type == typeof(double))
         return DbType.Double;
-      if (type == typeof(byte[]))
-        return DbType.Binary;
       return DbType.String;
     }
 
