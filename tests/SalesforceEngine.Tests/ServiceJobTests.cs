@@ -42,6 +42,17 @@ namespace SalesforceEngine.Tests
     }
 
     [Fact]
+    public void ComplexQueryRunsOnTheLocalEngine()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      using IDataReader reader = new SalesforceCommand("SELECT DISTINCT OwnerId FROM Account", connection).ExecuteReader();
+      int rows = 0;
+      while (reader.Read())
+        rows++;
+      Assert.Equal(2, rows);
+    }
+
+    [Fact]
     public void InsertReturnsTheNewId()
     {
       using SalesforceConnection connection = standIn.Open();

@@ -10,6 +10,7 @@ using System.Text;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql;
 using Devart.Data.Internal.PartnerService;
+using Devart.Data.SQLite;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Data.Salesforce
@@ -37,6 +38,7 @@ namespace Devart.Data.Salesforce
     private AssignmentRuleHeader assignmentRuleHeader;
 
     private IServiceMetadata metadata;
+    private SQLiteServiceCache cache;
     private IMetadataStore metadataStore;
 
     public SalesforceService(SalesforceConnectionOptions options, string userAgent)
@@ -48,9 +50,17 @@ namespace Devart.Data.Salesforce
       CreateHeaders(options.HeaderOptions);
     }
 
+    /// <summary>
+    /// The local SQL engine of the session, made on first use.
+    /// </summary>
     public IServiceCache Cache
     {
-      get { return null; }
+      get
+      {
+        if (cache == null)
+          cache = new SQLiteServiceCache();
+        return cache;
+      }
     }
 
     public IServiceMetadata Metadata
@@ -158,6 +168,9 @@ namespace Devart.Data.Salesforce
         client = null;
         sessionHeader = null;
         metadata = null;
+        if (cache != null)
+          cache.Dispose();
+        cache = null;
         if (http != null)
           http.Dispose();
         http = null;
