@@ -185,6 +185,25 @@ namespace SalesforceEngine.Tests
       }
     }
 
+    [Fact]
+    public void SoqlTextGoesAsItIs()
+    {
+      ISalesforceService service;
+      var fake = CreateService(out service);
+      var doc = new System.Xml.XmlDocument();
+      doc.LoadXml("<r><Amount>7.5</Amount><Account><type>Account</type><Id/><Name>Acme</Name></Account></r>");
+      fake.Records = new[] { new sObject { type = "Opportunity", Any = doc.DocumentElement.ChildNodes.OfType<System.Xml.XmlElement>().ToArray() } };
+      using (var operation = new SoqlStatementOperation(service, "SELECT Amount, Account.Name FROM Opportunity WHERE Amount > 5", true))
+      using (var rows = operation.Execute(null, SqlOperationBehavior.Default))
+      {
+        Assert.Equal("ALL SELECT Amount, Account.Name FROM Opportunity WHERE Amount > 5", fake.Queries.Single());
+        Assert.Equal(new[] { "Amount", "Account.Name" }, Enumerable.Range(0, rows.FieldCount).Select(rows.GetName));
+        Assert.True(rows.Read());
+        Assert.Equal(7.5, rows.GetValue(0));
+        Assert.Equal("Acme", rows.GetValue(1));
+      }
+    }
+
     [Theory]
     [InlineData("SELECT a.Name FROM Account a LEFT JOIN User u ON a.OwnerId = u.Id")]
     [InlineData("SELECT a.Name FROM Account a JOIN User u ON a.Name = u.Name")]

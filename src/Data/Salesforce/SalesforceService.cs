@@ -58,7 +58,9 @@ namespace Devart.Data.Salesforce
 
     private ISqlOperation CreateCustomOperation(SqlCustomStatement statement, bool includeDeleted)
     {
-      throw new NotImplementedException("SOQL statements come with the service.");
+      if (!string.Equals(statement.Kind, "soql", StringComparison.OrdinalIgnoreCase))
+        throw new NotSupportedException(string.Format("Statements of kind '{0}' are not supported.", statement.Kind));
+      return new SoqlStatementOperation(this, statement.Text, includeDeleted);
     }
 
     public void Login() { throw new NotImplementedException(); }
