@@ -118,7 +118,7 @@ namespace SalesforceEngine.Tests
     [InlineData("SELECT Name FROM Opportunity WHERE 100 < Amount", "SELECT Name FROM Opportunity WHERE (Amount != NULL) AND (Amount > 100)")]
     [InlineData("SELECT Name FROM Opportunity WHERE Probability BETWEEN 10 AND 20", "SELECT Name FROM Opportunity WHERE (Probability >= 10) AND (Probability <= 20)")]
     [InlineData("SELECT Name FROM Opportunity WHERE StageName IN ('Won', 'Lost') OR Name LIKE 'A%'", "SELECT Name FROM Opportunity WHERE (StageName IN ('Won', 'Lost')) OR (Name LIKE 'A%')")]
-    [InlineData("SELECT Name FROM Opportunity WHERE CloseDate >= '2024-01-31' ORDER BY Name DESC LIMIT 5", "SELECT Name FROM Opportunity WHERE (CloseDate != NULL) AND (CloseDate >= '2024-01-31') ORDER BY Name DESC NULLS LAST LIMIT 5")]
+    [InlineData("SELECT Name FROM Opportunity WHERE CloseDate >= '2024-01-31' ORDER BY Name DESC LIMIT 5", "SELECT Name FROM Opportunity WHERE (CloseDate != NULL) AND (CloseDate >= 2024-01-31) ORDER BY Name DESC NULLS LAST LIMIT 5")]
     // LIKE on a multi-select picklist becomes includes()
     [InlineData("SELECT Code FROM Project WHERE Tags LIKE '%red%'", "SELECT Code__c FROM Project__c WHERE Tags__c includes( 'red')")]
     // an inner join on a lookup becomes the relationship path, with the key required

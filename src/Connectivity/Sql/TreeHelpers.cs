@@ -192,7 +192,8 @@ namespace Devart.Connectivity.Sql
   /// <summary>
   /// Puts comparisons in the form that the service takes: a value, parameter or NULL on the left
   /// of a column or function moves to the right, and the operator is mirrored (5 &lt; Amount
-  /// becomes Amount &gt; 5).
+  /// becomes Amount &gt; 5); a string compared with a date, number or boolean column becomes a
+  /// value of that type when it reads as one ('2024-01-31' for a date column is that date).
   /// </summary>
   internal static class SelectNormalizer
   {
@@ -215,18 +216,86 @@ namespace Devart.Connectivity.Sql
           {
             case BinaryOperation.Equals:
             case BinaryOperation.NotEquals:
-              return new SqlBinary(result.Operation, result.Right, result.Left);
+              result = new SqlBinary(result.Operation, result.Right, result.Left);
+              break;
             case BinaryOperation.LessThan:
-              return new SqlBinary(BinaryOperation.GreaterThan, result.Right, result.Left);
+              result = new SqlBinary(BinaryOperation.GreaterThan, result.Right, result.Left);
+              break;
             case BinaryOperation.LessThanOrEquals:
-              return new SqlBinary(BinaryOperation.GreaterThanOrEquals, result.Right, result.Left);
+              result = new SqlBinary(BinaryOperation.GreaterThanOrEquals, result.Right, result.Left);
+              break;
             case BinaryOperation.GreaterThan:
-              return new SqlBinary(BinaryOperation.LessThan, result.Right, result.Left);
+              result = new SqlBinary(BinaryOperation.LessThan, result.Right, result.Left);
+              break;
             case BinaryOperation.GreaterThanOrEquals:
-              return new SqlBinary(BinaryOperation.LessThanOrEquals, result.Right, result.Left);
+              result = new SqlBinary(BinaryOperation.LessThanOrEquals, result.Right, result.Left);
+              break;
           }
         }
+        var column = result.Left as SqlColumn;
+        if (column != null && result.Operation >= BinaryOperation.Equals && result.Operation <= BinaryOperation.LessThanOrEquals)
+          result.Right = Coerce(column, result.Right);
         return result;
+      }
+
+      public override SqlNode VisitIn(SqlIn expr)
+      {
+        var result = (SqlIn)base.VisitIn(expr);
+        var column = result.Argument as SqlColumn;
+        if (column != null && result.Expressions != null)
+          for (int i = 0; i < result.Expressions.Count; i++)
+            result.Expressions[i] = Coerce(column, result.Expressions[i]);
+        return result;
+      }
+
+      public override SqlNode VisitBetween(SqlBetween expr)
+      {
+        var result = (SqlBetween)base.VisitBetween(expr);
+        var column = result.Argument as SqlColumn;
+        if (column != null)
+        {
+          result.Begin = Coerce(column, result.Begin);
+          result.End = Coerce(column, result.End);
+        }
+        return result;
+      }
+
+      private static SqlNode Coerce(SqlColumn column, SqlNode value)
+      {
+        var constant = value as SqlConstant;
+        if (column.IsExpression || constant == null || constant.ValueType != SqlDataType.String || !(constant.Value is string))
+          return value;
+        string text = ((string)constant.Value).Trim();
+        var invariant = System.Globalization.CultureInfo.InvariantCulture;
+        DateTime date;
+        double number;
+        bool flag;
+        switch (column.ColumnType)
+        {
+          case SqlDataType.Date:
+            if (DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.None, out date))
+              return new SqlConstant(date.Date, SqlDataType.Date);
+            break;
+          case SqlDataType.DateTime:
+            if (DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out date))
+              return new SqlConstant(date, SqlDataType.DateTime);
+            break;
+          case SqlDataType.Byte:
+          case SqlDataType.Int16:
+          case SqlDataType.Int32:
+          case SqlDataType.Int64:
+          case SqlDataType.Single:
+          case SqlDataType.Double:
+          case SqlDataType.Decimal:
+            if (double.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out number))
+              return new SqlConstant(number, SqlDataType.Double);
+            break;
+          case SqlDataType.Boolean:
+            if (bool.TryParse(text, out flag))
+              return new SqlConstant(flag, SqlDataType.Boolean);
+            break;
+        }
+        return value;
       }
     }
   }
