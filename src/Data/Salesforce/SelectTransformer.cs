@@ -191,7 +191,7 @@ namespace Devart.Data.Salesforce
 					// An inner join only keeps rows that have a related record, so the joined key
 					// column is required to be not null to keep those semantics once the join is
 					// flattened into a path.
-					if (join.JoinType == SqlJoinType.Inner)
+					if (join.JoinType == SqlJoinType.Inner || join.JoinType == SqlJoinType.Empty)
 					{
 						SqlColumn column = new SqlColumn();
 						column.Name = joinState.JoinedColumn;
@@ -343,10 +343,9 @@ namespace Devart.Data.Salesforce
 				if (!hasNotConstantColumns)
 					return null;
 
-				// ORDER BY is dropped entirely, not rejected, once an aggregate has been seen.
-				// hasAgreggate is set while the select list is visited, which happens before this
-				// point.
-				if (expr.HasOrderBy && !hasAgreggate)
+				// ORDER BY is kept with aggregates too, so GROUP BY ... ORDER BY ... LIMIT picks the
+				// right groups.
+				if (expr.HasOrderBy)
 				{
 					inOrderByList = true;
 					for (int i = 0, count = expr.OrderBy.Count; i < count; i++)
