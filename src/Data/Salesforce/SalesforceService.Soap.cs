@@ -17,7 +17,7 @@ namespace Devart.Data.Salesforce
 {
   /// <summary>
   /// The Salesforce session: the partner SOAP calls through SoapClient, the Analytics report REST
-  /// calls through HttpClient, and the SQL operations over them (SalesforceService.Sql.cs).
+  /// calls through HttpClient; the SQL operations over them are dispatched in SalesforceService.cs.
   /// </summary>
   internal sealed partial class SalesforceService : ISalesforceService
   {
@@ -520,7 +520,10 @@ namespace Devart.Data.Salesforce
       }
     }
 
-    partial void InitMetadata();
+    private void InitMetadata()
+    {
+      metadata = new SalesforceMetadata(this, metadataStore, options.SystemObjects);
+    }
 
     #endregion
   }

@@ -42,5 +42,12 @@ namespace Devart.Data.Salesforce
     {
       return CreateSqlOperation(statement, false, false, false, false, null);
     }
+
+    private ISqlOperation CreateCustomOperation(SqlCustomStatement statement, bool includeDeleted)
+    {
+      if (!string.Equals(statement.Kind, "soql", StringComparison.OrdinalIgnoreCase))
+        throw new NotSupportedException(string.Format("Statements of kind '{0}' are not supported.", statement.Kind));
+      return new SoqlStatementOperation(this, statement.Text, includeDeleted);
+    }
   }
 }
