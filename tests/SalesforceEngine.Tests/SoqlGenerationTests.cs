@@ -118,7 +118,7 @@ namespace SalesforceEngine.Tests
     [InlineData("SELECT Name FROM Opportunity WHERE 100 < Amount", "SELECT Name FROM Opportunity WHERE (Amount != NULL) AND (Amount > 100)")]
     [InlineData("SELECT Name FROM Opportunity WHERE Probability BETWEEN 10 AND 20", "SELECT Name FROM Opportunity WHERE (Probability >= 10) AND (Probability <= 20)")]
     [InlineData("SELECT Name FROM Opportunity WHERE StageName IN ('Won', 'Lost') OR Name LIKE 'A%'", "SELECT Name FROM Opportunity WHERE (StageName IN ('Won', 'Lost')) OR (Name LIKE 'A%')")]
-    [InlineData("SELECT Name FROM Opportunity WHERE CloseDate >= '2024-01-31' ORDER BY Name DESC LIMIT 5", "SELECT Name FROM Opportunity WHERE (CloseDate != NULL) AND (CloseDate >= '2024-01-31') ORDER BY Name DESC NULLS LAST LIMIT 5")]
+    [InlineData("SELECT Name FROM Opportunity WHERE CloseDate >= '2024-01-31' ORDER BY Name DESC LIMIT 5", "SELECT Name FROM Opportunity WHERE (CloseDate != NULL) AND (CloseDate >= 2024-01-31) ORDER BY Name DESC NULLS LAST LIMIT 5")]
     // LIKE on a multi-select picklist becomes includes()
     [InlineData("SELECT Code FROM Project WHERE Tags LIKE '%red%'", "SELECT Code__c FROM Project__c WHERE Tags__c includes( 'red')")]
     // an inner join on a lookup becomes the relationship path, with the key required
@@ -182,6 +182,25 @@ namespace SalesforceEngine.Tests
       {
         Assert.True(rows.Read());
         Assert.Equal(new object[] { "Won", 3L, 2.5 }, new[] { rows.GetValue(0), rows.GetValue(1), rows.GetValue(2) });
+      }
+    }
+
+    [Fact]
+    public void SoqlTextGoesAsItIs()
+    {
+      ISalesforceService service;
+      var fake = CreateService(out service);
+      var doc = new System.Xml.XmlDocument();
+      doc.LoadXml("<r><Amount>7.5</Amount><Account><type>Account</type><Id/><Name>Acme</Name></Account></r>");
+      fake.Records = new[] { new sObject { type = "Opportunity", Any = doc.DocumentElement.ChildNodes.OfType<System.Xml.XmlElement>().ToArray() } };
+      using (var operation = new SoqlStatementOperation(service, "SELECT Amount, Account.Name FROM Opportunity WHERE Amount > 5", true))
+      using (var rows = operation.Execute(null, SqlOperationBehavior.Default))
+      {
+        Assert.Equal("ALL SELECT Amount, Account.Name FROM Opportunity WHERE Amount > 5", fake.Queries.Single());
+        Assert.Equal(new[] { "Amount", "Account.Name" }, Enumerable.Range(0, rows.FieldCount).Select(rows.GetName));
+        Assert.True(rows.Read());
+        Assert.Equal(7.5, rows.GetValue(0));
+        Assert.Equal("Acme", rows.GetValue(1));
       }
     }
 

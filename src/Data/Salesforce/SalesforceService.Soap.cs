@@ -10,13 +10,14 @@ using System.Text;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql;
 using Devart.Data.Internal.PartnerService;
+using Devart.Data.SQLite;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Data.Salesforce
 {
   /// <summary>
   /// The Salesforce session: the partner SOAP calls through SoapClient, the Analytics report REST
-  /// calls through HttpClient, and the SQL operations over them (SalesforceService.Sql.cs).
+  /// calls through HttpClient; the SQL operations over them are dispatched in SalesforceService.cs.
   /// </summary>
   internal sealed partial class SalesforceService : ISalesforceService
   {
@@ -37,6 +38,7 @@ namespace Devart.Data.Salesforce
     private AssignmentRuleHeader assignmentRuleHeader;
 
     private IServiceMetadata metadata;
+    private SQLiteServiceCache cache;
     private IMetadataStore metadataStore;
 
     public SalesforceService(SalesforceConnectionOptions options, string userAgent)
@@ -48,9 +50,17 @@ namespace Devart.Data.Salesforce
       CreateHeaders(options.HeaderOptions);
     }
 
+    /// <summary>
+    /// The local SQL engine of the session, made on first use.
+    /// </summary>
     public IServiceCache Cache
     {
-      get { return null; }
+      get
+      {
+        if (cache == null)
+          cache = new SQLiteServiceCache();
+        return cache;
+      }
     }
 
     public IServiceMetadata Metadata
@@ -158,6 +168,9 @@ namespace Devart.Data.Salesforce
         client = null;
         sessionHeader = null;
         metadata = null;
+        if (cache != null)
+          cache.Dispose();
+        cache = null;
         if (http != null)
           http.Dispose();
         http = null;
@@ -507,7 +520,10 @@ namespace Devart.Data.Salesforce
       }
     }
 
-    partial void InitMetadata();
+    private void InitMetadata()
+    {
+      metadata = new SalesforceMetadata(this, metadataStore, options.SystemObjects);
+    }
 
     #endregion
   }
