@@ -13,7 +13,7 @@ namespace Devart.Common
     private DbConnection connection;
     private string tableName;
     private DbLoaderColumnCollection columns;
-    private int bufferSize;
+    protected int loaderBufferSize;
     protected bool isOpened;
 
     public DbConnection Connection
@@ -40,8 +40,8 @@ namespace Devart.Common
 
     public int BufferSize
     {
-      get { return bufferSize; }
-      set { bufferSize = value; }
+      get { return loaderBufferSize; }
+      set { loaderBufferSize = value; }
     }
 
     public abstract void Open();

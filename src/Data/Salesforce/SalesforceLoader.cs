@@ -1120,7 +1120,7 @@ internal sealed class SalesforceLoader : DbLoader
       CheckTableName();
       CheckConnection();
 
-      service = Connection.InternalConnection.Service;
+      service = (ISalesforceService)Connection.InternalConnection.Service;
       service.SendTimeout = Connection.ConnectionOptions.DefaultCommandTimeout;
 
       if (Columns.Count == 0)
@@ -1414,7 +1414,7 @@ internal sealed class SalesforceLoader : DbLoader
       CheckTableName();
       CheckConnection();
 
-      service = Connection.InternalConnection.Service;
+      service = (ISalesforceService)Connection.InternalConnection.Service;
 
       IMetadataObject md = GetTableInfo();
       SalesforceLoaderColumnCollection columns = Columns;
