@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Devart.Data;
+using Devart.Data.Salesforce;
+using Devart.Data.Salesforce.Bulk;
+using Xunit;
+
+namespace SalesforceEngine.Tests
+{
+  /// <summary>
+  /// The Bulk API and loader jobs against the stand-in: a bulk query, SalesforceLoader through
+  /// each batch API, DmlLoader.
+  /// </summary>
+  public class BulkTests : IClassFixture<StandInFixture>
+  {
+    private readonly StandInFixture standIn;
+
+    public BulkTests(StandInFixture standIn)
+    {
+      this.standIn = standIn;
+    }
+
+    private static string NameOf(SalesforceConnection connection, string id)
+    {
+      SalesforceCommand command = new SalesforceCommand("SELECT Name FROM Account WHERE Id = :id", connection);
+      command.Parameters.Add(new SalesforceParameter("id", id));
+      return (string)command.ExecuteScalar();
+    }
+
+    [Fact]
+    public void BulkQueryReadsEveryRow()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      SalesforceCommand command = new SalesforceCommand("SELECT Id, Name FROM Account WHERE Name = 'Globex' OR Name = 'Initech'", connection) { BulkQuery = true };
+      using SqlShimDataReader reader = (SqlShimDataReader)command.ExecuteReader();
+      // The rows come from a Bulk API query job, not from the SOAP query.
+      Assert.IsType<BulkQueryResultSet_Csv>(typeof(SqlShimDataReader).GetField("resultSet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reader));
+      List<string> names = new List<string>();
+      while (reader.Read())
+        names.Add(reader.GetString(1));
+      Assert.Equal(new[] { "Globex", "Initech" }, names.OrderBy(n => n));
+    }
+
+    [Theory]
+    [InlineData("BulkV1")]
+    [InlineData("BulkV2")]
+    [InlineData("Soap")]
+    public void LoaderInsertsAndReportsIds(string batchApi)
+    {
+      SalesforceLoaderBatchApi api = Enum.Parse<SalesforceLoaderBatchApi>(batchApi);
+      using SalesforceConnection connection = standIn.Open();
+      string[] names = { api + " one", api + " two" };
+      SalesforceLoader loader = new SalesforceLoader("Account", connection) { BatchApi = api };
+      loader.Columns.Add("Name", SalesforceType.String);
+      loader.Open();
+      foreach (string name in names)
+      {
+        loader.SetValue(0, name);
+        loader.NextRow();
+      }
+      loader.Close();
+      SalesforceLoaderResult[] results = loader.GetResults();
+      Assert.All(results, r => Assert.True(r.Success, r.ErrorText));
+      Assert.Equal(names, results.Select(r => NameOf(connection, r.Id)));
+    }
+
+    // SOAP has no hard delete: the rows are deleted, not dropped (slip 4).
+    [Fact]
+    public void SoapLoaderHardDeleteDeletesRows()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      SalesforceCommand insert = new SalesforceCommand("INSERT INTO Account (Name) VALUES ('To hard delete') RETURNING Id", connection);
+      string id = (string)insert.ExecuteScalar();
+      SalesforceLoader loader = new SalesforceLoader("Account", connection, false) { Mode = SalesforceLoaderMode.HardDelete };
+      loader.Columns.Add("Id", SalesforceType.String);
+      loader.Open();
+      loader.SetValue(0, id);
+      loader.NextRow();
+      loader.Close();
+      Assert.True(loader.GetResults().Single().Success);
+      Assert.Null(NameOf(connection, id));
+    }
+
+    [Fact]
+    public void DmlLoaderInsertsAndReportsIds()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      DmlLoader loader = new DmlLoader("Account", LoaderMode.Insert, connection);
+      loader.Columns.Add(new SqlShimLoaderColumn("Name", DbType.String));
+      loader.Open();
+      loader.SetValue(0, "Dml loaded");
+      loader.NextRow();
+      loader.Close();
+      LoaderResult result = loader.GetResults().Single();
+      Assert.True(result.Success, result.ErrorText);
+      Assert.Equal("Dml loaded", NameOf(connection, (string)result.Id));
+    }
+
+    // The Bulk API v2 takes line ends and delimiters in upper case (slip 10).
+    [Fact]
+    public void JobV2BodyUsesTheWireNames()
+    {
+      string body = new JobV2Builder("Account", BulkV2Operation.HardDelete).Format();
+      Assert.Contains("\"operation\": \"hardDelete\"", body);
+      Assert.Contains("\"lineEnding\": \"CRLF\"", body);
+      Assert.Contains("\"columnDelimiter\": \"COMMA\"", body);
+    }
+  }
+}
