@@ -98,6 +98,15 @@ namespace SalesforceEngine.Tests
     }
 
     [Fact]
+    public void ReportRunsThroughRest()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      using IDataReader reader = new SalesforceCommand("CALL runreport('00ODn0000aRep01')", connection).ExecuteReader();
+      Assert.True(reader.Read());
+      Assert.Equal(5, reader.FieldCount);
+    }
+
+    [Fact]
     public void SchemaListsTablesAndColumns()
     {
       using SalesforceConnection connection = standIn.Open();

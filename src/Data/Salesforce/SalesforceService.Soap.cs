@@ -93,8 +93,6 @@ namespace Devart.Data.Salesforce
         timeout = TimeSpan.FromSeconds(value);
         if (client != null)
           client.InnerChannel.OperationTimeout = timeout;
-        if (http != null && value > 0)
-          http.Timeout = timeout;
       }
     }
 
@@ -451,7 +449,8 @@ namespace Devart.Data.Salesforce
           if (!string.IsNullOrEmpty(options.ProxyUser))
             handler.Proxy.Credentials = new NetworkCredential(options.ProxyUser, options.ProxyPassword);
         }
-        http = new HttpClient(handler) { Timeout = timeout };
+        // Each request gets the current timeout through its cancellation token.
+        http = new HttpClient(handler) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
       }
       if (authorize)
       {
@@ -460,7 +459,8 @@ namespace Devart.Data.Salesforce
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", sessionHeader.sessionId);
       }
       request.Headers.TryAddWithoutValidation("User-Agent", userAgent);
-      using (HttpResponseMessage response = http.SendAsync(request).GetAwaiter().GetResult())
+      using (System.Threading.CancellationTokenSource cancel = new System.Threading.CancellationTokenSource(timeout))
+      using (HttpResponseMessage response = http.SendAsync(request, cancel.Token).GetAwaiter().GetResult())
       {
         string text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
         if (response.IsSuccessStatusCode)
