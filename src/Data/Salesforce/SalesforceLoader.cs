@@ -223,7 +223,7 @@ internal sealed class SalesforceLoader : DbLoader
                 var batch = batches[i].Batch;
                 var state = batch.State;
                 if (state != BulkBatchState.Completed && state != BulkBatchState.Failed)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidBatch));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidBatch));
             }
 
             SalesforceLoaderResult[] results = new SalesforceLoaderResult[parent.rowsTotal];
@@ -425,7 +425,7 @@ internal sealed class SalesforceLoader : DbLoader
             {
                 if (jobs[i].Job.State != JobV2State.JobComplete && jobs[i].Job.State != JobV2State.Failed &&
                     jobs[i].Job.State != JobV2State.Aborted)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidBatch));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidBatch));
             }
 
             SalesforceLoaderResult[] results = new SalesforceLoaderResult[parent.rowsTotal];
@@ -1051,7 +1051,7 @@ internal sealed class SalesforceLoader : DbLoader
             if (value != BufferSize)
             {
                 if (value > MaxBufferSize || value < 1)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_InvalidBufferSize));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderInvalidBufferSize));
                 base.BufferSize = value;
             }
         }
@@ -1171,7 +1171,7 @@ internal sealed class SalesforceLoader : DbLoader
           // A reference column must point to a field that can be used for lookups, or the service
           // cannot resolve the parent record.
           if ((refField.ProviderFlags & (int)SalesforceFlags.Api_Lookup) != (int)SalesforceFlags.Api_Lookup)
-            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotLookupId, column.Name));
+            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotLookupId, column.Name));
 
           IMetadataRelation mdRelation = null;
           foreach (IMetadataRelation relation in mdObject.ParentRelations)
@@ -1184,7 +1184,7 @@ internal sealed class SalesforceLoader : DbLoader
           }
 
           if (mdRelation == null)
-            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotFKColumn, column.Name));
+            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotFKColumn, column.Name));
 
           fields[i] = new FieldHandle(mdField.Name, mdRelation.Name, refField.GetSfType(), mdRef.Name, refField.Name,
             (mdField.ProviderFlags & (int)SalesforceFlags.Api_PolyLookup) == (int)SalesforceFlags.Api_PolyLookup);
@@ -1198,9 +1198,9 @@ internal sealed class SalesforceLoader : DbLoader
       if (mode == SalesforceLoaderMode.Upsert)
       {
         if (mdExternalId == null)
-          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_MarkColumnAsExternalId));
+          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderMarkColumnAsExternalId));
         if ((mdExternalId.ProviderFlags & (int)SalesforceFlags.Api_IdLookup) != (int)SalesforceFlags.Api_IdLookup)
-          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotExternalId, mdExternalId.Name));
+          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotExternalId, mdExternalId.Name));
       }
 
 	  var assignmentId = this.assignmentRuleId;
@@ -1235,7 +1235,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_OpenFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderOpenFailed, e.Message), e);
       }
     }
 
@@ -1279,7 +1279,7 @@ internal sealed class SalesforceLoader : DbLoader
       catch (Exception e)
       {
         if (e is SalesforceLoaderException) throw;
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_CloseFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderCloseFailed, e.Message), e);
       }
     }
 
@@ -1299,9 +1299,9 @@ internal sealed class SalesforceLoader : DbLoader
     public SalesforceLoaderResult[] GetResults()
     {
       if (service == null)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidState));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidState));
       if (isOpened)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_CallingMethod, "GetResults"));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderCallingMethod, "GetResults"));
 
       // With no rows written there are no batches to query, so an empty array is returned without
       // calling the service.
@@ -1314,7 +1314,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsFailed, e.Message), e);
       }
     }
 
@@ -1384,7 +1384,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_NextRowFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderNextRowFailed, e.Message), e);
       }
     }
 
@@ -1446,7 +1446,7 @@ internal sealed class SalesforceLoader : DbLoader
     private void EnsureClosed(string propName)
     {
       if(isOpened)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ChangingProperty, propName));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderChangingProperty, propName));
     }
     
     private static SalesforceType TypeToSfType(Type t)

@@ -7,7 +7,7 @@ namespace Devart.Data.Salesforce
 	/// <summary>
 	/// Looks up message templates by key; the constants below are the keys.
 	/// </summary>
-	internal partial class SalesforceRes
+	internal class SalesforceRes
 	{
 		private static ResourceManager strings;
 
