@@ -27,6 +27,7 @@ namespace Devart.Connectivity
       this.Scale = field.Scale;
       this.AllowDBNull = field.Nullable;
       this.IsReadOnly = !field.Createable && !field.Updateable;
+      this.IsKey = field.Primary;
     }
 
     public string Name { get; set; }
@@ -50,6 +51,11 @@ namespace Devart.Connectivity
     public bool IsExpression { get; set; }
 
     public bool IsConstant { get; set; }
+
+    /// <summary>
+    /// The object's primary key: command builders key their UPDATE and DELETE on it.
+    /// </summary>
+    public bool IsKey { get; set; }
 
     /// <summary>
     /// The value of a constant column.

@@ -194,6 +194,8 @@ namespace Devart.Data
           row["ProviderType"] = (int)field.DbType;
           row["AllowDBNull"] = field.AllowDBNull;
           row["IsReadOnly"] = field.IsReadOnly;
+          row["IsKey"] = field.IsKey;
+          row["IsUnique"] = field.IsKey;
           row["IsExpression"] = field.IsExpression;
           row["IsAliased"] = !string.IsNullOrEmpty(field.Alias) && field.Alias != field.Name;
           row["BaseTableName"] = (object)field.Table ?? DBNull.Value;
