@@ -349,7 +349,8 @@ namespace Devart.Connectivity.Sql
         string temp = Replace(result.TableName);
         if (temp != null)
         {
-          if (string.IsNullOrEmpty(result.OwnerAlias) && !result.IsExpression)
+          // A star stays unqualified: COUNT(t.*) is no SQL.
+          if (string.IsNullOrEmpty(result.OwnerAlias) && !result.IsExpression && !result.IsStar)
             result.OwnerAlias = result.TableName;
           result.TableName = temp;
         }
