@@ -89,7 +89,7 @@ internal sealed class SalesforceLoader : DbLoader
         {
             this.parent = parent;
             this.batches = new List<BatchInfo>();
-            this.job = parent.service.CreateJob(parent.mdObject.Name, ModeToOperation(parent.mode), (parent.mdExternalId != null) ? parent.mdExternalId.Name : null,
+            this.job = parent.service.CreateJob(((SalesforceMetadataObject)parent.mdObject).ApiName, ModeToOperation(parent.mode), (parent.mdExternalId != null) ? ((SalesforceMetadataField)parent.mdExternalId).ApiName : null,
                 parent.parallelBatchProcessing, assignmentRuleId, false);
         }
 
@@ -297,10 +297,10 @@ internal sealed class SalesforceLoader : DbLoader
         {
             this.parent = parent;
             this.jobs = new List<JobState>();
-            JobV2Builder jobBuilder = new JobV2Builder(parent.mdObject.Name, ModeToV2Operation(parent.mode));
+            JobV2Builder jobBuilder = new JobV2Builder(((SalesforceMetadataObject)parent.mdObject).ApiName, ModeToV2Operation(parent.mode));
             jobBuilder.ColumnDelimiter = CsvColumnDelimiter.Comma;
             jobBuilder.LineEnding = CsvLineEnding.CrLf;
-            jobBuilder.ExternalIdFieldName = parent.mdExternalId != null ? parent.mdExternalId.Name : null;
+            jobBuilder.ExternalIdFieldName = parent.mdExternalId != null ? ((SalesforceMetadataField)parent.mdExternalId).ApiName : null;
             jobBuilder.AssignmentRuleId = !String.IsNullOrEmpty(assignmentRuleId) ? assignmentRuleId : null;
             jobBody = jobBuilder.Format();
 
@@ -638,7 +638,7 @@ internal sealed class SalesforceLoader : DbLoader
 	            }
 
 	            sObject s = new sObject();
-	            s.type = parent.mdObject.Name;
+	            s.type = ((SalesforceMetadataObject)parent.mdObject).ApiName;
 	            s.Id = id;
 	            if (fields != null)
 		            s.Any = fields.ToArray();
@@ -684,7 +684,7 @@ internal sealed class SalesforceLoader : DbLoader
                 }
                 else if (mode == SalesforceLoaderMode.Upsert)
                 {
-                    UpsertResult[] res = this.parent.service.Upsert(this.parent.mdExternalId.Name, assignmentRuleId, s);
+                    UpsertResult[] res = this.parent.service.Upsert(((SalesforceMetadataField)this.parent.mdExternalId).ApiName, assignmentRuleId, s);
                     foreach (UpsertResult r in res)
                     {
                         SalesforceLoaderResult result = new SalesforceLoaderResult { Id = r.id, Success = r.success };
@@ -1186,12 +1186,12 @@ internal sealed class SalesforceLoader : DbLoader
           if (mdRelation == null)
             throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotFKColumn, column.Name));
 
-          fields[i] = new FieldHandle(mdField.Name, mdRelation.Name, refField.GetSfType(), mdRef.Name, refField.Name,
+          fields[i] = new FieldHandle(((SalesforceMetadataField)mdField).ApiName, mdRelation.Name, refField.GetSfType(), ((SalesforceMetadataObject)mdRef).ApiName, ((SalesforceMetadataField)refField).ApiName,
             (mdField.ProviderFlags & (int)SalesforceFlags.Api_PolyLookup) == (int)SalesforceFlags.Api_PolyLookup);
         }
         else
         {
-          fields[i] = new FieldHandle(mdField.Name, mdField.GetSfType(), mdField.Primary, mdField.MultiEnum, isExternalId);
+          fields[i] = new FieldHandle(((SalesforceMetadataField)mdField).ApiName, mdField.GetSfType(), mdField.Primary, mdField.MultiEnum, isExternalId);
         }
       }
 
@@ -1395,13 +1395,13 @@ internal sealed class SalesforceLoader : DbLoader
       
       // A null for a field that is neither nullable nor required is dropped, so the field is
       // simply not sent.
-      if ((value == null || value == System.DBNull.Value) && !mdObject.GetField(fields[i].Name).Nullable && !mdObject.GetField(fields[i].Name).Required)
+      if ((value == null || value == System.DBNull.Value) && !mdObject.GetField(Columns[i].Name).Nullable && !mdObject.GetField(Columns[i].Name).Required)
         return;
       // In update mode, values for non-updateable fields are dropped, except the primary key,
       // which identifies the row.
-      if (Mode== SalesforceLoaderMode.Update && !mdObject.GetField(fields[i].Name).Updateable && !mdObject.GetField(fields[i].Name).Primary)
+      if (Mode== SalesforceLoaderMode.Update && !mdObject.GetField(Columns[i].Name).Updateable && !mdObject.GetField(Columns[i].Name).Primary)
           return;
-      if (CheckIrregularBehavior(mdObject.GetField(fields[i].Name), value))
+      if (CheckIrregularBehavior(mdObject.GetField(Columns[i].Name), value))
         return;
 
       row[i].Value = value;
