@@ -26,11 +26,12 @@ namespace SalesforceEngine.Tests
     }
 
     /// <summary>
-    /// A connection opened through the internal open path behind the licence check.
+    /// A connection opened through the internal open path behind the licence check, with more
+    /// connection-string options if given.
     /// </summary>
-    internal SalesforceConnection Open()
+    internal SalesforceConnection Open(string options = null)
     {
-      SalesforceConnection connection = new SalesforceConnection(ConnectionString);
+      SalesforceConnection connection = new SalesforceConnection(ConnectionString + ";" + options);
       connection.OpenInternal();
       return connection;
     }
