@@ -128,6 +128,7 @@ namespace SalesforceEngine.Tests
     [InlineData("SELECT c.LastName, a.Name FROM Contact c JOIN Account a ON c.AccountId = a.Id", "Coyote|Acme Corporation;Runner|Acme Corporation;Scorpio|Globex", false)]
     [InlineData("SELECT a.Name, c.LastName FROM Account a LEFT JOIN Contact c ON c.AccountId = a.Id AND c.Title = 'CEO'", "Acme Corporation|Runner;Globex|;Initech|;Umbrella Farms|", true)]
     [InlineData("SELECT Name FROM Account WHERE Industry = 'Energy' UNION SELECT LastName FROM Contact WHERE Title = 'CEO'", "Globex;Runner", true)]
+    [InlineData("SELECT Industry, COUNT(Id) FROM Account GROUP BY Industry ORDER BY Industry", "Agriculture|1;Energy|1;Technology|2", false)]
     [InlineData("SELECT Industry, COUNT(*) FROM Account GROUP BY Industry HAVING COUNT(*) > 1 OR Industry = 'Energy' ORDER BY Industry DESC", "Technology|2;Energy|1", true)]
     public void QueryRunsWhereItCan(string sql, string rows, bool local)
     {
