@@ -89,7 +89,7 @@ internal sealed class SalesforceLoader : DbLoader
         {
             this.parent = parent;
             this.batches = new List<BatchInfo>();
-            this.job = parent.service.CreateJob(parent.mdObject.Name, ModeToOperation(parent.mode), (parent.mdExternalId != null) ? parent.mdExternalId.Name : null,
+            this.job = parent.service.CreateJob(((SalesforceMetadataObject)parent.mdObject).ApiName, ModeToOperation(parent.mode), (parent.mdExternalId != null) ? ((SalesforceMetadataField)parent.mdExternalId).ApiName : null,
                 parent.parallelBatchProcessing, assignmentRuleId, false);
         }
 
@@ -223,7 +223,7 @@ internal sealed class SalesforceLoader : DbLoader
                 var batch = batches[i].Batch;
                 var state = batch.State;
                 if (state != BulkBatchState.Completed && state != BulkBatchState.Failed)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidBatch));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidBatch));
             }
 
             SalesforceLoaderResult[] results = new SalesforceLoaderResult[parent.rowsTotal];
@@ -297,10 +297,10 @@ internal sealed class SalesforceLoader : DbLoader
         {
             this.parent = parent;
             this.jobs = new List<JobState>();
-            JobV2Builder jobBuilder = new JobV2Builder(parent.mdObject.Name, ModeToV2Operation(parent.mode));
+            JobV2Builder jobBuilder = new JobV2Builder(((SalesforceMetadataObject)parent.mdObject).ApiName, ModeToV2Operation(parent.mode));
             jobBuilder.ColumnDelimiter = CsvColumnDelimiter.Comma;
             jobBuilder.LineEnding = CsvLineEnding.CrLf;
-            jobBuilder.ExternalIdFieldName = parent.mdExternalId != null ? parent.mdExternalId.Name : null;
+            jobBuilder.ExternalIdFieldName = parent.mdExternalId != null ? ((SalesforceMetadataField)parent.mdExternalId).ApiName : null;
             jobBuilder.AssignmentRuleId = !String.IsNullOrEmpty(assignmentRuleId) ? assignmentRuleId : null;
             jobBody = jobBuilder.Format();
 
@@ -411,7 +411,7 @@ internal sealed class SalesforceLoader : DbLoader
                 // Failed-record counts are summed from every job; only the error messages of
                 // failed jobs are collected.
                 failedRecords += job.Job.NumberRecordsFailed;
-                if ((state == JobV2State.Failed || state == JobV2State.Failed) && !String.IsNullOrEmpty(job.Job.ErrorMessage))
+                if ((state == JobV2State.Failed || state == JobV2State.Aborted) && !String.IsNullOrEmpty(job.Job.ErrorMessage))
                     errorMessage += (String.IsNullOrEmpty(errorMessage) ? "" : ", ") + job.Job.ErrorMessage;
             }
             
@@ -425,7 +425,7 @@ internal sealed class SalesforceLoader : DbLoader
             {
                 if (jobs[i].Job.State != JobV2State.JobComplete && jobs[i].Job.State != JobV2State.Failed &&
                     jobs[i].Job.State != JobV2State.Aborted)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidBatch));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidBatch));
             }
 
             SalesforceLoaderResult[] results = new SalesforceLoaderResult[parent.rowsTotal];
@@ -638,7 +638,7 @@ internal sealed class SalesforceLoader : DbLoader
 	            }
 
 	            sObject s = new sObject();
-	            s.type = parent.mdObject.Name;
+	            s.type = ((SalesforceMetadataObject)parent.mdObject).ApiName;
 	            s.Id = id;
 	            if (fields != null)
 		            s.Any = fields.ToArray();
@@ -684,7 +684,7 @@ internal sealed class SalesforceLoader : DbLoader
                 }
                 else if (mode == SalesforceLoaderMode.Upsert)
                 {
-                    UpsertResult[] res = this.parent.service.Upsert(this.parent.mdExternalId.Name, assignmentRuleId, s);
+                    UpsertResult[] res = this.parent.service.Upsert(((SalesforceMetadataField)this.parent.mdExternalId).ApiName, assignmentRuleId, s);
                     foreach (UpsertResult r in res)
                     {
                         SalesforceLoaderResult result = new SalesforceLoaderResult { Id = r.id, Success = r.success };
@@ -695,7 +695,7 @@ internal sealed class SalesforceLoader : DbLoader
                             this.failedRecords++;
                     }
                 }
-                else if (mode == SalesforceLoaderMode.Delete)
+                else if (mode == SalesforceLoaderMode.Delete || mode == SalesforceLoaderMode.HardDelete)
                 {
                     DeleteResult[] res = this.parent.service.Delete(s);
                     foreach (DeleteResult r in res)
@@ -1051,7 +1051,7 @@ internal sealed class SalesforceLoader : DbLoader
             if (value != BufferSize)
             {
                 if (value > MaxBufferSize || value < 1)
-                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_InvalidBufferSize));
+                    throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderInvalidBufferSize));
                 base.BufferSize = value;
             }
         }
@@ -1120,7 +1120,7 @@ internal sealed class SalesforceLoader : DbLoader
       CheckTableName();
       CheckConnection();
 
-      service = Connection.InternalConnection.Service;
+      service = (ISalesforceService)Connection.InternalConnection.Service;
       service.SendTimeout = Connection.ConnectionOptions.DefaultCommandTimeout;
 
       if (Columns.Count == 0)
@@ -1171,7 +1171,7 @@ internal sealed class SalesforceLoader : DbLoader
           // A reference column must point to a field that can be used for lookups, or the service
           // cannot resolve the parent record.
           if ((refField.ProviderFlags & (int)SalesforceFlags.Api_Lookup) != (int)SalesforceFlags.Api_Lookup)
-            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotLookupId, column.Name));
+            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotLookupId, column.Name));
 
           IMetadataRelation mdRelation = null;
           foreach (IMetadataRelation relation in mdObject.ParentRelations)
@@ -1184,23 +1184,23 @@ internal sealed class SalesforceLoader : DbLoader
           }
 
           if (mdRelation == null)
-            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotFKColumn, column.Name));
+            throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotFKColumn, column.Name));
 
-          fields[i] = new FieldHandle(mdField.Name, mdRelation.Name, refField.GetSfType(), mdRef.Name, refField.Name,
+          fields[i] = new FieldHandle(((SalesforceMetadataField)mdField).ApiName, mdRelation.Name, refField.GetSfType(), ((SalesforceMetadataObject)mdRef).ApiName, ((SalesforceMetadataField)refField).ApiName,
             (mdField.ProviderFlags & (int)SalesforceFlags.Api_PolyLookup) == (int)SalesforceFlags.Api_PolyLookup);
         }
         else
         {
-          fields[i] = new FieldHandle(mdField.Name, mdField.GetSfType(), mdField.Primary, mdField.MultiEnum, isExternalId);
+          fields[i] = new FieldHandle(((SalesforceMetadataField)mdField).ApiName, mdField.GetSfType(), mdField.Primary, mdField.MultiEnum, isExternalId);
         }
       }
 
       if (mode == SalesforceLoaderMode.Upsert)
       {
         if (mdExternalId == null)
-          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_MarkColumnAsExternalId));
+          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderMarkColumnAsExternalId));
         if ((mdExternalId.ProviderFlags & (int)SalesforceFlags.Api_IdLookup) != (int)SalesforceFlags.Api_IdLookup)
-          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ColumnNotExternalId, mdExternalId.Name));
+          throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderColumnNotExternalId, mdExternalId.Name));
       }
 
 	  var assignmentId = this.assignmentRuleId;
@@ -1235,7 +1235,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_OpenFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderOpenFailed, e.Message), e);
       }
     }
 
@@ -1279,7 +1279,7 @@ internal sealed class SalesforceLoader : DbLoader
       catch (Exception e)
       {
         if (e is SalesforceLoaderException) throw;
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_CloseFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderCloseFailed, e.Message), e);
       }
     }
 
@@ -1299,9 +1299,9 @@ internal sealed class SalesforceLoader : DbLoader
     public SalesforceLoaderResult[] GetResults()
     {
       if (service == null)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsInvalidState));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidState));
       if (isOpened)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_CallingMethod, "GetResults"));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderCallingMethod, "GetResults"));
 
       // With no rows written there are no batches to query, so an empty array is returned without
       // calling the service.
@@ -1314,7 +1314,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_GetResultsFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsFailed, e.Message), e);
       }
     }
 
@@ -1384,7 +1384,7 @@ internal sealed class SalesforceLoader : DbLoader
       }
       catch (Exception e)
       {
-        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_NextRowFailed, e.Message), e);
+        throw new SalesforceException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderNextRowFailed, e.Message), e);
       }
     }
 
@@ -1395,13 +1395,13 @@ internal sealed class SalesforceLoader : DbLoader
       
       // A null for a field that is neither nullable nor required is dropped, so the field is
       // simply not sent.
-      if ((value == null || value == System.DBNull.Value) && !mdObject.GetField(fields[i].Name).Nullable && !mdObject.GetField(fields[i].Name).Required)
+      if ((value == null || value == System.DBNull.Value) && !mdObject.GetField(Columns[i].Name).Nullable && !mdObject.GetField(Columns[i].Name).Required)
         return;
       // In update mode, values for non-updateable fields are dropped, except the primary key,
       // which identifies the row.
-      if (Mode== SalesforceLoaderMode.Update && !mdObject.GetField(fields[i].Name).Updateable && !mdObject.GetField(fields[i].Name).Primary)
+      if (Mode== SalesforceLoaderMode.Update && !mdObject.GetField(Columns[i].Name).Updateable && !mdObject.GetField(Columns[i].Name).Primary)
           return;
-      if (CheckIrregularBehavior(mdObject.GetField(fields[i].Name), value))
+      if (CheckIrregularBehavior(mdObject.GetField(Columns[i].Name), value))
         return;
 
       row[i].Value = value;
@@ -1414,7 +1414,7 @@ internal sealed class SalesforceLoader : DbLoader
       CheckTableName();
       CheckConnection();
 
-      service = Connection.InternalConnection.Service;
+      service = (ISalesforceService)Connection.InternalConnection.Service;
 
       IMetadataObject md = GetTableInfo();
       SalesforceLoaderColumnCollection columns = Columns;
@@ -1446,7 +1446,7 @@ internal sealed class SalesforceLoader : DbLoader
     private void EnsureClosed(string propName)
     {
       if(isOpened)
-        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoader_ChangingProperty, propName));
+        throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderChangingProperty, propName));
     }
     
     private static SalesforceType TypeToSfType(Type t)
