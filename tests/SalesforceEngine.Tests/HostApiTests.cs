@@ -12,6 +12,7 @@ namespace SalesforceEngine.Tests
   /// The host API as the host calls it: public statics, handles, UTF-16 strings in, pinned string
   /// handles out. One class, so the process-wide settings (decimal separator, trace) don't race.
   /// </summary>
+  [Collection("HostApi")]
   public class HostApiTests
   {
     const string ConnectionString = "Host=http://127.0.0.1:1;User Id=user@example.com";
