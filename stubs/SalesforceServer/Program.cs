@@ -18,7 +18,8 @@ public static class Program
     app.MapPost("/services/Soap/u/{version}", soap.Handle);
     app.MapPost("/services/Soap/u/{version}/{orgId}", soap.Handle);
     new BulkHandler(store, soap).Map(app);
-    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0, Bulk API v1 and v2, Analytics reports.");
+    new OAuthHandler(store, soap).Map(app);
+    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0, OAuth tokens, Bulk API v1 and v2, Analytics reports.");
     return app;
   }
 

@@ -115,6 +115,14 @@ public sealed class SoapHandler
 
   static bool IsNil(XElement e) => (string)e.Attribute(Xsi + "nil") is "true" or "1";
 
+  // A new session id of the seeded user (callers hold store.Sync).
+  public string NewSession()
+  {
+    var sid = store.OrgId.Substring(0, 15) + "!" + Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)).Replace('+', '.').Replace('/', '_');
+    store.Sessions[sid] = DateTime.UtcNow;
+    return sid;
+  }
+
   public bool ValidSession(string sid) => sid != null && store.Sessions.ContainsKey(sid);
 
   void CheckSession(XElement header)
@@ -168,8 +176,7 @@ public sealed class SoapHandler
     var pwd = Child(op, "password");
     if (!string.Equals(user, store.UserName, StringComparison.OrdinalIgnoreCase) || pwd != store.Password + store.SecurityToken)
       throw new ApiFault("INVALID_LOGIN", "LoginFault", "Invalid username, password, security token; or user locked out.");
-    var sid = store.OrgId.Substring(0, 15) + "!" + Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)).Replace('+', '.').Replace('/', '_');
-    store.Sessions[sid] = DateTime.UtcNow;
+    var sid = NewSession();
     var version = (string)ctx.Request.RouteValues["version"] ?? "64.0";
     var baseUrl = ctx.Request.Scheme + "://" + ctx.Request.Host.Value;
     return E("loginResponse", E("result",
