@@ -27,7 +27,7 @@ namespace SalesforceEngine.Tests
     [Fact]
     public void SessionIdOfAUserNameLoginOpensASession()
     {
-      using SalesforceConnection first = standIn.Open();
+      using SalesforceConnection first = standIn.Open("Deferred Login=false");
       object service = first.InternalConnection.Service;
       string sessionId = ((SessionHeader)service.GetType().GetField("sessionHeader", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).sessionId;
       using SalesforceConnection connection = standIn.Open("Authentication Type=SessionId;Organization Id=00DDn0000aOrg01;Session Id=" + sessionId);
@@ -44,10 +44,13 @@ namespace SalesforceEngine.Tests
     }
 
     [Fact]
-    public void BadRefreshTokenIsRefused()
+    public void BadRefreshTokenIsRefusedAtOpenOrWithDeferredLoginAtTheFirstCall()
     {
-      SalesforceException e = Assert.Throws<SalesforceException>(() => standIn.Open("Authentication Type=AccessRefreshToken;Refresh Token=wrong;" + ClientOptions));
+      const string bad = "Authentication Type=AccessRefreshToken;Refresh Token=wrong;" + ClientOptions;
+      SalesforceException e = Assert.Throws<SalesforceException>(() => standIn.Open(bad + ";Deferred Login=false"));
       Assert.Equal((400, "invalid_grant"), (e.Code, e.Cause));
+      using SalesforceConnection deferred = standIn.Open(bad);
+      Assert.Equal("invalid_grant", Assert.Throws<SalesforceException>(() => Globex(deferred)).Cause);
     }
   }
 }

@@ -296,8 +296,7 @@ namespace Devart.Data.Salesforce
 
     private string BulkBaseUrl()
     {
-      if (sessionHeader == null)
-        throw new InvalidOperationException("The Salesforce session is not open.");
+      EnsureSession();
       return instanceUrl;
     }
 

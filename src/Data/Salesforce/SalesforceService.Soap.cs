@@ -115,10 +115,21 @@ namespace Devart.Data.Salesforce
     #region Login
 
     /// <summary>
-    /// Opens the session by the authentication type: a SOAP login with user name and password plus
-    /// security token, a given session id, or an OAuth token; then builds the metadata.
+    /// Builds the metadata and opens the session; with Deferred Login the session is left to the
+    /// first call that needs it.
     /// </summary>
     public void Login()
+    {
+      if (!options.DeferredLogin)
+        OpenSession();
+      InitMetadata();
+    }
+
+    /// <summary>
+    /// Opens the session by the authentication type: a SOAP login with user name and password plus
+    /// security token, a given session id, or an OAuth token.
+    /// </summary>
+    private void OpenSession()
     {
       string endpoint;
       string sessionId;
@@ -146,7 +157,12 @@ namespace Devart.Data.Salesforce
       sessionHeader = new SessionHeader { sessionId = sessionId };
       client = CreateClient(endpoint, timeout);
       instanceUrl = new Uri(endpoint).GetLeftPart(UriPartial.Authority);
-      InitMetadata();
+    }
+
+    private void EnsureSession()
+    {
+      if (client == null)
+        OpenSession();
     }
 
     /// <summary>
@@ -369,8 +385,7 @@ namespace Devart.Data.Salesforce
 
     private T Call<T>(Func<T> call)
     {
-      if (client == null)
-        throw new InvalidOperationException("The Salesforce session is not open.");
+      EnsureSession();
       return Call(client, call);
     }
 
@@ -454,8 +469,7 @@ namespace Devart.Data.Salesforce
       }
       if (authorize)
       {
-        if (sessionHeader == null)
-          throw new InvalidOperationException("The Salesforce session is not open.");
+        EnsureSession();
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", sessionHeader.sessionId);
       }
       request.Headers.TryAddWithoutValidation("User-Agent", userAgent);
@@ -498,7 +512,7 @@ namespace Devart.Data.Salesforce
     public void SetMetadataStore(IMetadataStore store)
     {
       metadataStore = store;
-      if (client != null)
+      if (metadata != null)
         InitMetadata();
     }
 
@@ -511,7 +525,7 @@ namespace Devart.Data.Salesforce
       metadataStore = null;
       try
       {
-        if (client != null)
+        if (metadata != null)
           InitMetadata();
       }
       finally
