@@ -1373,7 +1373,7 @@ namespace Devart.AdoNetWrapper
 		/// Turns a LIKE-style pattern into a regular expression: '%' matches any run of characters,
 		/// '_' matches exactly one, and a backslash before '%' or '_' makes it literal. For
 		/// example, "ab%c_" becomes "^ab.*?c.$", and "100\%" becomes "^100%$". The pattern must not
-		/// be empty, because its first and last characters are read at the end.
+		/// be empty, because its first character is read at the end.
 		/// </summary>
 		private string GetFiterPattern(string pattern)
         {

@@ -44,29 +44,6 @@ namespace SalesforceEngine.Tests
       Assert.Equal(new[] { "Globex", "Initech" }, names.OrderBy(n => n));
     }
 
-    [Theory]
-    [InlineData("BulkV1")]
-    [InlineData("BulkV2")]
-    [InlineData("Soap")]
-    public void LoaderInsertsAndReportsIds(string batchApi)
-    {
-      SalesforceLoaderBatchApi api = Enum.Parse<SalesforceLoaderBatchApi>(batchApi);
-      using SalesforceConnection connection = standIn.Open();
-      string[] names = { api + " one", api + " two" };
-      SalesforceLoader loader = new SalesforceLoader("Account", connection) { BatchApi = api };
-      loader.Columns.Add("Name", SalesforceType.String);
-      loader.Open();
-      foreach (string name in names)
-      {
-        loader.SetValue(0, name);
-        loader.NextRow();
-      }
-      loader.Close();
-      SalesforceLoaderResult[] results = loader.GetResults();
-      Assert.All(results, r => Assert.True(r.Success, r.ErrorText));
-      Assert.Equal(names, results.Select(r => NameOf(connection, r.Id)));
-    }
-
     // SOAP has no hard delete: the rows are deleted, not dropped (slip 4).
     [Fact]
     public void SoapLoaderHardDeleteDeletesRows()

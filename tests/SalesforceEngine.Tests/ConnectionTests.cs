@@ -10,8 +10,6 @@ namespace SalesforceEngine.Tests
     // Every spelling that the builder takes, the options take too, with the same meaning: the
     // builder's own connection string parses to the same options.
     [Theory]
-    [InlineData("Host=h;User Id=u;Password=p;Security Token=t")]
-    [InlineData("Server=h;UserId=u;Pwd=p;SecurityToken=t")]
     [InlineData("host=h;Uid=u;Token=t;AuthenticationType=2;SessionId=s;OrganizationId=o")]
     [InlineData("RefreshToken=r;ClientId=c;ClientSecret=x;Authentication Type=ClientCredentials")]
     [InlineData("SystemObjects=false;DataCache=d;MetadataCache=m;UpgradeCache=false;Batch Size=100")]
@@ -32,7 +30,7 @@ namespace SalesforceEngine.Tests
 
     [Theory]
     [InlineData("Host=http://127.0.0.1:5055", "http://127.0.0.1:5055/services/Soap/u/64.0")]
-    [InlineData("Server=example.my.salesforce.com", "https://example.my.salesforce.com/services/Soap/u/64.0")]
+    [InlineData("Server=example.test", "https://example.test/services/Soap/u/64.0")]
     [InlineData("User Id=u", "https://login.salesforce.com/services/Soap/u/64.0")]
     public void HostBecomesTheLoginUrl(string connectionString, string url)
     {

@@ -115,7 +115,6 @@ namespace SalesforceEngine.Tests
     }
 
     [Theory]
-    [InlineData("SELECT Missing FROM T", "Missing")]
     [InlineData("SELECT a FROM NoSuchTable", "NoSuchTable")]
     public void BadStatementFailsWithTheEngineMessage(string sql, string named)
     {

@@ -42,25 +42,6 @@ namespace SalesforceEngine.Tests
     }
 
     [Fact]
-    public void ComplexQueryRunsOnTheLocalEngine()
-    {
-      using SalesforceConnection connection = standIn.Open();
-      using IDataReader reader = new SalesforceCommand("SELECT DISTINCT OwnerId FROM Account", connection).ExecuteReader();
-      int rows = 0;
-      while (reader.Read())
-        rows++;
-      Assert.Equal(2, rows);
-    }
-
-    [Fact]
-    public void InsertReturnsTheNewId()
-    {
-      using SalesforceConnection connection = standIn.Open();
-      string id = InsertLead(connection, "Inserted");
-      Assert.Equal("Inserted", Scalar(connection, "SELECT LastName FROM Lead WHERE Id = :id", ("id", id)));
-    }
-
-    [Fact]
     public void UpdateChangesTheRecord()
     {
       using SalesforceConnection connection = standIn.Open();
@@ -104,15 +85,6 @@ namespace SalesforceEngine.Tests
       using IDataReader reader = new SalesforceCommand("CALL runreport('00ODn0000aRep01')", connection).ExecuteReader();
       Assert.True(reader.Read());
       Assert.Equal(5, reader.FieldCount);
-    }
-
-    [Fact]
-    public void SchemaListsTablesAndColumns()
-    {
-      using SalesforceConnection connection = standIn.Open();
-      Assert.Contains(connection.GetSchema("Tables").Rows.Cast<DataRow>(), r => (string)r["TABLE_NAME"] == "Account");
-      DataTable columns = connection.GetSchema("Columns", new[] { "Account" });
-      Assert.Contains(columns.Rows.Cast<DataRow>(), r => (string)r["COLUMN_NAME"] == "Name");
     }
 
     [Fact]

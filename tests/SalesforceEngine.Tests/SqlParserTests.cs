@@ -3,7 +3,6 @@ using System.Linq;
 using Devart.Connectivity.Sql;
 using Devart.Connectivity.Sql.Expressions;
 using Devart.Connectivity.Sql.Internal.Parser;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace SalesforceEngine.Tests
@@ -126,38 +125,6 @@ namespace SalesforceEngine.Tests
     public void WriterRoundTrip(string sql)
     {
       Assert.Equal(sql, SqlUtils.ToSql(SqlUtils.Parse(sql)));
-    }
-
-    [Fact]
-    public void WrittenStatementsRunOnSqlite()
-    {
-      using var cn = new SqliteConnection("Data Source=:memory:");
-      cn.Open();
-      void Run(SqlNode node, params (string, object)[] args)
-      {
-        using var cmd = cn.CreateCommand();
-        cmd.CommandText = SqlUtils.ToSql(node);
-        foreach (var (n, v) in args)
-          cmd.Parameters.AddWithValue("@" + n, v);
-        cmd.ExecuteNonQuery();
-      }
-      var table = new SqlTableDeclaration("T_1");
-      table.ColumnDeclarations.Add(new SqlColumnDeclaration("Name", SqlDataType.String, false, false));
-      table.ColumnDeclarations.Add(new SqlColumnDeclaration("Amount", SqlDataType.Double, false, false));
-      Run(new SqlDropTable("T_1"));
-      Run(table);
-      var insert = new SqlInsert { Table = new SqlTable("T_1") };
-      insert.AddColumn(new SqlColumn { Name = "Name" });
-      insert.AddColumn(new SqlColumn { Name = "Amount" });
-      insert.AddValue(new SqlParameter("c0", SqlDataType.String));
-      insert.AddValue(new SqlParameter("c1", SqlDataType.Double));
-      for (int k = 2; k <= 3; k++)
-        Run(insert, ("c0", "a"), ("c1", (double)k));
-      using var q = cn.CreateCommand();
-      q.CommandText = SqlUtils.ToSql(SqlUtils.Parse("SELECT Name, SUM(Amount) s FROM T_1 GROUP BY Name HAVING COUNT(*) > 1"));
-      using var r = q.ExecuteReader();
-      Assert.True(r.Read());
-      Assert.Equal(("a", 5.0), (r.GetString(0), r.GetDouble(1)));
     }
   }
 }

@@ -209,7 +209,7 @@ namespace Devart.Data.Salesforce
     }
 
     /// <summary>
-    /// Expects each record to open with type then Id, then copies every child element into the
+    /// Expects each record to open with type then Id, then copies every direct child element into the
     /// record until the closing records tag.
     /// </summary>
     private void ReadRecord()

@@ -409,7 +409,7 @@ internal sealed class SalesforceLoader : DbLoader
                 var job = jobs[i++];
                 var state = job.Job.State;
                 // Failed-record counts are summed from every job; only the error messages of
-                // failed jobs are collected.
+                // failed and aborted jobs are collected.
                 failedRecords += job.Job.NumberRecordsFailed;
                 if ((state == JobV2State.Failed || state == JobV2State.Aborted) && !String.IsNullOrEmpty(job.Job.ErrorMessage))
                     errorMessage += (String.IsNullOrEmpty(errorMessage) ? "" : ", ") + job.Job.ErrorMessage;

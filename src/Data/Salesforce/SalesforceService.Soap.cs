@@ -446,6 +446,7 @@ namespace Devart.Data.Salesforce
 
     private string ReportUrl(string reportId)
     {
+      EnsureSession();
       return instanceUrl + "/services/data/v" + ApiVersion + "/analytics/reports/" + Uri.EscapeDataString(reportId);
     }
 
