@@ -11,6 +11,19 @@ namespace Devart.Connectivity
   /// </summary>
   internal abstract class QueryBase
   {
+    /// <summary>
+    /// A parameter value as a DateTime; offsets and strings are read as UTC.
+    /// </summary>
+    protected static DateTime ToDateTime(object value)
+    {
+      if (value is DateTime)
+        return (DateTime)value;
+      if (value is DateTimeOffset)
+        return ((DateTimeOffset)value).UtcDateTime;
+      if (value is string)
+        return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+      return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
+    }
   }
 
   /// <summary>
@@ -167,17 +180,6 @@ namespace Devart.Connectivity
           return string.Format(StringFormat, Convert.ToString(value, invariant).Replace("'", "''"));
       }
     }
-
-    private static DateTime ToDateTime(object value)
-    {
-      if (value is DateTime)
-        return (DateTime)value;
-      if (value is DateTimeOffset)
-        return ((DateTimeOffset)value).UtcDateTime;
-      if (value is string)
-        return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
-      return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
-    }
   }
 
   /// <summary>
@@ -261,17 +263,6 @@ namespace Devart.Connectivity
       {
         throw new FormatException(ex.Message, ex);
       }
-    }
-
-    private static DateTime ToDateTime(object value)
-    {
-      if (value is DateTime)
-        return (DateTime)value;
-      if (value is DateTimeOffset)
-        return ((DateTimeOffset)value).UtcDateTime;
-      if (value is string)
-        return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
-      return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
