@@ -15,6 +15,7 @@ namespace Devart.Common
     private DbConnectionOptions options;
     private DbInternalConnection innerConnection;
     private ConnectionState state = ConnectionState.Closed;
+    private bool opened;
 
     protected DbConnectionBase(DbConnectionFactory factory)
     {
@@ -30,12 +31,13 @@ namespace Devart.Common
 
     public override string ConnectionString
     {
-      get { return options == null ? "" : options.UsersConnectionString(false); }
+      get { return options == null ? "" : options.UsersConnectionString(opened); }
       set
       {
         // An open session keeps the options it was opened with; the new ones apply from the next
         // Open.
         options = string.IsNullOrEmpty(value) ? null : factory.CreateConnectionOptions(value);
+        opened = false;
       }
     }
 
@@ -123,6 +125,7 @@ namespace Devart.Common
         throw new InvalidOperationException(Res.GetString("ConnectionStringNotInitialized"));
       innerConnection = factory.GetConnection(this);
       state = ConnectionState.Open;
+      opened = true;
       OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
     }
 

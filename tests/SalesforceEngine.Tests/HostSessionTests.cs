@@ -48,13 +48,13 @@ namespace SalesforceEngine.Tests
     }
 
     // A connection handle on the stand-in, its session opened behind the licence check.
-    IntPtr Open()
+    IntPtr Open(string options = "")
     {
       IntPtr err, con = IntPtr.Zero;
       IntPtr fac = SalesforceApi.CreateFactory(out err);
       Assert.Equal(0, ProviderFactoryApi.CreateConnection(fac, ref con));
       ProviderFactoryApi.ReleaseFactory(fac);
-      Assert.Equal(0, WithString(standIn.ConnectionString, (p, n) => ConnectionApi.SetConnectionString(con, p, n)));
+      Assert.Equal(0, WithString(standIn.ConnectionString + options, (p, n) => ConnectionApi.SetConnectionString(con, p, n)));
       Wrapped(con).OpenInternal();
       return con;
     }
@@ -215,6 +215,21 @@ namespace SalesforceEngine.Tests
       Assert.Contains(columns, r => r.StartsWith("Contact|LastName|"));
       Assert.Contains(columns, r => r.StartsWith("Lead|LastName|"));
       ConnectionApi.ReleaseConnection(con);
+    }
+
+    [Fact]
+    public void OpenedConnectionStringKeepsThePasswordOnlyWithPersistSecurityInfo()
+    {
+      IntPtr h = IntPtr.Zero;
+      foreach (bool persist in new[] { false, true })
+      {
+        IntPtr con = Open(persist ? ";Persist Security Info=true" : "");
+        Assert.Equal(0, ConnectionApi.GetConnectionString(con, ref h));
+        string value = TakeString(h).ToLowerInvariant();
+        Assert.Contains("user id=admin@standin.example", value);
+        Assert.Equal(persist, value.Contains("password=passw0rd"));
+        ConnectionApi.ReleaseConnection(con);
+      }
     }
 
     [Fact]
