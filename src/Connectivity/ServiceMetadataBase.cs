@@ -340,13 +340,13 @@ namespace Devart.Connectivity
     }
 
     /// <summary>
-    /// The field of that name, or null.
+    /// The field of that name; a name the object lacks is an error that names the column.
     /// </summary>
     public MetadataField GetField(string name)
     {
-      EnsureLoaded();
-      MetadataField result;
-      return name != null && fields.TryGetValue(name, out result) ? result : null;
+      if (!FieldExists(name))
+        throw new InvalidOperationException(string.Format("Column '{0}' is not found.", name));
+      return fields[name];
     }
 
     IMetadataObjectField IMetadataObject.GetField(string name)
@@ -356,7 +356,8 @@ namespace Devart.Connectivity
 
     public bool FieldExists(string name)
     {
-      return GetField(name) != null;
+      EnsureLoaded();
+      return name != null && fields.ContainsKey(name);
     }
 
     public MetadataRelation AddParentRelation(string name)

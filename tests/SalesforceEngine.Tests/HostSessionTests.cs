@@ -171,6 +171,21 @@ namespace SalesforceEngine.Tests
       ConnectionApi.ReleaseConnection(con);
     }
 
+    [Fact]
+    public void DmlOnAColumnTheObjectLacksFailsNamingTheColumn()
+    {
+      IntPtr con = Open();
+      foreach (string sql in new[] { "INSERT INTO Account (Nmae) VALUES ('x')", "UPDATE Account SET Nmae = 'x' WHERE Name = 'Initech'" })
+      {
+        IntPtr cmd = Command(con, sql);
+        int affected = 0;
+        Assert.Equal(-1, CommandApi.ExecuteCommandNonQuery(cmd, ref affected));
+        Assert.Equal("Column 'Nmae' is not found.", TakeString(LastErrorApi.GetLastError(cmd)));
+        CommandApi.ReleaseCommand(cmd);
+      }
+      ConnectionApi.ReleaseConnection(con);
+    }
+
     // The README's restriction buffer: int32 count, then per value an int32 char count and the chars.
     static IntPtr Restrictions(params string[] values)
     {

@@ -76,8 +76,7 @@ namespace Devart.Connectivity.Sql
       var parameter = (binary.Right as SqlParameter) ?? (binary.Left as SqlParameter);
       if (column == null || parameter == null || column.IsExpression)
         return false;
-      var field = mdObject.GetField(column.Name);
-      return field != null && field.Primary;
+      return mdObject.FieldExists(column.Name) && mdObject.GetField(column.Name).Primary;
     }
 
     protected abstract IOperation CreateRemoteOperation(TStatement statement);
@@ -287,8 +286,7 @@ namespace Devart.Connectivity.Sql
         {
           if (!HasReturning || Fields.Count != 1)
             return false;
-          var mdField = MdObject.GetField(Fields[0].Name);
-          return mdField != null && mdField.Primary;
+          return MdObject.FieldExists(Fields[0].Name) && MdObject.GetField(Fields[0].Name).Primary;
         }
       }
 
@@ -356,8 +354,7 @@ namespace Devart.Connectivity.Sql
         var parameter = (binary.Right as SqlParameter) ?? (binary.Left as SqlParameter);
         if (column == null || parameter == null || column.IsExpression)
           return;
-        var mdField = MdObject.GetField(column.Name);
-        if (mdField != null && mdField.Primary)
+        if (MdObject.FieldExists(column.Name) && MdObject.GetField(column.Name).Primary)
           IdParams.Add(parameter.Name);
       }
     }

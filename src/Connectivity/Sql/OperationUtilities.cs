@@ -116,10 +116,7 @@ namespace Devart.Connectivity.Sql
     /// </summary>
     public static FieldInfo DescribeField(IMetadataObject mdObject, SqlColumn column)
     {
-      var mdField = mdObject.GetField(column.Name);
-      if (mdField == null)
-        throw new InvalidOperationException(string.Format("Column '{0}' does not exist in '{1}'.", column.Name, mdObject.Name));
-      var result = new FieldInfo(mdField);
+      var result = new FieldInfo(mdObject.GetField(column.Name));
       result.Table = mdObject.Name;
       result.Alias = column.Alias;
       return result;

@@ -164,9 +164,9 @@ namespace Devart.Connectivity.Sql
           {
             if (!string.IsNullOrEmpty(expr.OwnerAlias) && !string.Equals(table.Key, expr.OwnerAlias, StringComparison.OrdinalIgnoreCase))
               continue;
-            var field = table.Value.GetField(expr.Name);
-            if (field == null)
+            if (!table.Value.FieldExists(expr.Name))
               continue;
+            var field = table.Value.GetField(expr.Name);
             return new SqlColumn
             {
               Name = field.Name,
@@ -433,8 +433,7 @@ namespace Devart.Connectivity.Sql
           column = @in.Argument as SqlColumn;
         if (column == null || column.IsExpression)
           continue;
-        var field = mdObject.GetField(column.Name);
-        if (field == null || !field.Primary)
+        if (!mdObject.FieldExists(column.Name) || !mdObject.GetField(column.Name).Primary)
           continue;
         where = where == null ? (SqlNode)condition.Clone() : new SqlBinary(BinaryOperation.And, where, (SqlNode)condition.Clone());
       }
@@ -481,8 +480,10 @@ namespace Devart.Connectivity.Sql
         {
           if (column.IsStar || !string.Equals(column.TableName, mdObject.Name, StringComparison.OrdinalIgnoreCase))
             continue;
+          if (!mdObject.FieldExists(column.Name))
+            continue;
           var field = mdObject.GetField(column.Name);
-          if (field == null || !seen.Add(field.Name))
+          if (!seen.Add(field.Name))
             continue;
           result.Add(new SqlColumn { Name = field.Name, TableName = mdObject.Name, ColumnType = OperationUtilities.DbTypeToSqlType(field.DbType) });
         }

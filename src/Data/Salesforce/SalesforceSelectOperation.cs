@@ -95,7 +95,7 @@ namespace Devart.Data.Salesforce
       /// </summary>
       private static bool CanChunk(SqlSelect statement, IMetadataObject mdObject)
       {
-        var id = mdObject.GetField("Id");
+        var id = mdObject.FieldExists("Id") ? mdObject.GetField("Id") : null;
         return id != null && id.Primary && id.Filterable && id.Sortable && statement.From is SqlTable &&
           !statement.HasGroupBy && !statement.HasOrderBy && statement.Having == null && statement.Limit == null &&
           !statement.Columns.Any(c => c.IsExpression);
