@@ -137,6 +137,18 @@ namespace SalesforceEngine.Tests
       Assert.Equal(local, !(resultSet is RemoteResultSet));
     }
 
+    // The outer filter binds one use of Account only: the subquery counts every account, and its
+    // caption is the statement's own text.
+    [Fact]
+    public void SubqueryOnTheOuterTableSeesEveryRow()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      SalesforceCommand command = Command(connection, "SELECT Name, (SELECT COUNT(*) FROM Account) FROM Account WHERE Name = 'Initech'");
+      Assert.Equal(new[] { "Initech|4" }, Rows(command));
+      using var reader = command.ExecuteReader();
+      Assert.Equal("(SELECT COUNT(*) FROM \"Account\")", reader.GetName(1));
+    }
+
     [Fact]
     public void CustomObjectInsertKeepsTheFieldTypes()
     {

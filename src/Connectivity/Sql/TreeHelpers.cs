@@ -319,6 +319,7 @@ namespace Devart.Connectivity.Sql
       private readonly Dictionary<string, string> names;
       private readonly bool utcDates;
       private readonly bool caseSensitive;
+      private int replaced;
 
       internal Rewriter(Dictionary<string, string> names, bool utcDates, bool caseSensitive)
       {
@@ -340,12 +341,17 @@ namespace Devart.Connectivity.Sql
         string temp = Replace(expr.Name);
         if (temp == null)
           return base.VisitTable(expr);
+        replaced++;
         return new SqlTable(temp) { Alias = string.IsNullOrEmpty(expr.Alias) ? expr.Name : expr.Alias };
       }
 
       public override SqlNode VisitColumn(SqlColumn expr)
       {
+        int tables = replaced;
         var result = (SqlColumn)base.VisitColumn(expr);
+        // An expression over a temp table (a subquery) keeps its own text as its caption.
+        if (replaced > tables && string.IsNullOrEmpty(result.Alias))
+          result.Alias = SqlUtils.ToSql(expr.Expression);
         string temp = Replace(result.TableName);
         if (temp != null)
         {
@@ -385,7 +391,8 @@ namespace Devart.Connectivity.Sql
     SqlSelect ExtractByPrimaryKey(SqlSelect select, IMetadataObject mdObject);
 
     /// <summary>
-    /// The fields of the object that a single-table select uses, with its whole WHERE clause.
+    /// The fields of the object that a single-table select uses, with its whole WHERE clause
+    /// where the object appears once, so that the filter binds every use of it.
     /// </summary>
     SqlSelect CollectColumns(IServiceMetadata metadata, SqlSelect select, IMetadataObject mdObject);
   }
@@ -450,7 +457,7 @@ namespace Devart.Connectivity.Sql
       var result = new SqlSelect { From = new SqlTable(mdObject.Name) };
       foreach (var column in CollectFields(select, mdObject))
         result.AddColumn(column);
-      if (select.Where != null && !HasSubquery(select.Where))
+      if (select.Where != null && !HasSubquery(select.Where) && CountTables(select)[mdObject.Name] == 1)
         result.Where = (SqlNode)select.Where.Clone();
       return result;
     }
