@@ -209,7 +209,10 @@ namespace Devart.Data
         case ReadonlySlot: return Readonly;
         case LocalFailoverSlot: return LocalFailover;
         case PersistSecurityInfoSlot: return PersistSecurityInfo;
-        default: throw new ArgumentException(string.Format("Keyword not supported: '{0}'.", index));
+        default:
+          // A slot with no property of its own keeps its value in the store as written.
+          object value;
+          return base.TryGetValue(validKeywords[index], out value) ? value : "";
       }
     }
 
@@ -246,7 +249,7 @@ namespace Devart.Data
         case ReadonlySlot: Readonly = DbConnectionStringUtil.ConvertToBoolean(value); break;
         case LocalFailoverSlot: LocalFailover = DbConnectionStringUtil.ConvertToBoolean(value); break;
         case PersistSecurityInfoSlot: PersistSecurityInfo = DbConnectionStringUtil.ConvertToBoolean(value); break;
-        default: throw new ArgumentException(string.Format("Keyword not supported: '{0}'.", keyword));
+        default: SetValue(keyword, value); break;
       }
     }
 

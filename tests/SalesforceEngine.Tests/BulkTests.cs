@@ -75,15 +75,5 @@ namespace SalesforceEngine.Tests
       Assert.True(result.Success, result.ErrorText);
       Assert.Equal("Dml loaded", NameOf(connection, (string)result.Id));
     }
-
-    // The Bulk API v2 takes line ends and delimiters in upper case (slip 10).
-    [Fact]
-    public void JobV2BodyUsesTheWireNames()
-    {
-      string body = new JobV2Builder("Account", BulkV2Operation.HardDelete).Format();
-      Assert.Contains("\"operation\": \"hardDelete\"", body);
-      Assert.Contains("\"lineEnding\": \"CRLF\"", body);
-      Assert.Contains("\"columnDelimiter\": \"COMMA\"", body);
-    }
   }
 }

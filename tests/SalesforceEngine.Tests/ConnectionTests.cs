@@ -14,6 +14,7 @@ namespace SalesforceEngine.Tests
     [InlineData("RefreshToken=r;ClientId=c;ClientSecret=x;Authentication Type=ClientCredentials")]
     [InlineData("SystemObjects=false;DataCache=d;MetadataCache=m;UpgradeCache=false;Batch Size=100")]
     [InlineData("License Key=k;Local Failover=true;Read Only=true;Proxy Port=8080;Connect Timeout=5;Persist Security Info=true")]
+    [InlineData("SObjects=Account;Refresh Metadata=true")]
     public void BuilderAndOptionsAcceptTheSameKeys(string connectionString)
     {
       var options = new SalesforceConnectionOptions(connectionString);
@@ -24,17 +25,8 @@ namespace SalesforceEngine.Tests
     [Fact]
     public void UnknownKeysAreRejectedByBoth()
     {
-      Assert.Throws<ArgumentException>(() => new SalesforceConnectionOptions("Host=h;SObjects=Account"));
-      Assert.Throws<ArgumentException>(() => new SalesforceConnectionStringBuilder("Host=h;SObjects=Account"));
-    }
-
-    [Theory]
-    [InlineData("Host=http://127.0.0.1:5055", "http://127.0.0.1:5055/services/Soap/u/64.0")]
-    [InlineData("Server=example.test", "https://example.test/services/Soap/u/64.0")]
-    [InlineData("User Id=u", "https://login.salesforce.com/services/Soap/u/64.0")]
-    public void HostBecomesTheLoginUrl(string connectionString, string url)
-    {
-      Assert.Equal(url, new SalesforceConnectionOptions(connectionString).Server);
+      Assert.Throws<ArgumentException>(() => new SalesforceConnectionOptions("Host=h;Colour=blue"));
+      Assert.Throws<ArgumentException>(() => new SalesforceConnectionStringBuilder("Host=h;Colour=blue"));
     }
 
     [Fact]

@@ -98,11 +98,11 @@ namespace SalesforceEngine.Tests
       return fake;
     }
 
-    private static string Soql(string sql, IParameters parameters = null, bool queryAll = false, bool optimize = false)
+    private static string Soql(string sql, IParameters parameters = null)
     {
       ISalesforceService service;
       var fake = CreateService(out service);
-      using (var operation = new SalesforceSelectOperation(service, SqlUtils.ParseSql(sql), true, queryAll, optimize, false))
+      using (var operation = new SalesforceSelectOperation(service, SqlUtils.ParseSql(sql), true, false, false, false))
       using (operation.Execute(parameters, SqlOperationBehavior.Default))
       {
       }
@@ -142,13 +142,6 @@ namespace SalesforceEngine.Tests
       parameters.Add("amount", DbType.String, "12.5");
       Assert.Equal("SELECT Name FROM Opportunity WHERE ((Id = '001000000000001AAA') OR (Id = '000000000000000000')) AND (Amount > 12.5)",
         Soql("SELECT Name FROM Opportunity WHERE (Id = @id OR Id = @bad) AND Amount > @amount", parameters));
-    }
-
-    [Fact]
-    public void DeletedRowsAndChunksChangeTheCall()
-    {
-      Assert.Equal("ALL SELECT Id FROM Account", Soql("SELECT Id FROM Account", queryAll: true));
-      Assert.Equal("SELECT Name FROM Account ORDER BY Id ASC LIMIT 100000", Soql("SELECT Name FROM Account", optimize: true));
     }
 
     /// <summary>

@@ -87,6 +87,7 @@ namespace Devart.Data.Salesforce
       parseSynonyms.Add("systemobjects", "system objects");
       parseSynonyms.Add("preserve names", "preserve names");
       parseSynonyms.Add("preservenames", "preserve names");
+      parseSynonyms.Add("sobjects", "sobjects");
       parseSynonyms.Add("data cache", "data cache");
       parseSynonyms.Add("datacache", "data cache");
       parseSynonyms.Add("metadata cache", "metadata cache");
@@ -98,6 +99,7 @@ namespace Devart.Data.Salesforce
 
       parseSynonyms.Add("default refresh interval", "default refresh interval");
       parseSynonyms.Add("defaultrefreshinterval", "default refresh interval");
+      parseSynonyms.Add("refresh metadata", "refresh metadata");
 
       // Header keywords map to themselves, so only the exact keyword is accepted, with no
       // alternate spelling.

@@ -42,9 +42,9 @@ namespace Devart.Data.Salesforce
 
     /// <summary>
     /// Slots 0 to 22 are left empty here and are filled by AddCommonKeywords with the keywords
-    /// shared by the base builder; this class only owns 23 to 49.
+    /// shared by the base builder; this class only owns 23 to 51.
     /// </summary>
-    private static readonly string[] validKeywords = new string[50];
+    private static readonly string[] validKeywords = new string[52];
 
     /// <summary>
     /// Maps every accepted spelling of a keyword to its slot index. Utils.CreateHashtable(true) is
@@ -95,6 +95,10 @@ namespace Devart.Data.Salesforce
       validKeywords[47] = "Include Deleted";
       validKeywords[48] = "Check Batch For Duplicate Ids";
       validKeywords[49] = "Ignore Blank Values";
+      // SObjects and Refresh Metadata have no property: the options read them, the builder
+      // carries them as written.
+      validKeywords[50] = "SObjects";
+      validKeywords[51] = "Refresh Metadata";
 
       // Hashtable.Add throws on a duplicate key, so any new alias must not clash with one already
       // listed here or with the common keywords added after.
@@ -151,6 +155,8 @@ namespace Devart.Data.Salesforce
       keywords.Add("CheckBatchForDuplicateIds", 48);
       keywords.Add("Ignore Blank Values", 49);
       keywords.Add("IgnoreBlankValues", 49);
+      keywords.Add("SObjects", 50);
+      keywords.Add("Refresh Metadata", 51);
       // This must run after the local entries so that the shared keywords fill their own lower
       // slots in the same two tables.
       SqlShimConnectionStringBuilder.AddCommonKeywords(validKeywords, keywords);
