@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 namespace Devart.Data.Internal.PartnerService
 {
-  // Data types of the operations that the engine calls, with their WSDL fields. Apart from sObject
+  // Data types of the operations that the engine calls, with the fields it uses. Apart from sObject
   // and the faults, members carry no Order: an ordered class loses every member after an element
   // it doesn't know, while an unordered one skips that element and reads the rest in any order.
 
@@ -51,8 +51,6 @@ namespace Devart.Data.Internal.PartnerService
 
     private string exceptionMessageField;
 
-    private ExtendedErrorDetails[] extendedErrorDetailsField;
-
     [XmlElement(Order = 0)]
     public ExceptionCode exceptionCode
     {
@@ -81,20 +79,6 @@ namespace Devart.Data.Internal.PartnerService
       }
     }
 
-    [XmlElement("extendedErrorDetails", IsNullable = true, Order = 2)]
-    public ExtendedErrorDetails[] extendedErrorDetails
-    {
-      get
-      {
-        return this.extendedErrorDetailsField;
-      }
-      set
-      {
-        this.extendedErrorDetailsField = value;
-        this.RaisePropertyChanged("extendedErrorDetails");
-      }
-    }
-
     public event PropertyChangedEventHandler PropertyChanged;
 
     protected void RaisePropertyChanged(string propertyName)
@@ -103,15 +87,6 @@ namespace Devart.Data.Internal.PartnerService
       if (propertyChanged != null)
         propertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
-  }
-
-  [XmlType(Namespace = "urn:partner.soap.sforce.com")]
-  public class ExtendedErrorDetails
-  {
-    public ExtendedErrorCode extendedErrorCode { get; set; }
-
-    [XmlAnyElement]
-    public XmlElement[] Any { get; set; }
   }
 
   // Headers
@@ -125,17 +100,11 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class LoginScopeHeader
   {
-    public string organizationId { get; set; }
-
-    public string portalId { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class CallOptions
   {
-    public string client { get; set; }
-
-    public string defaultNamespace { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
@@ -176,136 +145,56 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class AllOrNoneHeader
   {
-    public bool allOrNone { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class AllowFieldTruncationHeader
   {
-    public bool allowFieldTruncation { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DisableFeedTrackingHeader
   {
-    public bool disableFeedTracking { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class StreamingEnabledHeader
   {
-    public bool streamingEnabled { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DuplicateRuleHeader
   {
-    public bool allowSave { get; set; }
-
-    public bool includeRecordDetails { get; set; }
-
-    public bool runAsCurrentUser { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class LocaleOptions
   {
-    public string language { get; set; }
-
-    public bool localizeErrors { get; set; }
-
-    [XmlIgnore]
-    public bool localizeErrorsSpecified { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DebuggingHeader
   {
-    [XmlElement("categories")]
-    public LogInfo[] categories { get; set; }
-
-    public DebugLevel debugLevel { get; set; }
-  }
-
-  [XmlType(Namespace = "urn:partner.soap.sforce.com")]
-  public class LogInfo
-  {
-    public LogCategory category { get; set; }
-
-    public LogCategoryLevel level { get; set; }
-  }
-
-  [XmlType(Namespace = "urn:partner.soap.sforce.com")]
-  public enum DebugLevel
-  {
-    None,
-    DebugOnly,
-    Db,
-    Profiling,
-    Callout,
-    Detail,
-  }
-
-  [XmlType(Namespace = "urn:partner.soap.sforce.com")]
-  public enum LogCategory
-  {
-    Db,
-    Workflow,
-    Validation,
-    Callout,
-    Apex_code,
-    Apex_profiling,
-    Visualforce,
-    System,
-    Wave,
-    Nba,
-    All,
-  }
-
-  [XmlType(Namespace = "urn:partner.soap.sforce.com")]
-  public enum LogCategoryLevel
-  {
-    None,
-    Finest,
-    Finer,
-    Fine,
-    Debug,
-    Info,
-    Warn,
-    Error,
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DebuggingInfo
   {
-    public string debugLog { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class PackageVersion
   {
-    public int majorNumber { get; set; }
-
-    public int minorNumber { get; set; }
-
-    public string @namespace { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class LimitInfo
   {
-    public int current { get; set; }
-
-    public int limit { get; set; }
-
-    public string type { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class UserTerritoryDeleteHeader
   {
-    [XmlElement(IsNullable = true)]
-    public string transferToUserId { get; set; }
   }
 
   // login, getUserInfo
@@ -314,61 +203,18 @@ namespace Devart.Data.Internal.PartnerService
   public class LoginResult
   {
     [XmlElement(IsNullable = true)]
-    public string metadataServerUrl { get; set; }
-
-    public bool passwordExpired { get; set; }
-
-    public bool sandbox { get; set; }
-
-    [XmlElement(IsNullable = true)]
     public string serverUrl { get; set; }
 
     [XmlElement(IsNullable = true)]
     public string sessionId { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string userId { get; set; }
-
-    public GetUserInfoResult userInfo { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class GetUserInfoResult
   {
-    public bool accessibilityMode { get; set; }
-
-    public bool chatterExternal { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string currencySymbol { get; set; }
-
-    public int orgAttachmentFileSizeLimit { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string orgDefaultCurrencyIsoCode { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string orgDefaultCurrencyLocale { get; set; }
-
-    public bool orgDisallowHtmlAttachments { get; set; }
-
-    public bool orgHasPersonAccounts { get; set; }
-
     public string organizationId { get; set; }
 
-    public bool organizationMultiCurrency { get; set; }
-
     public string organizationName { get; set; }
-
-    public string profileId { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string roleId { get; set; }
-
-    public int sessionSecondsValid { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string userDefaultCurrencyIsoCode { get; set; }
 
     public string userEmail { get; set; }
 
@@ -376,17 +222,7 @@ namespace Devart.Data.Internal.PartnerService
 
     public string userId { get; set; }
 
-    public string userLanguage { get; set; }
-
-    public string userLocale { get; set; }
-
     public string userName { get; set; }
-
-    public string userTimeZone { get; set; }
-
-    public string userType { get; set; }
-
-    public string userUiSkin { get; set; }
   }
 
   // describeGlobal, describeSObject(s)
@@ -394,11 +230,6 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DescribeGlobalResult
   {
-    [XmlElement(IsNullable = true)]
-    public string encoding { get; set; }
-
-    public int maxBatchSize { get; set; }
-
     [XmlElement("sobjects")]
     public DescribeGlobalSObjectResult[] sobjects { get; set; }
   }
@@ -406,46 +237,17 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DescribeGlobalSObjectResult
   {
-    public bool activateable { get; set; }
-
     public bool createable { get; set; }
 
     public bool custom { get; set; }
 
-    public bool customSetting { get; set; }
-
     public bool deletable { get; set; }
-
-    public bool deprecatedAndHidden { get; set; }
-
-    public bool feedEnabled { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string keyPrefix { get; set; }
-
-    public string label { get; set; }
-
-    public string labelPlural { get; set; }
-
-    public bool layoutable { get; set; }
-
-    public bool mergeable { get; set; }
-
-    public bool mruEnabled { get; set; }
 
     public string name { get; set; }
 
     public bool queryable { get; set; }
 
     public bool replicateable { get; set; }
-
-    public bool retrieveable { get; set; }
-
-    public bool searchable { get; set; }
-
-    public bool triggerable { get; set; }
-
-    public bool undeletable { get; set; }
 
     public bool updateable { get; set; }
   }
@@ -453,54 +255,13 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DescribeSObjectResult
   {
-    public bool activateable { get; set; }
-
     [XmlElement("childRelationships")]
     public ChildRelationship[] childRelationships { get; set; }
-
-    public bool createable { get; set; }
-
-    public bool custom { get; set; }
-
-    public bool customSetting { get; set; }
-
-    public bool deletable { get; set; }
-
-    public bool deprecatedAndHidden { get; set; }
-
-    public bool feedEnabled { get; set; }
 
     [XmlElement("fields", IsNullable = true)]
     public Field[] fields { get; set; }
 
-    [XmlElement(IsNullable = true)]
-    public string keyPrefix { get; set; }
-
-    public string label { get; set; }
-
-    public string labelPlural { get; set; }
-
-    public bool layoutable { get; set; }
-
-    public bool mergeable { get; set; }
-
-    public bool mruEnabled { get; set; }
-
     public string name { get; set; }
-
-    public bool queryable { get; set; }
-
-    public bool replicateable { get; set; }
-
-    public bool retrieveable { get; set; }
-
-    public bool searchable { get; set; }
-
-    public bool triggerable { get; set; }
-
-    public bool undeletable { get; set; }
-
-    public bool updateable { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
@@ -510,45 +271,25 @@ namespace Devart.Data.Internal.PartnerService
 
     public string childSObject { get; set; }
 
-    public bool deprecatedAndHidden { get; set; }
-
     public string field { get; set; }
 
     [XmlElement("junctionIdListNames", IsNullable = true)]
     public string[] junctionIdListNames { get; set; }
 
-    [XmlElement("junctionReferenceTo", IsNullable = true)]
-    public string[] junctionReferenceTo { get; set; }
-
     [XmlElement(IsNullable = true)]
     public string relationshipName { get; set; }
-
-    public bool restrictedDelete { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class Field
   {
-    public bool aggregatable { get; set; }
-
     public bool autoNumber { get; set; }
 
-    public int byteLength { get; set; }
-
     public bool calculated { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string calculatedFormula { get; set; }
 
     public bool cascadeDelete { get; set; }
 
     public bool caseSensitive { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string compoundFieldName { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string controllerName { get; set; }
 
     public bool createable { get; set; }
 
@@ -563,29 +304,17 @@ namespace Devart.Data.Internal.PartnerService
 
     public bool deprecatedAndHidden { get; set; }
 
-    public int digits { get; set; }
-
     public bool displayLocationInDecimal { get; set; }
 
-    public bool encrypted { get; set; }
-
     public bool externalId { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string extraTypeInfo { get; set; }
 
     public bool filterable { get; set; }
 
     public bool groupable { get; set; }
 
-    public bool highScaleNumber { get; set; }
-
     public bool htmlFormatted { get; set; }
 
     public bool idLookup { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string inlineHelpText { get; set; }
 
     public string label { get; set; }
 
@@ -604,12 +333,7 @@ namespace Devart.Data.Internal.PartnerService
     [XmlElement("picklistValues", IsNullable = true)]
     public PicklistEntry[] picklistValues { get; set; }
 
-    public bool polymorphicForeignKey { get; set; }
-
     public int precision { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string referenceTargetField { get; set; }
 
     [XmlElement("referenceTo", IsNullable = true)]
     public string[] referenceTo { get; set; }
@@ -617,16 +341,11 @@ namespace Devart.Data.Internal.PartnerService
     [XmlElement(IsNullable = true)]
     public string relationshipName { get; set; }
 
-    [XmlElement(IsNullable = true)]
-    public int? relationshipOrder { get; set; }
-
     public bool restrictedDelete { get; set; }
 
     public bool restrictedPicklist { get; set; }
 
     public int scale { get; set; }
-
-    public bool searchPrefilterable { get; set; }
 
     public bool sortable { get; set; }
 
@@ -678,15 +397,7 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class PicklistEntry
   {
-    public bool active { get; set; }
-
     public bool defaultValue { get; set; }
-
-    [XmlElement(IsNullable = true)]
-    public string label { get; set; }
-
-    [XmlElement(DataType = "base64Binary")]
-    public byte[] validFor { get; set; }
 
     public string value { get; set; }
   }
@@ -712,9 +423,6 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class Error
   {
-    [XmlElement("extendedErrorDetails", IsNullable = true)]
-    public ExtendedErrorDetails[] extendedErrorDetails { get; set; }
-
     [XmlElement("fields")]
     public string[] fields { get; set; }
 
@@ -738,8 +446,6 @@ namespace Devart.Data.Internal.PartnerService
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class UpsertResult
   {
-    public bool created { get; set; }
-
     [XmlElement("errors")]
     public Error[] errors { get; set; }
 
@@ -778,16 +484,12 @@ namespace Devart.Data.Internal.PartnerService
     [XmlElement("deletedRecords")]
     public DeletedRecord[] deletedRecords { get; set; }
 
-    public DateTime earliestDateAvailable { get; set; }
-
     public DateTime latestDateCovered { get; set; }
   }
 
   [XmlType(Namespace = "urn:partner.soap.sforce.com")]
   public class DeletedRecord
   {
-    public DateTime deletedDate { get; set; }
-
     public string id { get; set; }
   }
 }
