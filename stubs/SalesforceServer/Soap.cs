@@ -180,27 +180,15 @@ public sealed class SoapHandler
     var version = (string)ctx.Request.RouteValues["version"] ?? "64.0";
     var baseUrl = ctx.Request.Scheme + "://" + ctx.Request.Host.Value;
     return E("loginResponse", E("result",
-      E("metadataServerUrl", baseUrl + "/services/Soap/m/" + version + "/" + store.OrgId.Substring(0, 15)),
-      E("passwordExpired", "false"),
-      E("sandbox", "false"),
       E("serverUrl", baseUrl + "/services/Soap/u/" + version + "/" + store.OrgId.Substring(0, 15)),
-      E("sessionId", sid),
-      E("userId", store.UserId),
-      UserInfo(E("userInfo"))));
+      E("sessionId", sid)));
   }
 
   XElement UserInfo(XElement e)
   {
     e.Add(
-      E("accessibilityMode", "false"), E("chatterExternal", "false"), E("currencySymbol", "$"),
-      E("orgAttachmentFileSizeLimit", "5242880"), E("orgDefaultCurrencyIsoCode", store.Currency),
-      E("orgDefaultCurrencyLocale", store.Locale), E("orgDisallowHtmlAttachments", "false"),
-      E("orgHasPersonAccounts", "false"), E("organizationId", store.OrgId), E("organizationMultiCurrency", "false"),
-      E("organizationName", store.OrgName), E("profileId", store.ProfileId), Nil(P + "roleId"),
-      E("sessionSecondsValid", "7200"), Nil(P + "userDefaultCurrencyIsoCode"), E("userEmail", store.UserEmail),
-      E("userFullName", store.UserFullName), E("userId", store.UserId), E("userLanguage", "en_US"),
-      E("userLocale", store.Locale), E("userName", store.UserName), E("userTimeZone", store.TimeZone),
-      E("userType", "Standard"), E("userUiSkin", "Theme3"));
+      E("organizationId", store.OrgId), E("organizationName", store.OrgName), E("userEmail", store.UserEmail),
+      E("userFullName", store.UserFullName), E("userId", store.UserId), E("userName", store.UserName));
     return e;
   }
 
@@ -208,84 +196,47 @@ public sealed class SoapHandler
 
   XElement DescribeGlobal()
   {
-    var r = E("result", E("encoding", "UTF-8"), E("maxBatchSize", "200"));
+    var r = E("result");
     foreach (var o in store.Objects)
-      r.Add(E("sobjects", ObjectFlags(o, false)));
+      r.Add(E("sobjects", E("createable", B(o.Createable)), E("custom", B(o.Custom)), E("deletable", B(o.Deletable)),
+        E("name", o.Name), E("queryable", B(o.Queryable)), E("replicateable", B(o.Replicateable)), E("updateable", B(o.Updateable))));
     return r;
-  }
-
-  IEnumerable<XElement> ObjectFlags(ObjectDef o, bool full)
-  {
-    yield return E("activateable", "false");
-    if (full)
-      foreach (var child in store.Objects)
-        foreach (var f in child.Fields.Where(f => f.ReferenceTo.Contains(o.Name, StringComparer.OrdinalIgnoreCase)))
-          yield return E("childRelationships",
-            E("cascadeDelete", "false"), E("childSObject", child.Name), E("deprecatedAndHidden", "false"),
-            E("field", f.Name), Opt("relationshipName", f.ChildRelationshipName), E("restrictedDelete", "false"));
-    yield return E("createable", B(o.Createable));
-    yield return E("custom", B(o.Custom));
-    yield return E("customSetting", "false");
-    yield return E("deletable", B(o.Deletable));
-    yield return E("deprecatedAndHidden", "false");
-    yield return E("feedEnabled", "false");
-    if (full)
-      foreach (var f in o.Fields)
-        yield return FieldElement(f);
-    yield return E("keyPrefix", o.KeyPrefix);
-    yield return E("label", o.Label);
-    yield return E("labelPlural", o.LabelPlural);
-    yield return E("layoutable", B(o.Createable));
-    yield return E("mergeable", "false");
-    yield return E("mruEnabled", "false");
-    yield return E("name", o.Name);
-    yield return E("queryable", B(o.Queryable));
-    yield return E("replicateable", B(o.Replicateable));
-    yield return E("retrieveable", "true");
-    yield return E("searchable", B(o.Createable));
-    yield return E("triggerable", B(o.Createable));
-    yield return E("undeletable", B(o.Deletable));
-    yield return E("updateable", B(o.Updateable));
   }
 
   static XElement FieldElement(FieldDef f)
   {
     var e = E("fields",
-      E("aggregatable", B(f.Groupable || f.IsNumber)), E("autoNumber", B(f.AutoNumber)), E("byteLength", f.ByteLength),
-      E("calculated", B(f.Calculated)), E("cascadeDelete", "false"), E("caseSensitive", B(f.CaseSensitive)),
-      E("createable", B(f.Createable)), E("custom", B(f.Custom)), Nil(P + "defaultValueFormula"),
-      E("defaultedOnCreate", B(f.DefaultedOnCreate)), E("dependentPicklist", "false"), E("deprecatedAndHidden", "false"),
-      E("digits", f.Digits), E("displayLocationInDecimal", "false"), E("encrypted", "false"),
-      E("externalId", B(f.ExternalId)), E("filterable", B(f.Filterable)), E("groupable", B(f.Groupable)),
-      E("highScaleNumber", "false"), E("htmlFormatted", "false"), E("idLookup", B(f.IdLookup)),
-      E("label", f.Label), E("length", f.Length), E("name", f.Name), E("nameField", B(f.NameField)),
-      E("namePointing", "false"), E("nillable", B(f.Nillable)), E("permissionable", B(f.Custom && f.Nillable)));
+      E("autoNumber", B(f.AutoNumber)), E("calculated", B(f.Calculated)), E("cascadeDelete", "false"),
+      E("caseSensitive", B(f.CaseSensitive)), E("createable", B(f.Createable)), E("custom", B(f.Custom)),
+      Nil(P + "defaultValueFormula"), E("defaultedOnCreate", B(f.DefaultedOnCreate)), E("dependentPicklist", "false"),
+      E("deprecatedAndHidden", "false"), E("displayLocationInDecimal", "false"), E("externalId", B(f.ExternalId)),
+      E("filterable", B(f.Filterable)), E("groupable", B(f.Groupable)), E("htmlFormatted", "false"),
+      E("idLookup", B(f.IdLookup)), E("label", f.Label), E("length", f.Length), E("name", f.Name),
+      E("nameField", B(f.NameField)), E("namePointing", "false"), E("nillable", B(f.Nillable)),
+      E("permissionable", B(f.Custom && f.Nillable)));
     foreach (var v in f.PicklistValues)
-      e.Add(E("picklistValues", E("active", "true"), E("defaultValue", B(v == f.DefaultValue)), E("label", v), E("value", v)));
-    e.Add(E("polymorphicForeignKey", "false"), E("precision", f.Precision));
+      e.Add(E("picklistValues", E("defaultValue", B(v == f.DefaultValue)), E("value", v)));
+    e.Add(E("precision", f.Precision));
     foreach (var r in f.ReferenceTo)
       e.Add(E("referenceTo", r));
     e.Add(Opt("relationshipName", f.RelationshipName), E("restrictedDelete", "false"), E("restrictedPicklist", "false"),
-      E("scale", f.Scale), E("searchPrefilterable", "false"), E("soapType", SoapType(f)), E("sortable", B(f.Sortable)),
-      E("type", f.Type), E("unique", B(f.Unique)), E("updateable", B(f.Updateable)), E("writeRequiresMasterRead", "false"));
+      E("scale", f.Scale), E("sortable", B(f.Sortable)), E("type", f.Type), E("unique", B(f.Unique)),
+      E("updateable", B(f.Updateable)), E("writeRequiresMasterRead", "false"));
     return e;
   }
-
-  static string SoapType(FieldDef f) => f.Type switch
-  {
-    "id" or "reference" => "tns:ID",
-    "boolean" => "xsd:boolean",
-    "currency" or "double" or "percent" => "xsd:double",
-    "int" => "xsd:int",
-    "date" => "xsd:date",
-    "datetime" => "xsd:dateTime",
-    _ => "xsd:string",
-  };
 
   XElement DescribeSObject(string name, string element)
   {
     var o = ObjectOrFault(name);
-    return E(element, ObjectFlags(o, true));
+    var e = E(element);
+    foreach (var child in store.Objects)
+      foreach (var f in child.Fields.Where(f => f.ReferenceTo.Contains(o.Name, StringComparer.OrdinalIgnoreCase)))
+        e.Add(E("childRelationships", E("cascadeDelete", "false"), E("childSObject", child.Name),
+          E("field", f.Name), Opt("relationshipName", f.ChildRelationshipName)));
+    foreach (var f in o.Fields)
+      e.Add(FieldElement(f));
+    e.Add(E("name", o.Name));
+    return e;
   }
 
   ObjectDef ObjectOrFault(string name)
@@ -447,8 +398,6 @@ public sealed class SoapHandler
       bool created = false;
       var err = SaveOne(o, so, op, ext, ref id, ref created);
       var res = E("result");
-      if (op == "upsert")
-        res.Add(E("created", B(created)));
       if (err != null)
         res.Add(ErrorsElement("errors", err));
       res.Add(id == null ? Nil(P + "id") : E("id", id));
@@ -723,8 +672,6 @@ public sealed class SoapHandler
     var hits = o.Records.Where(r => r.IsDeleted == deleted && (DateTime)r["SystemModstamp"] >= s && (DateTime)r["SystemModstamp"] < e).ToList();
     if (!deleted)
       return E("result", hits.Select(r => E("ids", r.Id)), E("latestDateCovered", Dt(latest)));
-    return E("result",
-      hits.Select(r => E("deletedRecords", E("deletedDate", Dt((DateTime)r["SystemModstamp"])), E("id", r.Id))),
-      E("earliestDateAvailable", Dt(store.SeedDate)), E("latestDateCovered", Dt(latest)));
+    return E("result", hits.Select(r => E("deletedRecords", E("id", r.Id))), E("latestDateCovered", Dt(latest)));
   }
 }
