@@ -151,8 +151,6 @@ public sealed class SoapHandler
       case "getUserInfo": return E("getUserInfoResponse", UserInfo(E("result")));
       case "describeGlobal": return E("describeGlobalResponse", DescribeGlobal());
       case "describeSObject": return E("describeSObjectResponse", DescribeSObject(Child(op, "sObjectType"), "result"));
-      case "describeSObjects":
-        return E("describeSObjectsResponse", Children(op, "sObjectType").Select(t => DescribeSObject(t.Value, "result")));
       case "query": case "queryAll":
         return E(name + "Response", Query(Child(op, "queryString"), name == "queryAll", BatchSize(header)));
       case "queryMore": return E("queryMoreResponse", QueryMore(Child(op, "queryLocator")));

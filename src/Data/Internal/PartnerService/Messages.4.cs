@@ -1,6 +1,6 @@
 namespace Devart.Data.Internal.PartnerService
 {
-  // The messages of update, upsert and undeleteResponse, in the form of their neighbours.
+  // The messages of update and upsert, in the form of their neighbours.
 
   [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -203,35 +203,6 @@ namespace Devart.Data.Internal.PartnerService
     }
 
     public upsertResponse(DebuggingInfo DebuggingInfo, LimitInfo[] LimitInfoHeader, UpsertResult[] result)
-    {
-      this.DebuggingInfo = DebuggingInfo;
-      this.LimitInfoHeader = LimitInfoHeader;
-      this.result = result;
-    }
-  }
-
-  [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
-  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
-  [System.Diagnostics.DebuggerStepThroughAttribute()]
-  [System.ServiceModel.MessageContractAttribute(WrapperName="undeleteResponse", WrapperNamespace="urn:partner.soap.sforce.com", IsWrapped=true)]
-  public class undeleteResponse
-  {
-    [System.ServiceModel.MessageHeaderAttribute(Namespace="urn:partner.soap.sforce.com")]
-    public DebuggingInfo DebuggingInfo;
-
-    [System.Xml.Serialization.XmlArrayItemAttribute("limitInfo", IsNullable=false)]
-    [System.ServiceModel.MessageHeaderAttribute(Namespace="urn:partner.soap.sforce.com")]
-    public LimitInfo[] LimitInfoHeader;
-
-    [System.Xml.Serialization.XmlElementAttribute("result")]
-    [System.ServiceModel.MessageBodyMemberAttribute(Namespace="urn:partner.soap.sforce.com", Order=0)]
-    public UndeleteResult[] result;
-
-    public undeleteResponse()
-    {
-    }
-
-    public undeleteResponse(DebuggingInfo DebuggingInfo, LimitInfo[] LimitInfoHeader, UndeleteResult[] result)
     {
       this.DebuggingInfo = DebuggingInfo;
       this.LimitInfoHeader = LimitInfoHeader;

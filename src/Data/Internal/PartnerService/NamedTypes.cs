@@ -203,10 +203,6 @@ namespace Devart.Data.Internal.PartnerService
   {
   }
 
-  public partial class UndeleteResult
-  {
-  }
-
   public enum AppMenuType
   {
   }

@@ -25,11 +25,6 @@ namespace Devart.Data.Internal.PartnerService
     describeSObjectResponse describeSObject(describeSObjectRequest request);
 
     [OperationContract(Action = "", ReplyAction = "*")]
-    [FaultContract(typeof(InvalidSObjectFault), Action = "", Name = "InvalidSObjectFault", Namespace = "urn:fault.partner.soap.sforce.com")]
-    [FaultContract(typeof(UnexpectedErrorFault), Action = "", Name = "UnexpectedErrorFault", Namespace = "urn:fault.partner.soap.sforce.com")]
-    describeSObjectsResponse describeSObjects(describeSObjectsRequest request);
-
-    [OperationContract(Action = "", ReplyAction = "*")]
     [FaultContract(typeof(UnexpectedErrorFault), Action = "", Name = "UnexpectedErrorFault", Namespace = "urn:fault.partner.soap.sforce.com")]
     describeGlobalResponse describeGlobal(describeGlobalRequest request);
 
@@ -144,11 +139,6 @@ namespace Devart.Data.Internal.PartnerService
     public describeSObjectResponse describeSObject(describeSObjectRequest request)
     {
       return Channel.describeSObject(request);
-    }
-
-    public describeSObjectsResponse describeSObjects(describeSObjectsRequest request)
-    {
-      return Channel.describeSObjects(request);
     }
 
     public describeGlobalResponse describeGlobal(describeGlobalRequest request)
