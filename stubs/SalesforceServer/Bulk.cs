@@ -52,7 +52,7 @@ public sealed class BulkHandler
   public void Map(WebApplication app)
   {
     app.MapMethods("/services/async/{version}/{**path}", new[] { "GET", "POST" }, V1);
-    app.MapMethods("/services/data/v{version}/jobs/ingest/{**path}", new[] { "GET", "POST", "PUT", "PATCH", "DELETE" }, V2);
+    app.MapMethods("/services/data/v{version}/jobs/ingest/{**path}", new[] { "GET", "POST", "PUT", "PATCH" }, V2);
     app.MapMethods("/services/data/v{version}/analytics/reports/{id}/{**rest}", new[] { "GET", "POST" }, Report);
   }
 
@@ -427,11 +427,9 @@ public sealed class BulkHandler
             throw new BulkError(400, "INVALIDJOB", "query jobs are not served on the ingest route");
           answer = JobJson(job);
         }
-        else if (parts.Length == 0)
-          answer = new JsonObject { ["done"] = true, ["records"] = new JsonArray(jobs.Values.Where(j => j.Batches.Count == 0).Select(j => (JsonNode)JobJson(j)).ToArray()) };
         else
         {
-          var job = FindJob(parts[0]);
+          var job = FindJob(parts.FirstOrDefault());
           if (parts.Length == 1 && method == "PATCH")
           {
             var state = (string)JsonNode.Parse(body)["state"];
@@ -447,11 +445,6 @@ public sealed class BulkHandler
             if (job.State == "UploadComplete")
               job.State = job.Error == null ? "JobComplete" : "Failed";
           }
-          else if (parts.Length == 1 && method == "DELETE")
-          {
-            jobs.Remove(job.Id);
-            status = 204;
-          }
           else if (parts.Length == 1)
             answer = JobJson(job);
           else if (parts[1] == "batches" && method == "PUT")
@@ -461,24 +454,21 @@ public sealed class BulkHandler
             job.Data.Append(body);
             status = 201;
           }
-          else if (parts[1] is "successfulResults" or "failedResults" or "unprocessedrecords")
+          else if (parts[1] is "successfulResults" or "failedResults")
           {
             bool ok = parts[1] == "successfulResults";
             string nl = job.LineEnding == "CRLF" ? "\r\n" : "\n";
             string d = Delim(job).ToString();
             var sb = new StringBuilder();
             var header = new List<string> { "sf__Id", ok ? "sf__Created" : "sf__Error" };
-            if (parts[1] == "unprocessedrecords")
-              header.Clear();
             header.AddRange(job.Header ?? new List<string>());
             sb.Append(string.Join(d, header.Select(Csv))).Append(nl);
-            if (parts[1] != "unprocessedrecords")
-              foreach (var r in job.Results.Where(r => (r.Error == null) == ok))
-              {
-                var cells = new List<string> { r.Id ?? "", ok ? (r.Created ? "true" : "false") : r.Error };
-                cells.AddRange(r.Row);
-                sb.Append(string.Join(d, cells.Select(Csv))).Append(nl);
-              }
+            foreach (var r in job.Results.Where(r => (r.Error == null) == ok))
+            {
+              var cells = new List<string> { r.Id ?? "", ok ? (r.Created ? "true" : "false") : r.Error };
+              cells.AddRange(r.Row);
+              sb.Append(string.Join(d, cells.Select(Csv))).Append(nl);
+            }
             text = sb.ToString();
           }
           else

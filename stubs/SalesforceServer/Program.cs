@@ -5,21 +5,18 @@ public static class Program
 {
   public static void Main(string[] args) => Build(args).Run();
 
-  // Builds the app; args as for `dotnet run` (e.g. --urls http://127.0.0.1:5055). The seed is
-  // seed.json beside the assembly unless --seed names another file.
+  // Builds the app over seed.json beside the assembly; args as for `dotnet run` (e.g. --urls http://127.0.0.1:5055).
   public static WebApplication Build(string[] args)
   {
     var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
     builder.Logging.SetMinimumLevel(LogLevel.Warning);
     var app = builder.Build();
-    var seed = app.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
-    var store = Store.Load(seed);
+    var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
     var soap = new SoapHandler(store);
     app.MapPost("/services/Soap/u/{version}", soap.Handle);
     app.MapPost("/services/Soap/u/{version}/{orgId}", soap.Handle);
     new BulkHandler(store, soap).Map(app);
     new OAuthHandler(store, soap).Map(app);
-    app.MapGet("/", () => "A stand-in for Salesforce. Partner SOAP at /services/Soap/u/64.0, OAuth tokens, Bulk API v1 and v2, Analytics reports.");
     return app;
   }
 
