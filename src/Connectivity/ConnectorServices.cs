@@ -38,8 +38,8 @@ namespace Devart.Connectivity
 
     protected override void InternalLogout()
     {
-      // Throws NullReferenceException if called before the first login has created Client.
-      this.Client.Logout();
+      // Client is null when the first login failed before creating it.
+      this.Client?.Logout();
     }
 
     public override void Ping()

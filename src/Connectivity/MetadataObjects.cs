@@ -37,8 +37,7 @@ namespace Devart.Connectivity
     #region Methods
 
     /// <summary>
-    /// Equality compares all three fields, but GetHashCode keeps the reference hash, so equal
-    /// values can land in different hash buckets.
+    /// Equality and the hash both take all three fields.
     /// </summary>
     public override bool Equals(object obj)
     {
@@ -52,7 +51,7 @@ namespace Devart.Connectivity
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return HashCode.Combine(this.Name, this.Value, this.IsDefault);
     }
 
     /// <summary>

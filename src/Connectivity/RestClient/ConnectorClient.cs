@@ -378,14 +378,19 @@ namespace Devart.Connectivity.RestClient
               lock (this.synObj)
               {
                 // allowRelogin keeps other threads from logging in again while a re-login is
-                // running. Setting authorizedCall to false allows only one re-login per call. If
-                // InternalLogin throws, allowRelogin stays false and later calls cannot re-login.
+                // running. Setting authorizedCall to false allows only one re-login per call.
                 if (this.allowRelogin)
                 {
                   this.allowRelogin = false;
                   authorizedCall = false;
-                  this.InternalLogin();
-                  this.allowRelogin = true;
+                  try
+                  {
+                    this.InternalLogin();
+                  }
+                  finally
+                  {
+                    this.allowRelogin = true;
+                  }
                   continue;
                 }
               }
@@ -402,16 +407,16 @@ namespace Devart.Connectivity.RestClient
               if (retriableDelay.Value > MaxAllowedDelayInMilliseconds)
                 throw this.WrapExceptionWithDispose(ex);
 
-              // Jitter between 0 and min(initialDelay, 1000) − 1 ms is taken from TickCount. An
-              // initialDelay of 0 divides by zero here.
-              int minHalfOfSec = Math.Abs(Environment.TickCount % (initialDelay < 1000 ? initialDelay : 1000));
+              // Jitter between 0 and min(initialDelay, 1000) − 1 ms is taken from TickCount; an
+              // initialDelay of 0 takes none.
+              int minHalfOfSec = Math.Abs(Environment.TickCount % (initialDelay < 1000 ? Math.Max(initialDelay, 1) : 1000));
               delay = retriableDelay.Value + minHalfOfSec;
             }
             else
             {
               // Exponential backoff: with the default 300 ms and retry 2, delay = 4 × 300 + jitter
               // (0–299) ms, which is 1200 to 1499 ms.
-              delay = (1 << retry) * initialDelay + Math.Abs(Environment.TickCount % (initialDelay < 1000 ? initialDelay : 1000));
+              delay = (1 << retry) * initialDelay + Math.Abs(Environment.TickCount % (initialDelay < 1000 ? Math.Max(initialDelay, 1) : 1000));
 
               // the next retry is at most 5 minutes away. This ensures that we don't wait 30 minutes on the last retry.
               if (delay > maxDelayInMilliseconds)
