@@ -130,6 +130,8 @@ namespace Devart.Data
       }
 
       results = new List<LoaderResult>();
+      currentRow = new Dictionary<Connectivity.IMetadataObjectField, object>();
+      emptyRow = true;
       isOpened = true;
       wasOpened = true;
     }

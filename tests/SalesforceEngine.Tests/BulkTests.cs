@@ -44,6 +44,26 @@ namespace SalesforceEngine.Tests
       Assert.Equal(new[] { "Globex", "Initech" }, names.OrderBy(n => n));
     }
 
+    // A multi-select value with XML special characters is escaped in the Bulk V1 XML batch.
+    [Fact]
+    public void BulkV1LoaderEscapesMultiSelectValues()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      SalesforceLoader loader = new SalesforceLoader("Invoice__c", connection) { BatchApi = SalesforceLoaderBatchApi.BulkV1 };
+      loader.Columns.Add("Name", SalesforceType.String);
+      loader.Columns.Add("Tags__c", SalesforceType.String);
+      loader.Open();
+      loader.SetValue(0, "INV-TAGS");
+      loader.SetValue(1, "R&D;<Export>");
+      loader.NextRow();
+      loader.Close();
+      SalesforceLoaderResult result = loader.GetResults().Single();
+      Assert.True(result.Success, result.ErrorText);
+      SalesforceCommand command = new SalesforceCommand("SELECT Tags__c FROM Invoice__c WHERE Id = :id", connection);
+      command.Parameters.Add(new SalesforceParameter("id", result.Id));
+      Assert.Equal("R&D;<Export>", command.ExecuteScalar());
+    }
+
     // SOAP has no hard delete: the rows are deleted, not dropped (slip 4).
     [Fact]
     public void SoapLoaderHardDeleteDeletesRows()
@@ -74,6 +94,27 @@ namespace SalesforceEngine.Tests
       LoaderResult result = loader.GetResults().Single();
       Assert.True(result.Success, result.ErrorText);
       Assert.Equal("Dml loaded", NameOf(connection, (string)result.Id));
+    }
+
+    // A row left unsent by Close(false) is dropped, not sent with the next row after reopening.
+    [Fact]
+    public void DmlLoaderDropsTheUnsentRowOnClose()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      DmlLoader loader = new DmlLoader("Account", LoaderMode.Insert, connection);
+      loader.Columns.Add(new SqlShimLoaderColumn("Name", DbType.String));
+      loader.Columns.Add(new SqlShimLoaderColumn("Phone", DbType.String));
+      loader.Open();
+      loader.SetValue(0, "Unsent");
+      loader.SetValue(1, "555-0199");
+      loader.Close(false);
+      loader.Open();
+      loader.SetValue(0, "Sent after reopen");
+      loader.NextRow();
+      loader.Close();
+      SalesforceCommand command = new SalesforceCommand("SELECT Phone FROM Account WHERE Id = :id", connection);
+      command.Parameters.Add(new SalesforceParameter("id", loader.GetResults().Single().Id));
+      Assert.Equal(DBNull.Value, command.ExecuteScalar());
     }
   }
 }

@@ -222,7 +222,7 @@ internal sealed class SalesforceLoader : DbLoader
             {
                 var batch = batches[i].Batch;
                 var state = batch.State;
-                if (state != BulkBatchState.Completed && state != BulkBatchState.Failed)
+                if (state != BulkBatchState.Completed && state != BulkBatchState.Failed && state != BulkBatchState.NotProcessed)
                     throw new InvalidOperationException(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderGetResultsInvalidBatch));
             }
 
@@ -913,7 +913,7 @@ internal sealed class SalesforceLoader : DbLoader
 	/// with large chunks to reduce communications with the service to improve performance.</para>
 	/// <para>Sometimes Salesforce service can reject batch just because of one record in such a case you should use SOAP API.</para>
 	/// </remarks>
-	[ResDescription("SalesforceLoader_BatchApi"), Category("Options"), DefaultValue(SalesforceLoaderBatchApi.Soap)]
+	[ResDescription("SalesforceLoader_BatchApi"), Category("Options"), DefaultValue(SalesforceLoaderBatchApi.BulkV1)]
     public SalesforceLoaderBatchApi BatchApi
     {
         get { return this.batchApi; }
@@ -947,7 +947,7 @@ internal sealed class SalesforceLoader : DbLoader
     /// <remarks>
     /// <para>The UpdateStatusInterval is valid only for the <see cref="SalesforceLoaderBatchApi.BulkV1"/>.</para>
     /// </remarks>
-    [ResDescription("SalesforceLoader_UpdateStatusInterval"), Category("Options"), DefaultValue(DefaultBatchSize)]
+    [ResDescription("SalesforceLoader_UpdateStatusInterval"), Category("Options"), DefaultValue(DefaultUpdateStatusInterval)]
     public int UpdateStatusInterval
     {
       get { return this.updateStatusInterval; }
@@ -964,7 +964,7 @@ internal sealed class SalesforceLoader : DbLoader
 	/// <remarks>
 	/// <para>The ParallelBatchProcessing is valid only for the <see cref="SalesforceLoaderBatchApi.BulkV1"/>.</para>
 	/// </remarks>
-	[ResDescription("SalesforceLoader_ParallelBatchProcessing"), Category("Options"), DefaultValue(DefaultUpdateStatusInterval)]
+	[ResDescription("SalesforceLoader_ParallelBatchProcessing"), Category("Options"), DefaultValue(true)]
     public bool ParallelBatchProcessing
     {
       get { return parallelBatchProcessing; }

@@ -250,7 +250,7 @@ namespace Devart.Data.Salesforce.Bulk
                         return Convert.ToBase64String((byte[])value);
                     case SalesforceType.String:
                         if (field.MultiEnum)
-                            return FormatMultiEnum(value.ToString());
+                            value = FormatMultiEnum(value.ToString());
                         return RemoveControlChars(escape ? SecurityElement.Escape(value.ToString()) : value.ToString());
                     case SalesforceType.Boolean:
                         return Convert.ToBoolean(value).ToString();
@@ -319,13 +319,13 @@ namespace Devart.Data.Salesforce.Bulk
         }
 
         /// <summary>
-        /// Drops characters with codes 0 to 25 except tab, newline and carriage return; codes 26
+        /// Drops characters with codes 0 to 31 except tab, newline and carriage return; codes 32
         /// and above are kept.
         /// </summary>
         private static string RemoveControlChars(string input)
         {
             string output = new string(
-                input.Where(c => c > 25 || c == '\t' || c == '\n' || c == '\r').ToArray());
+                input.Where(c => c > 31 || c == '\t' || c == '\n' || c == '\r').ToArray());
             return output;
         }
 

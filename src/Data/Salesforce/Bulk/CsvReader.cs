@@ -215,6 +215,8 @@ namespace Devart.Data.Salesforce.Bulk
             // has ended.
             if (rowEnd && columnIndex == 0 && this.valueBuffer.Length == 0)
             {
+              if (parseHeader)
+                this.columns.Remove(string.Empty);
               rowEnd = this.eof;
               expectValue = !this.eof;
             }
