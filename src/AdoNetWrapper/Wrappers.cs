@@ -1008,12 +1008,23 @@ namespace Devart.AdoNetWrapper
 
         public delegate int SetParameterAsCharpTicksDelegate(IntPtr handle, Int64 value);
         /// <summary>
-        /// The DateTime constructor throws for ticks outside its range. That exception is thrown
-        /// before SetParameterAsDateTime is entered, so it is not turned into -1 or -100.
+        /// The DateTime constructor throws for ticks outside its range, before SetParameterAsDateTime
+        /// is entered; that is returned here as -1 with the last error, or -100 for a bad handle.
         /// </summary>
         public static int SetParameterAsCharpTicks(IntPtr handle, Int64 value)
         {
-            return SetParameterAsDateTime(handle, new DateTime(value));
+            try
+            {
+                return SetParameterAsDateTime(handle, new DateTime(value));
+            }
+            catch (ArgumentOutOfRangeException exception)
+            {
+                ParameterApi objectApi = GetParameter(handle);
+                if (objectApi == null)
+                    return -100;
+                objectApi.UpdateLastException(exception);
+                return -1;
+            }
         }
 
         public delegate int GetParameterAsDateTimeOffsetDelegate(IntPtr handle, ref DateTime value, out int tz);
@@ -1079,9 +1090,19 @@ namespace Devart.AdoNetWrapper
         public delegate int SetParameterAsCharpTicksOffsetDelegate(IntPtr handle, Int64 value, int tz);
         public static int SetParameterAsCharpTicksOffset(IntPtr handle, Int64 value, int tz)
         {
-            // As in SetParameterAsCharpTicks, ticks out of range throw here and are not returned
-            // as an error code.
-            return SetParameterAsDateTimeOffset(handle, new DateTime(value), tz);
+            // As in SetParameterAsCharpTicks, ticks out of range throw here and are returned as -1.
+            try
+            {
+                return SetParameterAsDateTimeOffset(handle, new DateTime(value), tz);
+            }
+            catch (ArgumentOutOfRangeException exception)
+            {
+                ParameterApi objectApi = GetParameter(handle);
+                if (objectApi == null)
+                    return -100;
+                objectApi.UpdateLastException(exception);
+                return -1;
+            }
         }
 
         public delegate int GetParameterAsAnsiStringDelegate(IntPtr handle, ref IntPtr valueHandle);

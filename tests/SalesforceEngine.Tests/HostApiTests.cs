@@ -126,6 +126,24 @@ namespace SalesforceEngine.Tests
     }
 
     [Fact]
+    public void TicksOutOfRangeGiveMinus1AndALastError()
+    {
+      IntPtr fac = NewFactory();
+      IntPtr con = NewConnection(fac);
+      IntPtr cmd = IntPtr.Zero, prm = IntPtr.Zero;
+      Assert.Equal(0, ConnectionApi.CreateConnectionCommand(con, ref cmd));
+      Assert.Equal(0, CommandApi.CreateCommandParameter(cmd, ref prm));
+      Assert.Equal(-1, ParameterApi.SetParameterAsCharpTicks(prm, -1));
+      Assert.False(string.IsNullOrEmpty(TakeString(LastErrorApi.GetLastError(prm))));
+      Assert.Equal(-1, ParameterApi.SetParameterAsCharpTicksOffset(prm, long.MaxValue, 60));
+      Assert.Equal(-100, ParameterApi.SetParameterAsCharpTicks(IntPtr.Zero, -1));
+      ParameterApi.ReleaseParameter(prm);
+      CommandApi.ReleaseCommand(cmd);
+      ConnectionApi.ReleaseConnection(con);
+      ProviderFactoryApi.ReleaseFactory(fac);
+    }
+
+    [Fact]
     public void BeginTransactionFailsWithAMessage()
     {
       IntPtr fac = NewFactory();
