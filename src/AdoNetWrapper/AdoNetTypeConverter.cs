@@ -10,6 +10,7 @@ namespace Devart.AdoNetWrapper
     /// Filled lazily on the first conversion.
     /// </summary>
     private static Dictionary<Type, DbType> typeMap;
+    private static readonly object initLock = new object();
     private static void Init()
     {
       typeMap = new Dictionary<Type, DbType>();
@@ -56,8 +57,9 @@ namespace Devart.AdoNetWrapper
     /// </summary>
     internal static ushort TypeToDbType(Type type)
     {
-      if (typeMap == null)
-        Init();
+      lock (initLock)
+        if (typeMap == null)
+          Init();
       DbType nativeType;
       // Lookup is by exact type, so derived or unlisted types such as TimeSpan fall through to
       // 65535.
