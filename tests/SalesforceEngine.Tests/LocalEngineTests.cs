@@ -126,5 +126,31 @@ namespace SalesforceEngine.Tests
         Assert.Contains(named, error.Message);
       }
     }
+
+    [Fact]
+    public void CommandFindsPlaceholdersPastQuotesInLiteralsAndPagesWithNoMaximum()
+    {
+      using (var cache = new SQLiteServiceCache())
+      {
+        using (var command = new SQLiteCommand("SELECT 'a 12\" ruler' AS s, :p AS v", cache.Connection))
+        {
+          command.Parameters.Add("p", 5);
+          command.Prepare();
+          using (var reader = command.ExecuteReader())
+          {
+            Assert.True(reader.Read());
+            Assert.Equal(5L, reader.GetValue(1));
+          }
+        }
+        using (var command = new SQLiteCommand("SELECT 1 AS n UNION ALL SELECT 2 UNION ALL SELECT 3", cache.Connection))
+        using (var reader = command.ExecutePageReader(CommandBehavior.Default, 1, 0))
+        {
+          var rows = new List<object>();
+          while (reader.Read())
+            rows.Add(reader.GetValue(0));
+          Assert.Equal(new object[] { 2L, 3L }, rows);
+        }
+      }
+    }
   }
 }

@@ -153,16 +153,16 @@ namespace Devart.Data.SQLite {
       while (i < sqlLength) {
         ch = sql[i];
         switch (ch) {
-          // Only a tab or newline ends a line comment; a carriage return alone does not.
-          case '\t':
+          // Only a newline ends a line comment; a carriage return alone does not.
           case '\n':
             commLine = false;
             break;
           // Backquote and double quote share one toggle, so a name opened with one can be closed
-          // by the other.
+          // by the other; inside a comment or a string literal they are plain characters.
           case '`':
           case '\"':
-            quotedName = !quotedName;
+            if (!commLine && !commBlock && !strValue)
+              quotedName = !quotedName;
             break;
           case '-':
             if (!commLine && !commBlock && !strValue && !quotedName &&
@@ -307,15 +307,16 @@ namespace Devart.Data.SQLite {
 
     /// <summary>
     /// Zero or a negative value leaves that clause out; LIMIT comes before OFFSET, as SQL requires,
-    /// so startRecord 20 and maxRecords 10 gives "LIMIT 10" then "OFFSET 20".
+    /// so startRecord 20 and maxRecords 10 gives "LIMIT 10" then "OFFSET 20". An OFFSET with no
+    /// maximum takes "LIMIT -1" (no limit) before it.
     /// </summary>
     private string CreateLimitSql(string sql, int startRecord, int maxRecords){
       if (maxRecords == 0 && startRecord == 0)
         return sql;
       StringBuilder newSql = new StringBuilder(sql);
-      if (maxRecords > 0) {
+      if (maxRecords > 0 || startRecord > 0) {
         newSql.Append("\r\n LIMIT ");
-        newSql.Append(maxRecords);
+        newSql.Append(maxRecords > 0 ? maxRecords : -1);
       }
       if (startRecord > 0) {
         newSql.Append("\r\n OFFSET ");
@@ -354,6 +355,7 @@ namespace Devart.Data.SQLite {
         SQLiteMonitor.OnPrepare(MonitorTracePoint.AfterEvent, this, this.Sql);
       }
       catch (Exception E) {
+        q.Dispose();
         SQLiteInternalConnection ci = Connection.GetInternalConnection();
         SQLiteMonitor.OnError(E, ci);
         SQLiteException SE = E as SQLiteException;

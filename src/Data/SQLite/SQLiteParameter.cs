@@ -87,6 +87,7 @@ namespace Devart.Data.SQLite {
 
       this.ParameterName = parameterName;
       this.Direction = direction;
+      this.IsNullable = isNullable;
       this.SourceColumn = sourceColumn;
       this.SourceVersion = sourceVersion;
       this.Value = value;
@@ -119,10 +120,12 @@ namespace Devart.Data.SQLite {
 
     public override void ResetDbType() {
       dbType = SQLiteType.Uninitialized;
+      CoercedValue = null;
     }
 
     internal void ResetSQLiteType() {
       dbType = SQLiteType.Uninitialized;
+      CoercedValue = null;
     }
 
     [DefaultValue(DbType.String)]
