@@ -95,7 +95,8 @@ namespace SalesforceEngine.Tests
       Assert.Equal("Draft", columns[0].Values.Single(v => v.DefaultValue).Value);
     }
 
-    // Two rows a batch: the rest come through queryMore, or through the chunked reader.
+    // Two rows a batch: the rest come through queryMore, or through the chunked reader; a clone
+    // keeps the option.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -105,6 +106,8 @@ namespace SalesforceEngine.Tests
       SalesforceCommand command = Command(connection, "SELECT Name FROM Account");
       command.OptimizeQuery = optimize;
       Assert.Equal(new[] { "Acme Corporation", "Globex", "Initech", "Umbrella Farms" }, Rows(command, out IResultSet resultSet));
+      Assert.Equal(optimize, resultSet is ChunkedRemoteResultSet);
+      Rows(command.Clone(), out resultSet);
       Assert.Equal(optimize, resultSet is ChunkedRemoteResultSet);
     }
 

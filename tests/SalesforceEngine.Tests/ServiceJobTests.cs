@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Devart.Data.Salesforce;
 using Xunit;
@@ -33,6 +34,31 @@ namespace SalesforceEngine.Tests
       using IDataReader reader = new SalesforceCommand("CALL runreport('00ODn0000aRep01')", connection).ExecuteReader();
       Assert.True(reader.Read());
       Assert.Equal(5, reader.FieldCount);
+    }
+
+    // The date range goes out as Gregorian dates whatever the current culture's calendar.
+    [Fact]
+    public void ReportDateRangeIgnoresTheCultureCalendar()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      CultureInfo culture = CultureInfo.CurrentCulture;
+      CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+      try
+      {
+        object name = Scalar(connection, "CALL runreport('00ODn0000aRep01', :s, :e)", ("s", new DateTime(2000, 1, 1)), ("e", new DateTime(2100, 1, 1)));
+        Assert.Equal("Acme Corporation", name);
+      }
+      finally
+      {
+        CultureInfo.CurrentCulture = culture;
+      }
+    }
+
+    [Fact]
+    public void CountOnlySoqlGivesNoRows()
+    {
+      using SalesforceConnection connection = standIn.Open();
+      Assert.Null(Scalar(connection, "SOQL:SELECT COUNT() FROM Account"));
     }
 
     [Fact]

@@ -35,7 +35,7 @@ namespace Devart.Data.Salesforce
       InitConverters();
       // Aggregate rows are read by plain position; the first record's type decides the mode for
       // the whole result.
-      if (queryResult.size > 0 && queryResult.records[0].type == "AggregateResult")
+      if (count > 0 && queryResult.records[0].type == "AggregateResult")
         InitStringGettersAggregate();
       else
       {

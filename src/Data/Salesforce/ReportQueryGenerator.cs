@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql.Expressions;
 using Newtonsoft.Json.Linq;
@@ -78,8 +79,8 @@ namespace Devart.Data.Salesforce
                     standardDateFilter.Add("durationValue", "CUSTOM");
                     // Only the date part is sent. For example, 2024-03-05 17:30 becomes
                     // "2024-03-05".
-                    standardDateFilter.Add("startDate", startDate?.Date.ToString(ShortDatePatternISO8601));
-                    standardDateFilter.Add("endDate", endDate?.Date.ToString(ShortDatePatternISO8601));
+                    standardDateFilter.Add("startDate", startDate?.Date.ToString(ShortDatePatternISO8601, CultureInfo.InvariantCulture));
+                    standardDateFilter.Add("endDate", endDate?.Date.ToString(ShortDatePatternISO8601, CultureInfo.InvariantCulture));
                 }
                 
                 if (select.Where != null)
