@@ -24,7 +24,7 @@ namespace Devart.Data.Salesforce {
     /// handle.
     /// </summary>
     protected override List<IMetadataProcedureParameter> GetProcedureParameters(string name) {
-      switch (name.ToLower()) {
+      switch (name.ToLowerInvariant()) {
         default: return null;
         case getUpdatedProc:
         case getDeletedProc:
@@ -59,7 +59,7 @@ namespace Devart.Data.Salesforce {
       internal RemoteOperation(ISalesforceService service, SqlStoredProcedure statement, SalesforceCallOperation callOper) {
         this.service = service;
         // Lower-cased so it matches the lower-case procedure constants in every switch.
-        name = statement.Name.ToLower();
+        name = statement.Name.ToLowerInvariant();
         // Arguments are read by position; every later index check relies on this order.
         parameterNames = statement.Arguments.Select(x => ((SqlParameter)x).Name).ToArray();
         resultFields = DescribeFields(name);
@@ -92,7 +92,7 @@ namespace Devart.Data.Salesforce {
                 // The column list sits in the sixth argument; fewer arguments means the primary
                 // key alone.
                 var columnList = parameterNames.Count() > 5 ? Convert.ToString(parameters[parameterNames[5]].Value) : "";
-                var pathArray = !string.IsNullOrEmpty(columnList) ? columnList.Split(',') : new string[1] { idField.Name };
+                var pathArray = !string.IsNullOrEmpty(columnList) ? columnList.Split(',', StringSplitOptions.TrimEntries) : new string[1] { idField.Name };
                 // Names that match no field are dropped silently, so the schema can hold fewer
                 // columns than were asked for.
                 var dataFields = srcObject.Fields.Where(x => pathArray.Any(y => x.Name.Equals(y, StringComparison.OrdinalIgnoreCase))).CreateFieldInfoCollection();
@@ -189,8 +189,8 @@ namespace Devart.Data.Salesforce {
               var endIExclusive = parameterNames.Count() > 4 ? Convert.ToBoolean(parameters[parameterNames[4]].Value) : false;
               var columnList = parameterNames.Count() > 5 ? Convert.ToString(parameters[parameterNames[5]].Value) : "";
               // A comma list of column names chosen by the caller; with no list only the primary
-              // key is returned. Names are split as given, without trimming.
-              var pathArray = !string.IsNullOrEmpty(columnList) ? columnList.Split(',') : new string[1] { idField.Name };
+              // key is returned. As in the schema, names that match no field are dropped.
+              var pathArray = !string.IsNullOrEmpty(columnList) ? columnList.Split(',', StringSplitOptions.TrimEntries) : new string[1] { idField.Name };
               // Without IsDeleted or LastModifiedDate no deleted-row query can be built, so the
               // result is an empty id set.
               if (!srcObject.NotReplicateable && isDeleted != null && lastModifiedDate != null) {
@@ -212,7 +212,7 @@ namespace Devart.Data.Salesforce {
                     });
                 var select = new SqlSelect {
                   From = new SqlTable(srcObject.Name),
-                  Columns = pathArray.Select(x => new SqlColumn { Name = x } ).ToList(),
+                  Columns = srcObject.Fields.Where(x => pathArray.Any(y => x.Name.Equals(y, StringComparison.OrdinalIgnoreCase))).Select(x => new SqlColumn { Name = x.Name } ).ToList(),
                   Where = condition
                 };
 

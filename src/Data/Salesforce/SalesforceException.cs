@@ -84,6 +84,19 @@ namespace Devart.Data.Salesforce
       RecordsFailed = failed;
     }
 
+    private SalesforceLoaderException(SerializationInfo si, StreamingContext context) : base(si, context)
+    {
+      RecordsSucceded = si.GetInt32("succeded");
+      RecordsFailed = si.GetInt32("failed");
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      base.GetObjectData(info, context);
+      info.AddValue("succeded", RecordsSucceded);
+      info.AddValue("failed", RecordsFailed);
+    }
+
     public int RecordsSucceded { get; private set; }
 
     public int RecordsFailed { get; private set; }

@@ -281,9 +281,9 @@ namespace Devart.Data.Salesforce
             name = baseName;
         }
 
-        // Audit fields are dropped unless system objects were asked for. The check runs on the
-        // possibly trimmed name, so a custom field named like an audit field is dropped too.
-        if (!systemObjects && SystemAuditFields.Contains(name.ToUpper()))
+        // Audit fields are dropped unless system objects were asked for. The check runs on the API
+        // name, so a custom field trimmed to an audit field's name stays.
+        if (!systemObjects && SystemAuditFields.Contains(sField.name.ToUpper()))
         {
           continue;
         }
@@ -304,7 +304,7 @@ namespace Devart.Data.Salesforce
         mdField.HasDefault = sField.defaultedOnCreate;
         // LastModifiedById, LastModifiedDate and SystemModstamp are set by the service, so they
         // are treated as computed even when the describe says otherwise.
-        mdField.Computed = sField.calculated || (name.ToUpper() == "LASTMODIFIEDBYID") || (name.ToUpper() == "LASTMODIFIEDDATE") || (name.ToUpper() == "SYSTEMMODSTAMP");
+        mdField.Computed = sField.calculated || (sField.name.ToUpper() == "LASTMODIFIEDBYID") || (sField.name.ToUpper() == "LASTMODIFIEDDATE") || (sField.name.ToUpper() == "SYSTEMMODSTAMP");
         mdField.Custom = sField.custom;
         mdField.Nullable = CheckNullable(mdObject.Name, sField);
         mdField.Unique = sField.unique;
