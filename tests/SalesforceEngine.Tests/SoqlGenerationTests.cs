@@ -72,6 +72,7 @@ namespace SalesforceEngine.Tests
         F("StageName", fieldType.picklist, false), F("Probability", fieldType.@int), F("CloseDate", fieldType.date) },
       ["User"] = new[] { F("Id", fieldType.id, false), F("Name", fieldType.@string, false) },
       ["Project__c"] = new[] { F("Id", fieldType.id, false), F("Code__c", fieldType.@string, custom: true), F("Tags__c", fieldType.multipicklist, custom: true) },
+      ["EntityDefinition"] = new[] { F("DurableId", fieldType.@string, false), F("QualifiedApiName", fieldType.@string, false) },
     };
 
     private static DescribeGlobalResult Global()
@@ -124,9 +125,10 @@ namespace SalesforceEngine.Tests
     // an inner join on a lookup becomes the relationship path, with the key required
     [InlineData("SELECT c.LastName, a.Name, u.Name FROM Contact c JOIN Account a ON c.AccountId = a.Id JOIN User u ON a.OwnerId = u.Id",
       "SELECT LastName, Account.Name, Account.Owner.Name FROM Contact WHERE (Account.Owner.Id != NULL) AND (Account.Id != NULL)")]
-    // aggregates: COUNT(*) counts Id, two unaliased aggregates both stay, ORDER BY stays
+    // aggregates: COUNT(*) counts Id, COUNT(1) DurableId where that is the key, two unaliased aggregates both stay, ORDER BY stays
     [InlineData("SELECT StageName, COUNT(*), MAX(Amount) FROM Opportunity GROUP BY StageName ORDER BY StageName LIMIT 3",
       "SELECT StageName, COUNT(Id), MAX(Amount) FROM Opportunity GROUP BY StageName ORDER BY StageName ASC LIMIT 3")]
+    [InlineData("SELECT COUNT(1) FROM EntityDefinition", "SELECT COUNT(DurableId) FROM EntityDefinition")]
     [InlineData("SELECT COUNT(DISTINCT StageName) AS n FROM Opportunity", "SELECT COUNT_DISTINCT(StageName) FROM Opportunity")]
     public void SelectGoesToSoql(string sql, string soql)
     {
@@ -200,9 +202,11 @@ namespace SalesforceEngine.Tests
     [Theory]
     [InlineData("SELECT a.Name FROM Account a LEFT JOIN User u ON a.OwnerId = u.Id")]
     [InlineData("SELECT a.Name FROM Account a JOIN User u ON a.Name = u.Name")]
+    [InlineData("SELECT c.LastName FROM Contact c JOIN Account a ON c.AccountId = a.Id AND c.LastName = a.Name")]
     [InlineData("SELECT DISTINCT Name FROM Account")]
     [InlineData("SELECT Name FROM Account LIMIT 5 OFFSET 10")]
     [InlineData("SELECT Name FROM Account WHERE Description = 'x'")]
+    [InlineData("SELECT Name FROM Account WHERE toLabel(Description) = 'x'")]
     [InlineData("SELECT Name FROM Account WHERE Id LIKE '001%'")]
     [InlineData("SELECT Name FROM Opportunity WHERE Amount > Probability")]
     [InlineData("SELECT Amount * 2 FROM Opportunity")]

@@ -24,6 +24,7 @@ namespace Devart.Data.Salesforce
 				public string FromTable { get; set; }
 				public string FromTableAlias { get; set; }
 				public string FromColumn { get; set; }
+				public SqlNode KeyEquality { get; set; }
 			}
 			
 			/// <summary>
@@ -108,6 +109,7 @@ namespace Devart.Data.Salesforce
 			private int orDepth;
 			private bool hasAgreggate;
 			private string aggrCountArgName;
+			private string fromTableName;
 			private List<SqlJoin> joinChain;
 			private HashSet<SqlColumn> allColumns;
 			private JoinState joinState;
@@ -150,9 +152,9 @@ namespace Devart.Data.Salesforce
 
 			/// <summary>
 			/// Returns false, so the query is rejected, when any join is not inner or empty, when a
-			/// join condition yields no column-to-column equality, or when no parent relation
-			/// matches. Otherwise it combines the leftover join predicates with AND and returns the
-			/// alias-to-path table.
+			/// join condition yields no column-to-column equality or a predicate besides it that
+			/// can't be kept, or when no parent relation matches. Otherwise it combines the
+			/// leftover join predicates with AND and returns the alias-to-path table.
 			/// </summary>
 			private bool ProcessJoinChain(out SqlNode conditionBatch, out Dictionary<string, string> relationNameTable)
 			{
@@ -182,7 +184,7 @@ namespace Devart.Data.Salesforce
 					inJoinCondition = true;
 					SqlNode condition = Visit(join.Condition);
 					inJoinCondition = false;
-					if (string.IsNullOrEmpty(joinState.JoinedColumn) || string.IsNullOrEmpty(joinState.FromColumn))
+					if (string.IsNullOrEmpty(joinState.JoinedColumn) || string.IsNullOrEmpty(joinState.FromColumn) || (condition == null && join.Condition != joinState.KeyEquality))
 						return false;
 					IMetadataRelation relation = TryGetParentRelation(joinState.FromTable, joinState.FromColumn, joinState.JoinedTable, joinState.JoinedColumn);
 					if (relation == null)
@@ -295,6 +297,11 @@ namespace Devart.Data.Salesforce
 					return null;
 
 				nestingLevel++;
+				// COUNT of a constant counts the rows of the first FROM table, as COUNT(*) does.
+				SqlNode from = expr.From;
+				while (from is SqlJoin)
+					from = ((SqlJoin)from).Left;
+				fromTableName = from is SqlTable ? ((SqlTable)from).Name : null;
 				SqlSelect result = new SqlSelect();
 				if (expr.Limit != null)
 				{
@@ -438,6 +445,7 @@ namespace Devart.Data.Salesforce
 				SqlNodeType rightType = expr.Right.Type;
 				SqlNode left = null;
 				SqlNode right = null;
+				BinaryOperation operation = expr.Operation;
 				// This is recorded before recursing, so that only the first column equality in a
 				// join condition is taken as the join key.
 				bool hasFromColumn = !string.IsNullOrEmpty(joinState.FromColumn);
@@ -460,11 +468,11 @@ namespace Devart.Data.Salesforce
 						right = Visit(expr.Right);
 						if (left == null || right == null)
 						{
-							// Inside a join condition, a sub-predicate that was consumed as the
-							// join key returns null. The other side survives only under a plain
-							// AND, meaning no OR or NOT is open and no key had been captured
-							// before.
-							if (inJoinCondition && !hasFromColumn && orDepth == 0 && notDepth == 0)
+							// Inside a join condition, the column equality that was consumed as
+							// the join key returns null. The other side survives only under a
+							// plain AND, meaning no OR or NOT is open and the null side is that
+							// key; any other null rejects the condition.
+							if (inJoinCondition && orDepth == 0 && notDepth == 0 && (left == null ? expr.Left == joinState.KeyEquality && right != null : expr.Right == joinState.KeyEquality))
 								return left ?? right;
 							return null;
 						}
@@ -498,6 +506,8 @@ namespace Devart.Data.Salesforce
 										joinState.FromTableAlias = !string.IsNullOrEmpty(rightColumn.OwnerAlias) ? rightColumn.OwnerAlias : rightColumn.TableName;
 										joinState.JoinedColumn = leftColumn.Name;
 									}
+									if (!string.IsNullOrEmpty(joinState.FromColumn))
+										joinState.KeyEquality = expr;
 								}
 								return null;
 							}
@@ -522,11 +532,18 @@ namespace Devart.Data.Salesforce
 						if (rightType != SqlNodeType.Column && rightType != SqlNodeType.CoreFunction)
 							return null;
 						// A constant placed on the left is swapped to the right, so the column
-						// always comes first.
+						// always comes first, and the operator is mirrored: 5 < x becomes x > 5.
 						left = Visit(expr.Right);
 						if (left == null)
 							return null;
 						right = Visit(expr.Left);
+						switch (operation)
+						{
+							case BinaryOperation.LessThan: operation = BinaryOperation.GreaterThan; break;
+							case BinaryOperation.LessThanOrEquals: operation = BinaryOperation.GreaterThanOrEquals; break;
+							case BinaryOperation.GreaterThan: operation = BinaryOperation.LessThan; break;
+							case BinaryOperation.GreaterThanOrEquals: operation = BinaryOperation.LessThanOrEquals; break;
+						}
 						break;
 					case SqlNodeType.CoreFunction:
 						switch (rightType)
@@ -565,7 +582,7 @@ namespace Devart.Data.Salesforce
 					return null;
 				}
 				
-				SqlNode result = new SqlBinary { Operation = expr.Operation, Left = left, Right = right };
+				SqlNode result = new SqlBinary { Operation = operation, Left = left, Right = right };
 				// Add NOT NULL condition for the left operand if its field is nullable
 				if (expr.Left.Type == SqlNodeType.Column && expr.Right.Type != SqlNodeType.Null &&
 				    expr.Right.Type != SqlNodeType.Parameter &&
@@ -605,6 +622,8 @@ namespace Devart.Data.Salesforce
 					return null;
 
 				SqlNode argument = Visit(expr.Arguments[0]);
+				if (argument == null)
+					return null;
 				SqlCoreFunction result = new SqlCoreFunction(expr.Name, new List<SqlNode> {argument});
 
 				return result;
@@ -749,7 +768,7 @@ namespace Devart.Data.Salesforce
 						}
 						else if (argument is SqlConstant)
 						{
-							argument = new SqlColumn();
+							argument = new SqlColumn { TableName = fromTableName };
 
 							if (SalesforceMetadata.TableWithEmptyId.Contains(((SqlColumn)argument).TableName))
 								((SqlColumn)argument).Name = "DurableId";
