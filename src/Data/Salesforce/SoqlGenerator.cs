@@ -110,11 +110,13 @@ namespace Devart.Data.Salesforce
 				{
 					query.Append(" WHERE ");
 					// The inWhere flag lets comparisons and IN lists give constants the metadata
-					// field of their column so values are formatted for that field.
+					// field of their column so values are formatted for that field. A nested select
+					// gives the flag back as it found it.
+					bool outerInWhere = inWhere;
 					inWhere = true;
 					Visit(expr.Where);
 
-          inWhere = false;
+          inWhere = outerInWhere;
 				}
 
 				if (expr.HasGroupBy)
@@ -170,7 +172,7 @@ namespace Devart.Data.Salesforce
 				// trimmed and backslashes and quotes escaped. Example: '%a'b%' becomes includes(
 				// 'a\'b').
 				bool needsIncludesInsteadOfLike = false;
-				if (mdObject.Name.Equals(col.TableName, StringComparison.OrdinalIgnoreCase))
+				if (string.IsNullOrEmpty(col.TableName) || mdObject.Name.Equals(col.TableName, StringComparison.OrdinalIgnoreCase))
 					needsIncludesInsteadOfLike = (mdObject.GetField(col.Name).NativeType == (int)Devart.Data.Internal.PartnerService.fieldType.multipicklist);
 				else
 					needsIncludesInsteadOfLike = (mdObject.Metadata.GetObject(col.TableName).GetField(col.Name).NativeType == (int)Devart.Data.Internal.PartnerService.fieldType.multipicklist);
@@ -347,9 +349,12 @@ namespace Devart.Data.Salesforce
 				query.Append(expr.Name);
 				query.Append("(");
 
-				// Arguments are written with no separator between them.
-				foreach (SqlNode node in expr.Arguments)
-					Visit(node);
+				for (int i = 0; i < expr.Arguments.Count; i++)
+				{
+					if (i > 0)
+						query.Append(", ");
+					Visit(expr.Arguments[i]);
+				}
 
 				query.Append(")");
 			}
