@@ -39,7 +39,7 @@ namespace Devart.Data.Salesforce
         /// Every Visit override that returns null rejects that construct. The null then propagates
         /// up through each caller's null check.
         /// </summary>
-        sealed class Rewriter : SqlRewriter
+        internal sealed class Rewriter : SqlRewriter
         {
             private IMetadataObject mdObject;
             /// <summary>
@@ -345,7 +345,7 @@ namespace Devart.Data.Salesforce
             /// Returns the operator that keeps the meaning when the operands are swapped. Operators
             /// that do not depend on order are returned unchanged.
             /// </summary>
-            private BinaryOperation MirrorOperation(BinaryOperation oper)
+            internal static BinaryOperation MirrorOperation(BinaryOperation oper)
             {
                 switch (oper)
                 {

@@ -537,13 +537,7 @@ namespace Devart.Data.Salesforce
 						if (left == null)
 							return null;
 						right = Visit(expr.Left);
-						switch (operation)
-						{
-							case BinaryOperation.LessThan: operation = BinaryOperation.GreaterThan; break;
-							case BinaryOperation.LessThanOrEquals: operation = BinaryOperation.GreaterThanOrEquals; break;
-							case BinaryOperation.GreaterThan: operation = BinaryOperation.LessThan; break;
-							case BinaryOperation.GreaterThanOrEquals: operation = BinaryOperation.LessThanOrEquals; break;
-						}
+						operation = ReportTransformer.Rewriter.MirrorOperation(operation);
 						break;
 					case SqlNodeType.CoreFunction:
 						switch (rightType)
