@@ -25,12 +25,12 @@ namespace Devart.AdoNetWrapper
     public delegate int BeginTransaction2Delegate(IntPtr handle, IsolationLevel il, ref IntPtr transactionHandle);
     public delegate int CreateConnectionCommandDelegate(IntPtr handle, ref IntPtr commandHandle);
     public delegate int GetConnectionSchemaDelegate(IntPtr handle, ref IntPtr dataTableHandle);
-    public delegate int GetConnectionSchema2Delegate(IntPtr handle, IntPtr p1, int collectionNameLen, ref IntPtr dataTableHandle);
-    public delegate int GetConnectionSchema3Delegate(IntPtr handle, IntPtr p1, int collectionNameLen, IntPtr pRestrictionsBuffer, ref IntPtr dataTableHandle);
+    public delegate int GetConnectionSchema2Delegate(IntPtr handle, IntPtr pCollectionName, int collectionNameLen, ref IntPtr dataTableHandle);
+    public delegate int GetConnectionSchema3Delegate(IntPtr handle, IntPtr pCollectionName, int collectionNameLen, IntPtr pRestrictionsBuffer, ref IntPtr dataTableHandle);
     public delegate int IsSchemaPatternDelegate(IntPtr handle, IntPtr pPattern, int patternLen, ref bool value);
     public delegate int SetLogFileNameDelegate(IntPtr handle, IntPtr pFileName, int fileNameLen);
     public delegate int SetMetadataCacheLifeTimeDelegate(IntPtr handle, int lifeTime);
-    public delegate int ReleaseConnectionDelegate(IntPtr value);
+    public delegate int ReleaseConnectionDelegate(IntPtr handle);
     #endregion //Delegates
 
     #region Fields
@@ -61,8 +61,7 @@ namespace Devart.AdoNetWrapper
 
       try
       {
-        ConnectionApi connection = GCHandle.FromIntPtr(handle).Target as ConnectionApi;
-        return connection;
+        return GCHandle.FromIntPtr(handle).Target as ConnectionApi;
       }
       catch
       {
@@ -356,14 +355,14 @@ namespace Devart.AdoNetWrapper
       }
     }
 
-    public static int GetConnectionSchema2(IntPtr handle, IntPtr p1, int collectionNameLen, ref IntPtr dataTableHandle)
+    public static int GetConnectionSchema2(IntPtr handle, IntPtr pCollectionName, int collectionNameLen, ref IntPtr dataTableHandle)
     {
       ConnectionApi connection = GetConnection(handle);
       if (connection == null) return -100;
 
       try
       {
-        string collectionName = Marshal.PtrToStringUni(p1, collectionNameLen);
+        string collectionName = Marshal.PtrToStringUni(pCollectionName, collectionNameLen);
         DataTableWrapper result = connection.connectionWrapper.GetSchema(collectionName);
         if (result != null)
         {
@@ -382,16 +381,14 @@ namespace Devart.AdoNetWrapper
       }
     }
 
-    public static int GetConnectionSchema3(IntPtr handle, IntPtr p1, int collectionNameLen, IntPtr pRestrictionsBuffer, ref IntPtr dataTableHandle)
+    public static int GetConnectionSchema3(IntPtr handle, IntPtr pCollectionName, int collectionNameLen, IntPtr pRestrictionsBuffer, ref IntPtr dataTableHandle)
     {
       ConnectionApi connection = GetConnection(handle);
       if (connection == null) return -100;
 
       try
       {
-        string collectionName = Marshal.PtrToStringUni(p1, collectionNameLen);
-        // GetRestrictionValues belongs to LastErrorApi, the base class, whose code is not shown
-        // here.
+        string collectionName = Marshal.PtrToStringUni(pCollectionName, collectionNameLen);
         string[] restrictionValues = GetRestrictionValues(pRestrictionsBuffer);
         DataTableWrapper result = connection.connectionWrapper.GetSchema(collectionName, restrictionValues);
         if (result != null)
