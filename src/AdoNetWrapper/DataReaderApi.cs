@@ -468,8 +468,8 @@ namespace Devart.AdoNetWrapper
       try
       {
         byte[] value = api.dataReaderWrapper.GetBytes(i);
-        GCHandle pinnedHanlde = GCHandle.Alloc(value, GCHandleType.Pinned);
-        valueHandle = GCHandle.ToIntPtr(pinnedHanlde);
+        GCHandle pinnedHandle = GCHandle.Alloc(value, GCHandleType.Pinned);
+        valueHandle = GCHandle.ToIntPtr(pinnedHandle);
         return 0;
       }
       catch (Exception ex)

@@ -104,8 +104,8 @@ namespace Devart.AdoNetWrapper
         ColumnCollectionWrapper columnCollectionWrapper = api.dataTableWrapper.GetColumns();
         if (columnCollectionWrapper != null)
         {
-          ColumnCollectionApi dataReaderApi = new ColumnCollectionApi(columnCollectionWrapper);
-          GCHandle h = GCHandle.Alloc(dataReaderApi);
+          ColumnCollectionApi columnCollectionApi = new ColumnCollectionApi(columnCollectionWrapper);
+          GCHandle h = GCHandle.Alloc(columnCollectionApi);
           columnCollectionHandle = GCHandle.ToIntPtr(h);
         }
         else

@@ -43,8 +43,7 @@ namespace Devart.AdoNetWrapper
 
       try
       {
-        TransactionApi transaction = GCHandle.FromIntPtr(handle).Target as TransactionApi;
-        return transaction;
+        return GCHandle.FromIntPtr(handle).Target as TransactionApi;
       }
       catch
       {
