@@ -1000,9 +1000,9 @@ namespace Devart.AdoNetWrapper
         public delegate int GetParameterAsCharpTicksDelegate(IntPtr handle, ref Int64 value);
         public static int GetParameterAsCharpTicks(IntPtr handle, ref Int64 value)
         {
-            DateTime value1 = new DateTime(0);
-            int res = GetParameterAsDateTime(handle, ref value1);
-            value = value1.Ticks;
+            DateTime dt = new DateTime(0);
+            int res = GetParameterAsDateTime(handle, ref dt);
+            value = dt.Ticks;
             return res;
         }
 
@@ -1081,9 +1081,9 @@ namespace Devart.AdoNetWrapper
         /// </summary>
         public static int GetParameterAsCharpTicksOffset(IntPtr handle, ref Int64 value, ref int tz)
         {
-            DateTime value1 = new DateTime(0);
-            int res = GetParameterAsDateTimeOffset(handle, ref value1, ref tz);
-            value = value1.Ticks;
+            DateTime dt = new DateTime(0);
+            int res = GetParameterAsDateTimeOffset(handle, ref dt, ref tz);
+            value = dt.Ticks;
             return res;
         }
 
@@ -1396,7 +1396,7 @@ namespace Devart.AdoNetWrapper
 		/// example, "ab%c_" becomes "^ab.*?c.$", and "100\%" becomes "^100%$". The pattern must not
 		/// be empty, because its first character is read at the end.
 		/// </summary>
-		private string GetFiterPattern(string pattern)
+		private string GetFilterPattern(string pattern)
         {
             // Escaping comes first so regex metacharacters in the pattern match literally. Escape
             // leaves '%' and '_' as they are, but it doubles a backslash. A LIKE escape "\%"
@@ -1453,7 +1453,7 @@ namespace Devart.AdoNetWrapper
         {
             // The pattern is converted before the column lookup. An empty or null pattern
             // therefore fails here, ahead of the column-name check.
-            pattern = GetFiterPattern(pattern);
+            pattern = GetFilterPattern(pattern);
             // IndexOf returns -1 for an unknown name, which is rejected just below.
             int idx = dataTable.Columns.IndexOf(columnName);
 
