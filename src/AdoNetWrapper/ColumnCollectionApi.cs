@@ -68,17 +68,17 @@ namespace Devart.AdoNetWrapper
         //ColumnCollectionAPI
         public static int GetColumnsCount(IntPtr handle, ref int value)
         {
-            ColumnCollectionApi column = GetColumnCollection(handle);
-            if (column == null)
+            ColumnCollectionApi columnCollection = GetColumnCollection(handle);
+            if (columnCollection == null)
                 return -100;
             try
             {
-                value = column.columnCollectionWrapper.GetCount();
+                value = columnCollection.columnCollectionWrapper.GetCount();
                 return 0;
             }
             catch (Exception ex)
             {
-                column.UpdateLastException(ex);
+                columnCollection.UpdateLastException(ex);
                 return -1;
             }
         }
@@ -89,12 +89,12 @@ namespace Devart.AdoNetWrapper
         /// </summary>
         public static int GetColumnByIndex(IntPtr handle, Int32 index, ref IntPtr columnHandle)
         {
-            ColumnCollectionApi column = GetColumnCollection(handle);
-            if (column == null)
+            ColumnCollectionApi columnCollection = GetColumnCollection(handle);
+            if (columnCollection == null)
                 return -100;
             try
             {
-                var value = column.columnCollectionWrapper.GetColumn(index);
+                var value = columnCollection.columnCollectionWrapper.GetColumn(index);
                 if (value != null)
                 {
                     var columnApi = new ColumnApi(value);
@@ -108,7 +108,7 @@ namespace Devart.AdoNetWrapper
             }
             catch (Exception ex)
             {
-                column.UpdateLastException(ex);
+                columnCollection.UpdateLastException(ex);
                 return -1;
             }
         }
@@ -118,14 +118,14 @@ namespace Devart.AdoNetWrapper
         /// </summary>
         public static int GetColumnByName(IntPtr handle, IntPtr pName, int nameLen, ref IntPtr columnHandle)
         {
-            ColumnCollectionApi column = GetColumnCollection(handle);
-            if (column == null)
+            ColumnCollectionApi columnCollection = GetColumnCollection(handle);
+            if (columnCollection == null)
                 return -100;
             try
             {
                 // nameLen counts UTF-16 chars. For example, "Id" is passed as nameLen 2 (4 bytes).
                 var name = Marshal.PtrToStringUni(pName, nameLen);
-                var columnWrapper = column.columnCollectionWrapper.GetColumnByName(name);
+                var columnWrapper = columnCollection.columnCollectionWrapper.GetColumnByName(name);
                 if (columnWrapper != null)
                 {
                     var value = new ColumnApi(columnWrapper);
@@ -138,25 +138,25 @@ namespace Devart.AdoNetWrapper
             }
             catch (Exception ex)
             {
-                column.UpdateLastException(ex);
+                columnCollection.UpdateLastException(ex);
                 return -1;
             }
         }
 
         public static int ContainsColumnName(IntPtr handle, IntPtr pName, int nameLen, ref bool value)
         {
-            ColumnCollectionApi column = GetColumnCollection(handle);
-            if (column == null)
+            ColumnCollectionApi columnCollection = GetColumnCollection(handle);
+            if (columnCollection == null)
                 return -100;
             try
             {
                 var name = Marshal.PtrToStringUni(pName, nameLen);
-                value = column.columnCollectionWrapper.Contains(name);
+                value = columnCollection.columnCollectionWrapper.Contains(name);
                 return 0;
             }
             catch (Exception ex)
             {
-                column.UpdateLastException(ex);
+                columnCollection.UpdateLastException(ex);
                 return -1;
             }
         }
@@ -166,18 +166,18 @@ namespace Devart.AdoNetWrapper
         /// </summary>
         public static int IndexOfColumnName(IntPtr handle, IntPtr pName, int nameLen, ref int value)
         {
-            ColumnCollectionApi column = GetColumnCollection(handle);
-            if (column == null)
+            ColumnCollectionApi columnCollection = GetColumnCollection(handle);
+            if (columnCollection == null)
                 return -100;
             try
             {
                 var name = Marshal.PtrToStringUni(pName, nameLen);
-                value = column.columnCollectionWrapper.IndexOf(name);
+                value = columnCollection.columnCollectionWrapper.IndexOf(name);
                 return 0;
             }
             catch (Exception ex)
             {
-                column.UpdateLastException(ex);
+                columnCollection.UpdateLastException(ex);
                 return -1;
             }
         }
