@@ -9,9 +9,9 @@ namespace Devart.AdoNetWrapper
     public abstract class BaseApi
     {
         public delegate IntPtr GetStringPtrDelegate(IntPtr stringHandle, out int len);
-        public delegate IntPtr GetBufferPtrDelegate(IntPtr pString, out int len);
+        public delegate IntPtr GetBufferPtrDelegate(IntPtr bufferHandle, out int len);
         public delegate void ReleaseStringDelegate(IntPtr stringHandle);
-        public delegate void ReleaseBufferDelegate(IntPtr stringHandle);
+        public delegate void ReleaseBufferDelegate(IntPtr bufferHandle);
         public abstract object GetObjectWrapper();
         /// <summary>
         /// The handle must come from a pinned GCHandle around a string. The pointer is to UTF-16
@@ -45,9 +45,9 @@ namespace Devart.AdoNetWrapper
         /// <summary>
         /// Same contract as GetStringPtr, but for a pinned byte array; len is in bytes.
         /// </summary>
-        public static IntPtr GetBufferPtr(IntPtr stringHandle, out int len)
+        public static IntPtr GetBufferPtr(IntPtr bufferHandle, out int len)
         {
-            var handle = GCHandle.FromIntPtr(stringHandle);
+            var handle = GCHandle.FromIntPtr(bufferHandle);
             if (handle.Target != null)
             {
                 len = ((byte[])handle.Target).Length;
@@ -60,9 +60,9 @@ namespace Devart.AdoNetWrapper
             }
         }
 
-        public static void ReleaseBuffer(IntPtr stringHandle)
+        public static void ReleaseBuffer(IntPtr bufferHandle)
         {
-            var handle = GCHandle.FromIntPtr(stringHandle);
+            var handle = GCHandle.FromIntPtr(bufferHandle);
             handle.Free();
         }
     }

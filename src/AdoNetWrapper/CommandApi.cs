@@ -14,9 +14,9 @@ namespace Devart.AdoNetWrapper
         public delegate int CancelCommandDelegate(IntPtr handle);
         public delegate int CreateCommandParameterDelegate(IntPtr handle, ref IntPtr parameterHandle);
         public delegate int ExecuteCommandNonQueryDelegate(IntPtr handle, ref int value);
-        public delegate int ExecuteCommandReader2Delegate(IntPtr handle, CommandBehavior behavior, ref IntPtr readerHandler);
-        public delegate int ExecuteCommandReaderDelegate(IntPtr handle, ref IntPtr readerHandler);
-        public delegate int ExecuteCommandScalarDelegate(IntPtr handle, ref IntPtr valueHandler);
+        public delegate int ExecuteCommandReader2Delegate(IntPtr handle, CommandBehavior behavior, ref IntPtr readerHandle);
+        public delegate int ExecuteCommandReaderDelegate(IntPtr handle, ref IntPtr readerHandle);
+        public delegate int ExecuteCommandScalarDelegate(IntPtr handle, ref IntPtr valueHandle);
         public delegate int GetCommandConnectionDelegate(IntPtr handle, ref IntPtr connectionHandle);
         public delegate int GetCommandParametersDelegate(IntPtr handle, ref IntPtr parametersHandle);
         public delegate int GetCommandTextDelegate(IntPtr handle, ref IntPtr valueHandle);
@@ -350,7 +350,7 @@ namespace Devart.AdoNetWrapper
         /// A null result gives a zero handle. A database NULL is not null here, so it is still
         /// wrapped in a ValueApi.
         /// </summary>
-        public static int ExecuteCommandScalar(IntPtr handle, ref IntPtr valueHandler)
+        public static int ExecuteCommandScalar(IntPtr handle, ref IntPtr valueHandle)
         {
             CommandApi command = GetCommand(handle);
             if (command == null)
@@ -362,10 +362,10 @@ namespace Devart.AdoNetWrapper
                 {
                     var valueApi = new ValueApi(value);
                     var handler = GCHandle.Alloc(valueApi);
-                    valueHandler = GCHandle.ToIntPtr(handler);
+                    valueHandle = GCHandle.ToIntPtr(handler);
                 }
                 else
-                    valueHandler = IntPtr.Zero;
+                    valueHandle = IntPtr.Zero;
                 return 0;
             }
             catch (Exception ex)
@@ -379,7 +379,7 @@ namespace Devart.AdoNetWrapper
         /// The reader handle keeps the reader reachable until the host releases it, so the host
         /// should release it before reusing the connection.
         /// </summary>
-        public static int ExecuteCommandReader(IntPtr handle, ref IntPtr readerHandler)
+        public static int ExecuteCommandReader(IntPtr handle, ref IntPtr readerHandle)
         {
             CommandApi command = GetCommand(handle);
             if (command == null)
@@ -391,10 +391,10 @@ namespace Devart.AdoNetWrapper
                 {
                     var readerApi = new DataReaderApi(value);
                     var handler = GCHandle.Alloc(readerApi);
-                    readerHandler = GCHandle.ToIntPtr(handler);
+                    readerHandle = GCHandle.ToIntPtr(handler);
                 }
                 else
-                    readerHandler = IntPtr.Zero;
+                    readerHandle = IntPtr.Zero;
                 return 0;
             }
             catch (Exception ex)
@@ -408,7 +408,7 @@ namespace Devart.AdoNetWrapper
         /// The behavior flags go through unchanged, so the host's numeric values must match
         /// CommandBehavior.
         /// </summary>
-        public static int ExecuteCommandReader2(IntPtr handle, CommandBehavior behavior, ref IntPtr readerHandler)
+        public static int ExecuteCommandReader2(IntPtr handle, CommandBehavior behavior, ref IntPtr readerHandle)
         {
             CommandApi command = GetCommand(handle);
             if (command == null)
@@ -420,10 +420,10 @@ namespace Devart.AdoNetWrapper
                 {
                     var readerApi = new DataReaderApi(value);
                     var handler = GCHandle.Alloc(readerApi);
-                    readerHandler = GCHandle.ToIntPtr(handler);
+                    readerHandle = GCHandle.ToIntPtr(handler);
                 }
                 else
-                    readerHandler = IntPtr.Zero;
+                    readerHandle = IntPtr.Zero;
                 return 0;
             }
             catch (Exception ex)
