@@ -181,8 +181,7 @@ namespace Devart.AdoNetWrapper
         dataTable = connection.GetSchema(collectionName);
       else lock (Trace.SyncObj)
         {
-          string outStr = "GetSchema(\"" + collectionName + "\")";
-          Trace.WriteLog(outStr);
+          Trace.WriteLog("GetSchema(\"" + collectionName + "\")");
           try
           {
             DateTime startTime = System.DateTime.Now;
@@ -217,8 +216,7 @@ namespace Devart.AdoNetWrapper
         dataTable = connection.GetSchema(collectionName, restrictionValues);
       else lock (Trace.SyncObj)
         {
-          string outStr = "GetSchema(\"" + collectionName + "\", " + GetRestrictions(restrictionValues) + ")";
-          Trace.WriteLog(outStr);
+          Trace.WriteLog("GetSchema(\"" + collectionName + "\", " + GetRestrictions(restrictionValues) + ")");
           try
           {
             DateTime startTime = System.DateTime.Now;

@@ -292,8 +292,7 @@ namespace Devart.AdoNetWrapper
       // Splits minutes back into hours and minutes; 330 gives 5:30 and -90 gives -1:-30, i.e.
       // -01:30. DateTimeOffset throws if the offset is beyond ±14 hours or not whole minutes.
       System.TimeSpan span = new System.TimeSpan(tz / 60, tz % 60, 0);
-      System.DateTimeOffset dto = new DateTimeOffset(value, span);
-      parameter.Value = dto;
+      parameter.Value = new DateTimeOffset(value, span);
     }
 
     public Int64 GetCharpTicksOffset(out Int32 tz)

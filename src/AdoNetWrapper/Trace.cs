@@ -44,8 +44,8 @@ namespace Devart.AdoNetWrapper
 		{
 		  // Only minutes, seconds and milliseconds are summed. For example, 1 min 2 s 345 ms gives
 		  // 62.345.
-		  double d = duration.Minutes * 60 + duration.Seconds + duration.Milliseconds/1000.0;
-			string s = d.ToString("0.000");
+		  double seconds = duration.Minutes * 60 + duration.Seconds + duration.Milliseconds/1000.0;
+			string s = seconds.ToString("0.000");
 			// Cultures that format with a comma would give "62,345", so the separator is forced to
 			// a dot.
 			return s.Replace(',', '.');
