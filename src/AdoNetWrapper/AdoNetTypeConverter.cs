@@ -60,11 +60,11 @@ namespace Devart.AdoNetWrapper
       lock (initLock)
         if (typeMap == null)
           Init();
-      DbType nativeType;
+      DbType dbType;
       // Lookup is by exact type, so derived or unlisted types such as TimeSpan fall through to
       // 65535.
-      if (typeMap.TryGetValue(type, out nativeType))
-        return (ushort)nativeType;
+      if (typeMap.TryGetValue(type, out dbType))
+        return (ushort)dbType;
       else
         return 65535;
     }
