@@ -226,8 +226,7 @@ namespace Devart.Connectivity.RestClient
 
       public Dictionary<string, string> ToDictionary(string token)
       {
-        var result = new Dictionary<string, string> { { "Key", token } };
-        return result;
+        return new Dictionary<string, string> { { "Key", token } };
       }
     }
 
@@ -357,11 +356,9 @@ namespace Devart.Connectivity.RestClient
 
       while (true)
       {
-        T result;
         try
         {
-          result = call.Invoke();
-          return result;
+          return call.Invoke();
         }
         catch (Exception ex)
         {
@@ -409,8 +406,8 @@ namespace Devart.Connectivity.RestClient
 
               // Jitter between 0 and min(initialDelay, 1000) − 1 ms is taken from TickCount; an
               // initialDelay of 0 takes none.
-              int minHalfOfSec = Math.Abs(Environment.TickCount % (initialDelay < 1000 ? Math.Max(initialDelay, 1) : 1000));
-              delay = retriableDelay.Value + minHalfOfSec;
+              int jitter = Math.Abs(Environment.TickCount % (initialDelay < 1000 ? Math.Max(initialDelay, 1) : 1000));
+              delay = retriableDelay.Value + jitter;
             }
             else
             {
@@ -462,8 +459,7 @@ namespace Devart.Connectivity.RestClient
     {
       var stream = new MemoryStream();
 
-      var encoder = Encoding.UTF8;
-      byte[] bytes = encoder.GetBytes(data);
+      byte[] bytes = Encoding.UTF8.GetBytes(data);
 
       stream.Write(bytes, 0, bytes.Length);
       // Rewinds so the caller reads from the start.
@@ -480,8 +476,7 @@ namespace Devart.Connectivity.RestClient
       // Any value that is neither a string nor a byte[] throws InvalidCastException.
       if (data is string)
       {
-        var encoder = Encoding.UTF8;
-        bytes = encoder.GetBytes((string)data);
+        bytes = Encoding.UTF8.GetBytes((string)data);
       }
       else
         bytes = (byte[])data;
