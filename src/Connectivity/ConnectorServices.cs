@@ -218,8 +218,7 @@ namespace Devart.Connectivity
       {
         using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
         {
-          string result = ReadResponseString(response);
-          return result;
+          return ReadResponseString(response);
         }
       }
       catch
@@ -282,8 +281,7 @@ namespace Devart.Connectivity
 
       using (StreamReader reader = new StreamReader(stream))
       {
-        string text = reader.ReadToEnd();
-        return text;
+        return reader.ReadToEnd();
       }
     }
   }
