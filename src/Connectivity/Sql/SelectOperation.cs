@@ -106,9 +106,9 @@ namespace Devart.Connectivity.Sql
                         // tables get created empty and no rows are pulled from the service; the
                         // flag is reset on every call, so a later normal execution fills them
                         // again.
-                        foreach (var bsOp in (preOperation as BatchOperation).Operations.OfType<BatchOperation>())
-                            foreach (var fciOp in bsOp.Operations.OfType<FillCacheBulkOperation>())
-                                fciOp.Disable = behavior == SqlOperationBehavior.SchemaOnly;
+                        foreach (var tableBatch in (preOperation as BatchOperation).Operations.OfType<BatchOperation>())
+                            foreach (var fillOp in tableBatch.Operations.OfType<FillCacheBulkOperation>())
+                                fillOp.Disable = behavior == SqlOperationBehavior.SchemaOnly;
                     }
 
                     preOperation.Execute(parameters);
@@ -268,8 +268,7 @@ namespace Devart.Connectivity.Sql
                     // position to the insert parameters, which use the alias as their name.
                     for (int j = 0; j < select.Columns.Count; j++)
                     {
-                        var col = select.Columns[j] as SqlColumn;
-                        col.Alias = "c" + j.ToString();
+                        select.Columns[j].Alias = "c" + j.ToString();
                     }
 
                     var preCreate = Service.Cache.CreateOperation(CreateTempTableDeclarationStatement(select, tempName));
@@ -360,7 +359,7 @@ namespace Devart.Connectivity.Sql
             result.Table = new SqlTable(tempTableName);
             for (int i = 0; i < select.Columns.Count; i++)
             {
-                var col = select.Columns[i] as SqlColumn;
+                var col = select.Columns[i];
                 var mdField = mdObject.GetField(col.Name);
                 // The parameter name must match the field name or alias produced by the remote
                 // result set, because LocalDateBulkParameters looks values up by that name.
@@ -436,9 +435,8 @@ namespace Devart.Connectivity.Sql
                 var levelFields = new FieldInfoCollection();
                 foreach (var keyField in mdObject.Fields.Where(f => aggregateQuery.LinkKeyFields.Any(key => string.Equals(key, f.Name, StringComparison.InvariantCultureIgnoreCase))))
                 {
-                    var mdKeyField = keyField;
-                    if (!extFields.Any(f => string.Equals(mdKeyField.Name, f.Name, StringComparison.InvariantCultureIgnoreCase)))
-                        extFields.Add(new FieldInfo(mdKeyField));
+                    if (!extFields.Any(f => string.Equals(keyField.Name, f.Name, StringComparison.InvariantCultureIgnoreCase)))
+                        extFields.Add(new FieldInfo(keyField));
                 }
                 extFields.Lock();
 
@@ -446,13 +444,12 @@ namespace Devart.Connectivity.Sql
                     levelFields.Add(f);
                 levelFields.Lock();
 
-                var ts = this;
                 // Each foreign query runs through its own QueryRemoteOperation with only the
                 // fields that belong to it.
-                IOperation[] qros = aggregateQuery.ForeignQueries.Select(qry => new QueryRemoteOperation(ts, qry, mdObject, levelFields)).ToArray();
+                IOperation[] foreignOperations = aggregateQuery.ForeignQueries.Select(foreignQuery => new QueryRemoteOperation(this, foreignQuery, mdObject, levelFields)).ToArray();
                 var result = new AggregateResultSet(mdObject, fields,
-                    CreateResultSet(service, mdObject, extFields, ((AggregateQuery)query).BaseQuery, parameters),
-                    aggregateQuery.LinkKeyFields, qros, parameters, aggregateQuery.IgnoreJoinError, aggregateQuery.OuterJoinMode,
+                    CreateResultSet(service, mdObject, extFields, aggregateQuery.BaseQuery, parameters),
+                    aggregateQuery.LinkKeyFields, foreignOperations, parameters, aggregateQuery.IgnoreJoinError, aggregateQuery.OuterJoinMode,
                     aggregateQuery.FindJustFirstRow, 0);
                 if (aggregateQuery.Limit.HasValue)
                     result.Limit = aggregateQuery.Limit.Value;
