@@ -269,7 +269,7 @@ namespace Devart.Connectivity.Sql
         var invariant = System.Globalization.CultureInfo.InvariantCulture;
         DateTime date;
         double number;
-        bool flag;
+        bool boolean;
         switch (column.ColumnType)
         {
           case SqlDataType.Date:
@@ -291,8 +291,8 @@ namespace Devart.Connectivity.Sql
               return new SqlConstant(number, SqlDataType.Double);
             break;
           case SqlDataType.Boolean:
-            if (bool.TryParse(text, out flag))
-              return new SqlConstant(flag, SqlDataType.Boolean);
+            if (bool.TryParse(text, out boolean))
+              return new SqlConstant(boolean, SqlDataType.Boolean);
             break;
         }
         return value;
