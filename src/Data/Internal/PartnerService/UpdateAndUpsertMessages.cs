@@ -1,6 +1,6 @@
 namespace Devart.Data.Internal.PartnerService
 {
-    // The messages of update and upsert, in the form of their neighbours.
+    // The messages of update and upsert.
 
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Advanced)]
