@@ -330,7 +330,7 @@ namespace Devart.Data.SQLite {
     }
 
     protected override string CreateSql() {
-      var c = this.connection.GetInternalConnection();
+      this.connection.GetInternalConnection();
       return base.CreateSql();
     }
 
