@@ -228,7 +228,7 @@ namespace Devart.Data
         if (currentRow.Count > 0)
         {
           StringBuilder sql = new StringBuilder();
-          string validationErroQtext = null;
+          string validationErrorText = null;
           // RETURNING is used only for inserts with at least one key field. It lets the generated
           // key come back as the row's Id.
           bool returning = SupportReturning && mdKeyFields.Length > 0 && Mode == LoaderMode.Insert;
@@ -247,7 +247,7 @@ namespace Devart.Data
               {
                 var col = updateColumns.First(c => c.Key.Required && string.IsNullOrEmpty(c.Key.DefaultValue) && (c.Value == null || c.Value == DBNull.Value));
                 var missingColumnName = col.Key.Name;
-                validationErroQtext = $"Required column '{missingColumnName}' does not accept NULL values.";
+                validationErrorText = $"Required column '{missingColumnName}' does not accept NULL values.";
               }
               sql.Append(string.Format("INSERT INTO {0}({1}) VALUES ({2})",
                 QuoteIfNeed(mdObject.Name),
@@ -264,7 +264,7 @@ namespace Devart.Data
               updateColumns = currentRow.Where(r => !mdKeyFields.Contains(r.Key) && !r.Key.RequiredDMLKey && !r.Key.DMLKey);
               if (updateColumns.Count() == 0)
               {
-                validationErroQtext = $"There are no columns to update for the '{mdObject.Name}' table - all the specified columns are non-updatable columns.";
+                validationErrorText = $"There are no columns to update for the '{mdObject.Name}' table - all the specified columns are non-updatable columns.";
                 break;
               }
               sql.Append(
@@ -279,7 +279,7 @@ namespace Devart.Data
                   string.Format("{0} = {1}", QuoteIfNeed(x.Key.Name), string.Format(ParameterPrefix + "p{0}", updateColumns.Count() + index))
                   ).ToArray()));
               else
-                validationErroQtext = $"Key cannot be NULL for {Mode} operation.";
+                validationErrorText = $"Key cannot be NULL for {Mode} operation.";
 
               break;
             case LoaderMode.Delete:
@@ -290,17 +290,17 @@ namespace Devart.Data
                   QuoteIfNeed(mdObject.Name),
                   string.Join(" AND ", keyColumns.Select((x, index) => string.Format("{0} = {1}", QuoteIfNeed(x.Key.Name), string.Format(ParameterPrefix + "p{0}", index))).ToArray())));
               else
-                validationErroQtext = $"Key cannot be NULL for {Mode} operation.";
+                validationErrorText = $"Key cannot be NULL for {Mode} operation.";
               break;
             default:
               throw new NotSupportedException(string.Format("Component doesn't support '{0}' operation.", Mode.ToString()));
           }
 
-          if (!string.IsNullOrEmpty(validationErroQtext))
+          if (!string.IsNullOrEmpty(validationErrorText))
           {
             LoaderResult lr = default(LoaderResult);
             lr.Success = false;
-            lr.ErrorText = validationErroQtext;
+            lr.ErrorText = validationErrorText;
             results.Add(lr);
           }
           else
@@ -308,7 +308,7 @@ namespace Devart.Data
             using (Common.DbCommandBase cmd = (Common.DbCommandBase)(DbCommand)Connection.CreateCommand())
             {
               cmd.CommandText = sql.ToString();
-              int num = 0;
+              int parameterIndex = 0;
 
               if (updateColumns != null)
               {
@@ -318,7 +318,7 @@ namespace Devart.Data
                   // The name carries no ParameterPrefix, while the SQL text uses ParameterPrefix
                   // plus the name. Names must still line up index for index with the statement
                   // built above, so updateColumns are added first and keyColumns after.
-                  parameter.ParameterName = string.Format("p{0}", num++);
+                  parameter.ParameterName = string.Format("p{0}", parameterIndex++);
                   parameter.DbType = pair.Key.DbType;
                   parameter.Value = pair.Value;
                   InitExtraCommandParameter(parameter, pair.Key);
@@ -330,7 +330,7 @@ namespace Devart.Data
                 foreach (var pair in keyColumns)
                 {
                   DbParameter parameter = cmd.CreateParameter();
-                  parameter.ParameterName = string.Format("p{0}", num++);
+                  parameter.ParameterName = string.Format("p{0}", parameterIndex++);
                   parameter.DbType = pair.Key.DbType;
                   parameter.Value = pair.Value;
                   InitExtraCommandParameter(parameter, pair.Key);
@@ -610,23 +610,23 @@ namespace Devart.Data
     /// String with Guid are accepted in either direction. Any mix of integer and numeric types is
     /// also accepted, as is any pair of date types.
     /// </summary>
-    private bool IsConvertibleTypes(DbType dbType1, DbType dbType2)
+    private bool IsConvertibleTypes(DbType columnType, DbType fieldType)
     {
-      if (dbType1 == dbType2)
+      if (columnType == fieldType)
         return true;
-      else if (dbType1 == DbType.String && dbType2 == DbType.Guid)
+      else if (columnType == DbType.String && fieldType == DbType.Guid)
         return true;
-      else if (dbType1 == DbType.Guid && dbType2 == DbType.String)
+      else if (columnType == DbType.Guid && fieldType == DbType.String)
         return true;
-      else if (IsInteger(dbType1) && IsInteger(dbType2))
+      else if (IsInteger(columnType) && IsInteger(fieldType))
         return true;
-      else if (IsNumeric(dbType1) && IsNumeric(dbType2))
+      else if (IsNumeric(columnType) && IsNumeric(fieldType))
         return true;
-      else if (IsInteger(dbType1) && IsNumeric(dbType2))
+      else if (IsInteger(columnType) && IsNumeric(fieldType))
         return true;
-      else if (IsNumeric(dbType1) && IsInteger(dbType2))
+      else if (IsNumeric(columnType) && IsInteger(fieldType))
         return true;
-      else if (IsDate(dbType1) && IsDate(dbType2))
+      else if (IsDate(columnType) && IsDate(fieldType))
         return true;
       else
         return false;
