@@ -305,7 +305,7 @@ namespace Devart.Data
           }
           else
           {
-            using (Common.DbCommandBase cmd = (Common.DbCommandBase)(DbCommand)Connection.CreateCommand())
+            using (Common.DbCommandBase cmd = (Common.DbCommandBase)Connection.CreateCommand())
             {
               cmd.CommandText = sql.ToString();
               int parameterIndex = 0;
@@ -592,8 +592,7 @@ namespace Devart.Data
 
     protected void CheckColumns()
     {
-      var columns = Columns;
-      foreach (SqlShimLoaderColumn loaderColumn in columns)
+      foreach (SqlShimLoaderColumn loaderColumn in Columns)
       {
         if (!mdObject.FieldExists(loaderColumn.Name))
           throw new InvalidOperationException(string.Format("The '{0}' column does not exist in the '{1}' table.", loaderColumn.Name, TableName));
