@@ -23,17 +23,17 @@ namespace Devart.Common
       {
         // Returns null when no column matches, but IndexOf throws if several names match only by
         // case.
-        int column = IndexOf(name);
-        if (column < 0)
+        int index = IndexOf(name);
+        if (index < 0)
           return null;
-        return (DbLoaderColumn)List[column];
+        return (DbLoaderColumn)List[index];
       }
       set
       {
         // Assigning to a name that matches no column is silently ignored.
-        int column = IndexOf(name);
-        if (column >= 0)
-          List[column] = value;
+        int index = IndexOf(name);
+        if (index >= 0)
+          List[index] = value;
       }
     }
 
@@ -54,10 +54,10 @@ namespace Devart.Common
 
     public int IndexOf(string name)
     {
-      int column = GetColumnIndex(name);
-      if (column == -2)
+      int index = GetColumnIndex(name);
+      if (index == -2)
         throw new ArgumentException(string.Format(Res.GetString("DbLoader_TwoColunmsExist"), name));
-      return column;
+      return index;
     }
 
     public bool Contains(DbLoaderColumn value)
