@@ -28,9 +28,7 @@ namespace Devart.Python.SalesforceEngine
     {
       // The shared helper builds the instance from this type, so the parameterless constructor
       // below decides which factory wrapper it gets.
-      Type factoryType = typeof(SalesforceApi);
-
-      return ProviderFactoryApi.CreateFactoryInstance(factoryType, out errorMsgHandle);
+      return ProviderFactoryApi.CreateFactoryInstance(typeof(SalesforceApi), out errorMsgHandle);
     }
 
     /// <summary>
