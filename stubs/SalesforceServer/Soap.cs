@@ -271,11 +271,10 @@ public sealed class SoapHandler
     return Page(c, locator.Substring(0, dash), pos);
   }
 
-  XElement Page(Cursor c, string key, int pos)
+  XElement Page(Cursor c, string cursorKey, int pos)
   {
     int end = Math.Min(pos + c.BatchSize, c.Rows.Count);
     bool done = end >= c.Rows.Count;
-    string cursorKey = key;
     if (done)
       cursors.Remove(cursorKey);
     else
