@@ -63,7 +63,7 @@ namespace Devart.Data
       : base(connectionString, synonyms)
     {
       connectionTimeout = ConvertValueToInt32("connection timeout", 15);
-      defaultCommandTimeout = ConvertValueToInt32("default command timeout", 60);
+      defaultCommandTimeout = ConvertValueToInt32("default command timeout", SqlShimConnection.DefaultTimeout);
       failoverRetries = ConvertValueToInt32("failover retries", 3);
       proxyHost = ConvertValueToString("proxy host", "");
       proxyPort = ConvertValueToInt32("proxy port", 3128);

@@ -221,7 +221,7 @@ namespace Devart.Data
       switch (index)
       {
         case ConnectionTimeoutSlot: connectionTimeout = 15; break;
-        case DefaultCommandTimeoutSlot: defaultCommandTimeout = 60; break;
+        case DefaultCommandTimeoutSlot: defaultCommandTimeout = SqlShimConnection.DefaultTimeout; break;
         case FailoverRetriesSlot: failoverRetries = 3; break;
         case ProxyHostSlot: proxyHost = ""; break;
         case ProxyPortSlot: proxyPort = 3128; break;
