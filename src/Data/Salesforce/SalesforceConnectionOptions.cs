@@ -153,12 +153,12 @@ namespace Devart.Data.Salesforce
       upgradeCache = ConvertValueToBoolean("upgrade cache", true);
       cacheAll = ConvertValueToBoolean("cache all", false);
       // Refresh interval defaults to 3600 when not given.
-      defaultRefreshInterval = ConvertValueToInt32("default refresh interval", 3600);
+      defaultRefreshInterval = ConvertValueToInt32("default refresh interval", SalesforceConnectionStringBuilder.DefaultRefreshIntervalValue);
       refreshMetadata = ConvertValueToBoolean("refresh metadata", false);
 
       headerOptions = new HeaderOptions();
       // Batch size defaults to 2000 when not given.
-      headerOptions.BatchSize = ConvertValueToInt32(HeaderOptions.BatchSizeKeyword, 2000);
+      headerOptions.BatchSize = ConvertValueToInt32(HeaderOptions.BatchSizeKeyword, HeaderOptions.DefaultBatchSize);
       headerOptions.UpdateMru = ConvertValueToBoolean(HeaderOptions.UpdateMruKeyword, false);
       headerOptions.TriggerAutoResponseEmail = ConvertValueToBoolean(HeaderOptions.TriggerAutoResponseEmailKeyword, false);
       headerOptions.TriggerOtherEmail = ConvertValueToBoolean(HeaderOptions.TriggerOtherEmailKeyword, false);

@@ -60,41 +60,40 @@ namespace Devart.Data.Salesforce
     private HeaderOptions headerOptions = new HeaderOptions();
 
     /// <summary>
-    /// Each slot number must be the same in validKeywords, in the keywords table, in GetAt, Reset
-    /// and SetAt, and in the nested Keywords class. If one of them is moved alone, a key would read
-    /// or reset a different property.
+    /// validKeywords, the keywords table, GetAt, Reset and SetAt all index by the slot numbers of
+    /// the nested Keywords class, so a key always reads and resets its own property.
     /// </summary>
     static SalesforceConnectionStringBuilder()
     {
       // validKeywords holds the one canonical name per slot, and that name is the one written back
       // out. The synonyms below exist only for parsing.
-      validKeywords[23] = "Host";
-      validKeywords[24] = "User Id";
-      validKeywords[25] = "Password";
-      validKeywords[26] = "Authentication Type";
-      validKeywords[27] = "Security Token";
-      validKeywords[28] = "Session Id";
-      validKeywords[29] = "Organization Id";
-      validKeywords[30] = "Refresh Token";
-      validKeywords[31] = "Client Id";
-      validKeywords[32] = "Client Secret";
-      validKeywords[33] = "Deferred Login";
-      validKeywords[34] = "Data Cache";
-      validKeywords[35] = "Metadata Cache";
-      validKeywords[36] = "Upgrade Cache";
-      validKeywords[37] = "Cache All";
-      validKeywords[38] = "Default Refresh Interval";
-      validKeywords[39] = "System Objects";
-      validKeywords[40] = "Preserve Names";
-      validKeywords[41] = HeaderOptions.BatchSizeKeyword;
-      validKeywords[42] = HeaderOptions.UpdateMruKeyword;
-      validKeywords[43] = HeaderOptions.TriggerAutoResponseEmailKeyword;
-      validKeywords[44] = HeaderOptions.TriggerOtherEmailKeyword;
-      validKeywords[45] = HeaderOptions.TriggerUserEmailKeyword;
-      validKeywords[46] = HeaderOptions.UseAssignmentRulesKeyword;
-      validKeywords[47] = "Include Deleted";
-      validKeywords[48] = "Check Batch For Duplicate Ids";
-      validKeywords[49] = "Ignore Blank Values";
+      validKeywords[Keywords.Host] = "Host";
+      validKeywords[Keywords.UserId] = "User Id";
+      validKeywords[Keywords.Password] = "Password";
+      validKeywords[Keywords.AuthenticationType] = "Authentication Type";
+      validKeywords[Keywords.Token] = "Security Token";
+      validKeywords[Keywords.SessionId] = "Session Id";
+      validKeywords[Keywords.OrganizationId] = "Organization Id";
+      validKeywords[Keywords.RefreshToken] = "Refresh Token";
+      validKeywords[Keywords.ClientId] = "Client Id";
+      validKeywords[Keywords.ClientSecret] = "Client Secret";
+      validKeywords[Keywords.DeferredLogin] = "Deferred Login";
+      validKeywords[Keywords.DataCache] = "Data Cache";
+      validKeywords[Keywords.MetadataCache] = "Metadata Cache";
+      validKeywords[Keywords.UpgradeCache] = "Upgrade Cache";
+      validKeywords[Keywords.CacheAll] = "Cache All";
+      validKeywords[Keywords.DefaultRefreshInterval] = "Default Refresh Interval";
+      validKeywords[Keywords.SystemObjects] = "System Objects";
+      validKeywords[Keywords.PreserveNames] = "Preserve Names";
+      validKeywords[Keywords.BatchSize] = HeaderOptions.BatchSizeKeyword;
+      validKeywords[Keywords.UpdateMru] = HeaderOptions.UpdateMruKeyword;
+      validKeywords[Keywords.TriggerAutoResponseEmail] = HeaderOptions.TriggerAutoResponseEmailKeyword;
+      validKeywords[Keywords.TriggerOtherEmail] = HeaderOptions.TriggerOtherEmailKeyword;
+      validKeywords[Keywords.TriggerUserEmail] = HeaderOptions.TriggerUserEmailKeyword;
+      validKeywords[Keywords.UseAssignmentRules] = HeaderOptions.UseAssignmentRulesKeyword;
+      validKeywords[Keywords.IncludeDeleted] = "Include Deleted";
+      validKeywords[Keywords.CheckBatchForDuplicateIds] = "Check Batch For Duplicate Ids";
+      validKeywords[Keywords.IgnoreBlankValues] = "Ignore Blank Values";
       // SObjects and Refresh Metadata have no property: the options read them, the builder
       // carries them as written.
       validKeywords[50] = "SObjects";
@@ -102,59 +101,59 @@ namespace Devart.Data.Salesforce
 
       // Hashtable.Add throws on a duplicate key, so any new alias must not clash with one already
       // listed here or with the common keywords added after.
-      keywords.Add("Host", 23);
-      keywords.Add("Server", 23);
-      keywords.Add("User Id", 24);
-      keywords.Add("UserId", 24);
-      keywords.Add("User", 24);
-      keywords.Add("Uid", 24);
-      keywords.Add("Password", 25);
-      keywords.Add("Pwd", 25);
-      keywords.Add("AuthenticationType", 26);
-      keywords.Add("Authentication Type", 26);
-      keywords.Add("Security Token", 27);
-      keywords.Add("SecurityToken", 27);
-      keywords.Add("SessionId", 28);
-      keywords.Add("Session Id", 28);
-      keywords.Add("OrganizationId", 29);
-      keywords.Add("Organization Id", 29);
-      keywords.Add("RefreshToken", 30);
-      keywords.Add("Refresh Token", 30);
-      keywords.Add("ClientId", 31);
-      keywords.Add("Client Id", 31);
-      keywords.Add("ClientSecret", 32);
-      keywords.Add("Client Secret", 32);
-      // "Token" is a further alias for slot 27 (Security Token). Note that it is not next to the
-      // other slot 27 entries.
-      keywords.Add("Token", 27);
-      keywords.Add("Deferred Login", 33);
-      keywords.Add("DeferredLogin", 33);
-      keywords.Add("Data Cache", 34);
-      keywords.Add("DataCache", 34);
-      keywords.Add("Metadata Cache", 35);
-      keywords.Add("MetadataCache", 35);
-      keywords.Add("Upgrade Cache", 36);
-      keywords.Add("UpgradeCache", 36);
-      keywords.Add("Cache All", 37);
-      keywords.Add("CacheAll", 37);
-      keywords.Add("DefaultRefreshInterval", 38);
-      keywords.Add("Default Refresh Interval", 38);
-      keywords.Add("System Objects", 39);
-      keywords.Add("SystemObjects", 39);
-      keywords.Add("Preserve Names", 40);
-      keywords.Add("PreserveNames", 40);
-      keywords.Add(HeaderOptions.BatchSizeKeyword, 41);
-      keywords.Add(HeaderOptions.UpdateMruKeyword, 42);
-      keywords.Add(HeaderOptions.TriggerAutoResponseEmailKeyword, 43);
-      keywords.Add(HeaderOptions.TriggerOtherEmailKeyword, 44);
-      keywords.Add(HeaderOptions.TriggerUserEmailKeyword, 45);
-      keywords.Add(HeaderOptions.UseAssignmentRulesKeyword, 46);
-      keywords.Add("Include Deleted", 47);
-      keywords.Add("IncludeDeleted", 47);
-      keywords.Add("Check Batch For Duplicate Ids", 48);
-      keywords.Add("CheckBatchForDuplicateIds", 48);
-      keywords.Add("Ignore Blank Values", 49);
-      keywords.Add("IgnoreBlankValues", 49);
+      keywords.Add("Host", Keywords.Host);
+      keywords.Add("Server", Keywords.Host);
+      keywords.Add("User Id", Keywords.UserId);
+      keywords.Add("UserId", Keywords.UserId);
+      keywords.Add("User", Keywords.UserId);
+      keywords.Add("Uid", Keywords.UserId);
+      keywords.Add("Password", Keywords.Password);
+      keywords.Add("Pwd", Keywords.Password);
+      keywords.Add("AuthenticationType", Keywords.AuthenticationType);
+      keywords.Add("Authentication Type", Keywords.AuthenticationType);
+      keywords.Add("Security Token", Keywords.Token);
+      keywords.Add("SecurityToken", Keywords.Token);
+      keywords.Add("SessionId", Keywords.SessionId);
+      keywords.Add("Session Id", Keywords.SessionId);
+      keywords.Add("OrganizationId", Keywords.OrganizationId);
+      keywords.Add("Organization Id", Keywords.OrganizationId);
+      keywords.Add("RefreshToken", Keywords.RefreshToken);
+      keywords.Add("Refresh Token", Keywords.RefreshToken);
+      keywords.Add("ClientId", Keywords.ClientId);
+      keywords.Add("Client Id", Keywords.ClientId);
+      keywords.Add("ClientSecret", Keywords.ClientSecret);
+      keywords.Add("Client Secret", Keywords.ClientSecret);
+      // "Token" is a further alias for the Security Token slot. Note that it is not next to the
+      // other Security Token entries.
+      keywords.Add("Token", Keywords.Token);
+      keywords.Add("Deferred Login", Keywords.DeferredLogin);
+      keywords.Add("DeferredLogin", Keywords.DeferredLogin);
+      keywords.Add("Data Cache", Keywords.DataCache);
+      keywords.Add("DataCache", Keywords.DataCache);
+      keywords.Add("Metadata Cache", Keywords.MetadataCache);
+      keywords.Add("MetadataCache", Keywords.MetadataCache);
+      keywords.Add("Upgrade Cache", Keywords.UpgradeCache);
+      keywords.Add("UpgradeCache", Keywords.UpgradeCache);
+      keywords.Add("Cache All", Keywords.CacheAll);
+      keywords.Add("CacheAll", Keywords.CacheAll);
+      keywords.Add("DefaultRefreshInterval", Keywords.DefaultRefreshInterval);
+      keywords.Add("Default Refresh Interval", Keywords.DefaultRefreshInterval);
+      keywords.Add("System Objects", Keywords.SystemObjects);
+      keywords.Add("SystemObjects", Keywords.SystemObjects);
+      keywords.Add("Preserve Names", Keywords.PreserveNames);
+      keywords.Add("PreserveNames", Keywords.PreserveNames);
+      keywords.Add(HeaderOptions.BatchSizeKeyword, Keywords.BatchSize);
+      keywords.Add(HeaderOptions.UpdateMruKeyword, Keywords.UpdateMru);
+      keywords.Add(HeaderOptions.TriggerAutoResponseEmailKeyword, Keywords.TriggerAutoResponseEmail);
+      keywords.Add(HeaderOptions.TriggerOtherEmailKeyword, Keywords.TriggerOtherEmail);
+      keywords.Add(HeaderOptions.TriggerUserEmailKeyword, Keywords.TriggerUserEmail);
+      keywords.Add(HeaderOptions.UseAssignmentRulesKeyword, Keywords.UseAssignmentRules);
+      keywords.Add("Include Deleted", Keywords.IncludeDeleted);
+      keywords.Add("IncludeDeleted", Keywords.IncludeDeleted);
+      keywords.Add("Check Batch For Duplicate Ids", Keywords.CheckBatchForDuplicateIds);
+      keywords.Add("CheckBatchForDuplicateIds", Keywords.CheckBatchForDuplicateIds);
+      keywords.Add("Ignore Blank Values", Keywords.IgnoreBlankValues);
+      keywords.Add("IgnoreBlankValues", Keywords.IgnoreBlankValues);
       keywords.Add("SObjects", 50);
       keywords.Add("Refresh Metadata", 51);
       // This must run after the local entries so that the shared keywords fill their own lower
@@ -448,7 +447,7 @@ namespace Devart.Data.Salesforce
     [DisplayName("Batch Size")]
     public int BatchSize
     {
-      // The default BatchSize comes from HeaderOptions itself; Reset sets it to 2000.
+      // The default BatchSize comes from HeaderOptions itself; Reset sets it back to that default.
       get { return headerOptions.BatchSize; }
       set
       {
@@ -713,59 +712,59 @@ namespace Devart.Data.Salesforce
     {
       switch (index)
       {
-        case 23:
+        case Keywords.Host:
           return Host;
-        case 24:
+        case Keywords.UserId:
           return UserId;
-        case 25:
+        case Keywords.Password:
           return Password;
-        case 26:
+        case Keywords.AuthenticationType:
           return Authentication;
-        case 27:
+        case Keywords.Token:
           return SecurityToken;
-        case 28:
+        case Keywords.SessionId:
           return SessionId;
-        case 29:
+        case Keywords.OrganizationId:
           return OrganizationId;
-        case 30:
+        case Keywords.RefreshToken:
           return RefreshToken;
-        case 31:
+        case Keywords.ClientId:
           return ClientId;
-        case 32:
+        case Keywords.ClientSecret:
           return ClientSecret;
-        case 33:
+        case Keywords.DeferredLogin:
           return DeferredLogin;
-        case 34:
+        case Keywords.DataCache:
           return DataCache;
-        case 35:
+        case Keywords.MetadataCache:
           return MetadataCache;
-        case 36:
+        case Keywords.UpgradeCache:
           return UpgradeCache;
-        case 37:
+        case Keywords.CacheAll:
           return CacheAll;
-        case 38:
+        case Keywords.DefaultRefreshInterval:
           return DefaultRefreshInterval;
-        case 39:
+        case Keywords.SystemObjects:
           return SystemObjects;
-        case 40:
+        case Keywords.PreserveNames:
           return PreserveNames;
-        case 41:
+        case Keywords.BatchSize:
           return BatchSize;
-        case 42:
+        case Keywords.UpdateMru:
           return UpdateMru;
-        case 43:
+        case Keywords.TriggerAutoResponseEmail:
           return TriggerAutoResponseEmail;
-        case 44:
+        case Keywords.TriggerOtherEmail:
           return TriggerOtherEmail;
-        case 45:
+        case Keywords.TriggerUserEmail:
           return TriggerUserEmail;
-        case 46:
+        case Keywords.UseAssignmentRules:
           return UseAssignmentRules;
-        case 47:
+        case Keywords.IncludeDeleted:
           return IncludeDeleted;
-        case 48:
+        case Keywords.CheckBatchForDuplicateIds:
           return CheckBatchForDuplicateIds;
-        case 49:
+        case Keywords.IgnoreBlankValues:
           return IgnoreBlankValues;
         default:
           return base.GetAt(index);
@@ -780,87 +779,85 @@ namespace Devart.Data.Salesforce
     {
       switch (index)
       {
-        case 23:
+        case Keywords.Host:
           host = "";
           break;
-        case 24:
+        case Keywords.UserId:
           userId = "";
           break;
-        case 25:
+        case Keywords.Password:
           password = "";
           break;
-        case 26:
+        case Keywords.AuthenticationType:
           authenticationType = AuthenticationType.UserNamePassword;
           break;
-        case 27:
+        case Keywords.Token:
           token = "";
           break;
-        case 28:
+        case Keywords.SessionId:
           sessionId = "";
           break;
-        case 29:
+        case Keywords.OrganizationId:
           organizationId = "";
           break;
-        case 30:
+        case Keywords.RefreshToken:
           refreshToken = "";
           break;
-        case 31:
+        case Keywords.ClientId:
           clientId = "";
           break;
-        case 32:
+        case Keywords.ClientSecret:
           clientSecret = "";
           break;
-        case 33:
+        case Keywords.DeferredLogin:
           deferredLogin = true;
           break;
-        case 34:
+        case Keywords.DataCache:
           dataCache = "";
           break;
-        case 35:
+        case Keywords.MetadataCache:
           metadataCache = "";
           break;
-        case 36:
+        case Keywords.UpgradeCache:
           upgradeCache = true;
           break;
-        case 37:
+        case Keywords.CacheAll:
           cacheAll = false;
           break;
-        case 38:
+        case Keywords.DefaultRefreshInterval:
           defaultRefreshInterval = DefaultRefreshIntervalValue;
           break;
-        case 39:
+        case Keywords.SystemObjects:
           systemObjects = true;
           break;
-        case 40:
+        case Keywords.PreserveNames:
           preserveNames = true;
           break;
-        case 41:
-          // Reset has no constant for the default batch size, so this value has to be kept equal
-          // to the HeaderOptions default by hand.
-          headerOptions.BatchSize = 2000;
+        case Keywords.BatchSize:
+          headerOptions.BatchSize = HeaderOptions.DefaultBatchSize;
           break;
-        case 42:
+        case Keywords.UpdateMru:
           headerOptions.UpdateMru = false;
           break;
-        case 43:
+        case Keywords.TriggerAutoResponseEmail:
           headerOptions.TriggerAutoResponseEmail = false;
           break;
-        case 44:
+        case Keywords.TriggerOtherEmail:
           headerOptions.TriggerOtherEmail = false;
           break;
-        case 45:
+        case Keywords.TriggerUserEmail:
           headerOptions.TriggerUserEmail = false;
           break;
-        case 46:
+        case Keywords.UseAssignmentRules:
           headerOptions.UseAssignmentRules = false;
           break;
-        case 47:
+        case Keywords.IncludeDeleted:
           includeDeleted = false;
           break;
-        case 48:
+        case Keywords.CheckBatchForDuplicateIds:
           checkBatchForDuplicateIds = false;
           break;
-        case 49:
+        case Keywords.IgnoreBlankValues:
           ignoreBlankValues = false;
           break;
         default:
@@ -877,85 +874,85 @@ namespace Devart.Data.Salesforce
     {
       switch (index)
       {
-        case 23:
+        case Keywords.Host:
           Host = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 24:
+        case Keywords.UserId:
           UserId = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 25:
+        case Keywords.Password:
           Password = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 26:
+        case Keywords.AuthenticationType:
           Authentication = ConvertToAuthenticationType(value);
           break;
-        case 27:
+        case Keywords.Token:
           SecurityToken = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 28:
+        case Keywords.SessionId:
           SessionId = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 29:
+        case Keywords.OrganizationId:
           OrganizationId = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 30:
+        case Keywords.RefreshToken:
           RefreshToken = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 31:
+        case Keywords.ClientId:
           ClientId = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 32:
+        case Keywords.ClientSecret:
           ClientSecret = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 33:
+        case Keywords.DeferredLogin:
           DeferredLogin = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 34:
+        case Keywords.DataCache:
           DataCache = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 35:
+        case Keywords.MetadataCache:
           MetadataCache = DbConnectionStringUtil.ConvertToString(value);
           break;
-        case 36:
+        case Keywords.UpgradeCache:
           UpgradeCache = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 37:
+        case Keywords.CacheAll:
           CacheAll = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 38:
+        case Keywords.DefaultRefreshInterval:
           DefaultRefreshInterval = DbConnectionStringUtil.ConvertToInt32(value);
           break;
-        case 39:
+        case Keywords.SystemObjects:
           SystemObjects = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 40:
+        case Keywords.PreserveNames:
           PreserveNames = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 41:
+        case Keywords.BatchSize:
           BatchSize = DbConnectionStringUtil.ConvertToInt32(value);
           break;
-        case 42:
+        case Keywords.UpdateMru:
           UpdateMru = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 43:
+        case Keywords.TriggerAutoResponseEmail:
           TriggerAutoResponseEmail = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 44:
+        case Keywords.TriggerOtherEmail:
           TriggerOtherEmail = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 45:
+        case Keywords.TriggerUserEmail:
           TriggerUserEmail = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 46:
+        case Keywords.UseAssignmentRules:
           UseAssignmentRules = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 47:
+        case Keywords.IncludeDeleted:
           IncludeDeleted = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 48:
+        case Keywords.CheckBatchForDuplicateIds:
           CheckBatchForDuplicateIds = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
-        case 49:
+        case Keywords.IgnoreBlankValues:
           IgnoreBlankValues = DbConnectionStringUtil.ConvertToBoolean(value);
           break;
         default:
@@ -1025,8 +1022,7 @@ namespace Devart.Data.Salesforce
     }
 
     /// <summary>
-    /// Named slot numbers that mirror the literals used above; each must equal the index used in
-    /// the tables and switches.
+    /// Named slot numbers, used as the indexes of the tables and switches above.
     /// </summary>
     private static class Keywords
     {
