@@ -67,8 +67,7 @@ namespace Devart.Data.Salesforce
     {
       JObject obj = service.DescribeReportMetadata(reportId);
 
-      SalesforceReportMetadataObject result = ParseReportMetdata(obj);
-      return result;
+      return ParseReportMetdata(obj);
     }
 
     /// <summary>
@@ -266,7 +265,7 @@ namespace Devart.Data.Salesforce
 
     private void ProcessFields(SalesforceMetadataObject mdObject, DescribeSObjectResult sObj)
     {
-      bool canPreserveDoubleNul = "Site".Equals(mdObject.Name);
+      bool isSite = "Site".Equals(mdObject.Name);
 
       // The same "__c" trimming applies to fields, seeded with all field API names so a trimmed
       // custom field never takes the name of a standard field.
@@ -328,7 +327,7 @@ namespace Devart.Data.Salesforce
 
         // Only the "Site" object gets these two int fields widened to Double, so the values are
         // not forced into Int32.
-        if (canPreserveDoubleNul && sField.type == fieldType.@int)
+        if (isSite && sField.type == fieldType.@int)
         {
           if ("DailyBandwidthUsed".Equals(mdField.Name) || "DailyRequestTimeUsed".Equals(mdField.Name))
             mdField.DbType = DbType.Double;
