@@ -49,10 +49,10 @@ namespace Devart.Data.Salesforce.Bulk
       if (this.reader != null)
       {
         this.reader.Dispose();
-        this.reader = (StreamReader) null;
-        this.values = (string[]) null;
-        this.buffer = (char[]) null;
-        this.valueBuffer = (StringBuilder) null;
+        this.reader = null;
+        this.values = null;
+        this.buffer = null;
+        this.valueBuffer = null;
       }
     }
 
@@ -161,7 +161,7 @@ namespace Devart.Data.Salesforce.Bulk
         }
         if (!rowEnd)
         {
-          if ((int) ch == 34)
+          if (ch == '"')
           {
             if (!inQuotes)
             {
@@ -185,17 +185,17 @@ namespace Devart.Data.Salesforce.Bulk
           }
           else if (!inQuotes)
           {
-            if ((int) ch == (int) this.columnDelimiter)
+            if (ch == this.columnDelimiter)
             {
               delimiterFound = true;
               valueComplete = expectValue;
             }
-            if ((int) ch == 10 && !this.useCrLf)
+            if (ch == '\n' && !this.useCrLf)
             {
               rowEnd = true;
               valueComplete = true;
             }
-            else if ((int) ch == 13 && this.useCrLf && this.PeekChar() == '\n')
+            else if (ch == '\r' && this.useCrLf && this.PeekChar() == '\n')
             {
               this.NextChar();
               rowEnd = true;
