@@ -182,7 +182,7 @@ internal sealed class SalesforceLoader : DbLoader
 			            break;
 
 		            recordsProcessed += batch.RecordsProcessed;
-		            failedRecords += batch.RsecordsFailed;
+		            failedRecords += batch.RecordsFailed;
 		            bool isError = state == BulkBatchState.Failed || state == BulkBatchState.NotProcessed;
 		            string message = batch.StateMessage;
 		            
@@ -194,7 +194,7 @@ internal sealed class SalesforceLoader : DbLoader
 			            // A batch whose only row was rejected locally is posted empty, and the
 			            // service fails it with "Records not found"; that outcome is not treated
 			            // as a batch error.
-			            if (state == BulkBatchState.Failed && batch.RecordsProcessed == 0 && batch.RsecordsFailed == 0 && message.Contains("Records not found"))
+			            if (state == BulkBatchState.Failed && batch.RecordsProcessed == 0 && batch.RecordsFailed == 0 && message.Contains("Records not found"))
 			            {
 				            isError = false;
 				            message = null;

@@ -36,7 +36,7 @@ namespace Devart.Data.Salesforce.Bulk
                 return this.recordsProcessed;
             }
         }
-        public int RsecordsFailed
+        public int RecordsFailed
         {
             get
             {
