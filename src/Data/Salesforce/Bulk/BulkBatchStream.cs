@@ -261,35 +261,35 @@ namespace Devart.Data.Salesforce.Bulk
                     case SalesforceType.Double:
                         return SalesforceParametersFormatter.Format(System.Data.DbType.Double, Convert.ToDouble(value));
                     case SalesforceType.Date:
-                        DateTime dt;
+                        DateTime date;
                         // A TimeSpan is taken as an offset from DateTime.MinValue, so 1:30 becomes
                         // 0001-01-01 01:30. A DateTimeOffset is converted to UTC before
                         // formatting.
                         if (value is TimeSpan)
-                            dt = new DateTime() + (TimeSpan)value;
+                            date = new DateTime() + (TimeSpan)value;
                         else if(value is DateTimeOffset)
-                            dt = ((DateTimeOffset)value).UtcDateTime;
+                            date = ((DateTimeOffset)value).UtcDateTime;
                         else
-                            dt = Convert.ToDateTime(value);
-                        return SalesforceParametersFormatter.Format(System.Data.DbType.Date, dt);
+                            date = Convert.ToDateTime(value);
+                        return SalesforceParametersFormatter.Format(System.Data.DbType.Date, date);
                     case SalesforceType.DateTime:
-                        DateTime dt1;
+                        DateTime dateTime;
                         if (value is TimeSpan)
-                            dt1 = new DateTime() + (TimeSpan)value;
+                            dateTime = new DateTime() + (TimeSpan)value;
                         else if (value is DateTimeOffset)
-                            dt1 = ((DateTimeOffset)value).UtcDateTime;
+                            dateTime = ((DateTimeOffset)value).UtcDateTime;
                         else
-                            dt1 = Convert.ToDateTime(value);
-                        return SalesforceParametersFormatter.Format(System.Data.DbType.DateTime, dt1);
+                            dateTime = Convert.ToDateTime(value);
+                        return SalesforceParametersFormatter.Format(System.Data.DbType.DateTime, dateTime);
                     case SalesforceType.Time:
-                        DateTime dt2;
+                        DateTime time;
                         if (value is TimeSpan)
-                            dt2 = new DateTime() + (TimeSpan)value;
+                            time = new DateTime() + (TimeSpan)value;
                         else if (value is DateTimeOffset)
-                            dt2 = ((DateTimeOffset)value).UtcDateTime;
+                            time = ((DateTimeOffset)value).UtcDateTime;
                         else
-                            dt2 = Convert.ToDateTime(value);
-                        return SalesforceParametersFormatter.Format(System.Data.DbType.Time, dt2);
+                            time = Convert.ToDateTime(value);
+                        return SalesforceParametersFormatter.Format(System.Data.DbType.Time, time);
                     default:
                         return RemoveControlChars(escape ? SecurityElement.Escape(value.ToString()) : value.ToString());
                 }
@@ -324,9 +324,8 @@ namespace Devart.Data.Salesforce.Bulk
         /// </summary>
         private static string RemoveControlChars(string input)
         {
-            string output = new string(
+            return new string(
                 input.Where(c => c > 31 || c == '\t' || c == '\n' || c == '\r').ToArray());
-            return output;
         }
 
         #region Nested Types

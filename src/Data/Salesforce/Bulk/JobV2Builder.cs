@@ -58,8 +58,7 @@ namespace Devart.Data.Salesforce.Bulk
             if (Operation == BulkV2Operation.Upsert && String.IsNullOrEmpty(ExternalIdFieldName))
                 throw new InvalidOperationException("The upsert operation requires the external ID field.");
 
-            JObject jobj = JObject.FromObject(this, jSerializer);
-            return jobj.ToString();
+            return JObject.FromObject(this, jSerializer).ToString();
         }
 
         /// <summary>
