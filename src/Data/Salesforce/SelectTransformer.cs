@@ -618,9 +618,7 @@ namespace Devart.Data.Salesforce
 				SqlNode argument = Visit(expr.Arguments[0]);
 				if (argument == null)
 					return null;
-				SqlCoreFunction result = new SqlCoreFunction(expr.Name, new List<SqlNode> {argument});
-
-				return result;
+				return new SqlCoreFunction(expr.Name, new List<SqlNode> {argument});
 			}
 
 			public override SqlNode VisitUnary(SqlUnary expr)
@@ -824,14 +822,14 @@ namespace Devart.Data.Salesforce
 			{
 				if (expr.Escape != null)
 				{
-					bool flag = expr.Escape.Type == SqlNodeType.Constant;
-					if (flag)
+					bool escapeAccepted = expr.Escape.Type == SqlNodeType.Constant;
+					if (escapeAccepted)
 					{
-						string str = ((SqlConstant)expr.Escape).Value as string;
+						string escape = ((SqlConstant)expr.Escape).Value as string;
 						// Only a backslash escape, or no escape at all, is accepted.
-						flag = !string.IsNullOrEmpty(str) && "\\".Equals(str);
+						escapeAccepted = !string.IsNullOrEmpty(escape) && "\\".Equals(escape);
 					}
-					if (!flag)
+					if (!escapeAccepted)
 						return null;
 				}
 				if (expr.Argument.Type != SqlNodeType.Column)
