@@ -108,27 +108,27 @@ namespace Devart.Data.Salesforce
     ///<include file='CommonDocs.xml' path='docs/method/method[@name="GetPicklistColumns"]/node()'/>
     public PicklistColumn[] GetPicklistColumns(string tableName)
     {
-      var gService = (ISalesforceService)InternalConnection.Service;
-      var gMetaData = (ISalesforceMetadata)((IService)gService).Metadata;
-      return gMetaData.GetPicklistColumns(tableName);
+      var service = (ISalesforceService)InternalConnection.Service;
+      var metadata = (ISalesforceMetadata)service.Metadata;
+      return metadata.GetPicklistColumns(tableName);
     }
 
     ///<include file='CommonDocs.xml' path='docs/method/method[@name="GetUpdatedIds"]/node()'/>
     public string[] GetUpdatedIds(string tableName, DateTime startDate, DateTime endDate)
     {
-      var gService = (ISalesforceService)InternalConnection.Service;
-      var gMetadataObject = (SalesforceMetadataObject)((IService)gService).Metadata.GetObject(tableName);
-      DateTime gLatestDate;
-      return gService.GetUpdated(gMetadataObject.ApiName, startDate, endDate, out gLatestDate);
+      var service = (ISalesforceService)InternalConnection.Service;
+      var mdObject = (SalesforceMetadataObject)service.Metadata.GetObject(tableName);
+      DateTime latestDate;
+      return service.GetUpdated(mdObject.ApiName, startDate, endDate, out latestDate);
     }
 
     ///<include file='CommonDocs.xml' path='docs/method/method[@name="GetDeletedIds"]/node()'/>
     public string[] GetDeletedIds(string tableName, DateTime startDate, DateTime endDate)
     {
-      var gService = (ISalesforceService)InternalConnection.Service;
-      var gMetadataObject = (SalesforceMetadataObject)((IService)gService).Metadata.GetObject(tableName);
-      DateTime gLatestDate;
-      return gService.GetDeleted(gMetadataObject.ApiName, startDate, endDate, out gLatestDate);
+      var service = (ISalesforceService)InternalConnection.Service;
+      var mdObject = (SalesforceMetadataObject)service.Metadata.GetObject(tableName);
+      DateTime latestDate;
+      return service.GetDeleted(mdObject.ApiName, startDate, endDate, out latestDate);
     }
 
     #region ADO.NET Members
@@ -148,9 +148,9 @@ namespace Devart.Data.Salesforce
         // changes reach the connection string through the handler.
         if (headerOptions == null)
         {
-          var gConnectionOptions = ConnectionOptions as SalesforceConnectionOptions;
-          if (gConnectionOptions != null)
-            headerOptions = (HeaderOptions)gConnectionOptions.HeaderOptions.Clone();
+          var connectionOptions = ConnectionOptions as SalesforceConnectionOptions;
+          if (connectionOptions != null)
+            headerOptions = (HeaderOptions)connectionOptions.HeaderOptions.Clone();
           else
             headerOptions = new HeaderOptions();
           // Each change is written back to the connection string and, when a session exists, sent
@@ -498,7 +498,7 @@ namespace Devart.Data.Salesforce
       SetConnectionParameter("Proxy Host", oldOptions == null ?
         string.Empty : oldOptions.Host);
       SetConnectionParameter("Proxy Port", oldOptions == null ?
-        3128 : oldOptions.Port);
+        ProxyOptions.DefaultPort : oldOptions.Port);
       SetConnectionParameter("Proxy User", oldOptions == null ?
         string.Empty : oldOptions.User);
       SetConnectionParameter("Proxy Password", oldOptions == null ?
