@@ -81,7 +81,7 @@ namespace Devart.Data.Salesforce {
               // Report columns depend on the report itself, so the report name must be supplied
               // even when only the schema is described.
               var reportName = (string)parameters[parameterNames[0]].Value;
-              var metaData = (ISalesforceMetadata)((SalesforceService)service).Metadata;
+              var metaData = (ISalesforceMetadata)service.Metadata;
               var mdReport = metaData.GetReportObject(reportName);
               var fields = mdReport.Fields.CreateFieldInfoCollection();
               return new StatisticsResultSet(0, fields);
@@ -246,20 +246,20 @@ namespace Devart.Data.Salesforce {
                   return new ReportResultSet(service, reportName, null);
                 var dateRangeFrom = default(DateTime?);
                 if (parameterNames.Count() > 1 && parameters[parameterNames[1]].Value != null) {
-                  var fromNo = parameters[parameterNames[1]].Value;
+                  var fromValue = parameters[parameterNames[1]].Value;
                   // A date may arrive as text or as a DateTime; text is parsed with the current
                   // culture.
-                  dateRangeFrom = fromNo is string ? DateTime.Parse((string)fromNo) : Convert.ToDateTime((DateTime)fromNo);
+                  dateRangeFrom = fromValue is string ? DateTime.Parse((string)fromValue) : Convert.ToDateTime((DateTime)fromValue);
                 }
                 var dateRangeUntil = default(DateTime?);
                 if (parameterNames.Count() > 2 && parameters[parameterNames[2]].Value != null) {
-                  var untilNo = parameters[parameterNames[2]].Value;
-                  dateRangeUntil = untilNo is string ? DateTime.Parse((string)untilNo) : Convert.ToDateTime((DateTime)untilNo);
+                  var untilValue = parameters[parameterNames[2]].Value;
+                  dateRangeUntil = untilValue is string ? DateTime.Parse((string)untilValue) : Convert.ToDateTime((DateTime)untilValue);
                 }
                 var where = parameterNames.Count() > 3 ? (string) parameters[parameterNames[3]].Value : null;
                 var orderBy = parameterNames.Count() > 4 ? (string) parameters[parameterNames[4]].Value : null;
 
-                var metaData = (ISalesforceMetadata)((SalesforceService)service).Metadata;
+                var metaData = (ISalesforceMetadata)service.Metadata;
                 var mdReport = metaData.GetReportObject(reportName);
                 var select = ReportTransformer.Perform(mdReport, where, orderBy);
                 // A null from the transformer means the WHERE text cannot be mapped onto the
