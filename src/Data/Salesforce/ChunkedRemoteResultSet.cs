@@ -81,7 +81,7 @@ namespace Devart.Data.Salesforce
       int limit = (int)parameters[LimitParam].Value;
       while (true)
       {
-        string soql = (string)query.Format(parameters);
+        string soql = query.Format(parameters);
         try
         {
           if (queryAll)

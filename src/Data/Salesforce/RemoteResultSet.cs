@@ -48,7 +48,7 @@ namespace Devart.Data.Salesforce
       }
     }
 
-    internal sObject Current { get { return Eof ? (sObject)null : queryResult.records[position]; } }
+    internal sObject Current { get { return Eof ? null : queryResult.records[position]; } }
 
     protected ISalesforceService Service { get { return service; } }
 

@@ -148,8 +148,7 @@ namespace Devart.Data.Salesforce
 				// to normal parsing.
 				if (sql.Length > 5 && sql.StartsWith("SOQL:", StringComparison.InvariantCultureIgnoreCase))
 				{
-					var statement = new SqlCustomStatement(sql.Substring(5), "soql");
-					return statement;
+					return new SqlCustomStatement(sql.Substring(5), "soql");
 				}
 			}
 			return base.GetStatement();
