@@ -1,5 +1,6 @@
 using Devart.Connectivity;
 using Devart.Connectivity.Sql.Expressions;
+using Devart.Data.Internal.PartnerService;
 
 namespace Devart.Data.Salesforce
 {
@@ -70,8 +71,8 @@ namespace Devart.Data.Salesforce
                 // Every column name must resolve in the metadata, because the field is used
                 // without a null check.
                 var field = mdObject.GetField(expr.Name);
-                // Fields with native type 21 or 22 disqualify bulk.
-                if (field.NativeType == 22 || field.NativeType == 21)
+                // Compound address and location fields disqualify bulk.
+                if (field.NativeType == (int)fieldType.address || field.NativeType == (int)fieldType.location)
                 {
                     result = false;
                     return;
