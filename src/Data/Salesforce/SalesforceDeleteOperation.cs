@@ -50,7 +50,7 @@ namespace Devart.Data.Salesforce
         string[] batch = new string[200];
         while (parameters.Next())
         {
-          batch[index++] = (string)((IParameters)parameters)[0].Value;
+          batch[index++] = (string)parameters[0].Value;
           if (index >= 200)
           {
             // Resetting the index without clearing the array is enough, because the next full

@@ -107,12 +107,12 @@ namespace Devart.Data.Salesforce
 					if (length >= 200)
 					{
 						length = 0;
-            var b = SubmitBatch(batch);
+            var batchIds = SubmitBatch(batch);
             if (HasReturning)
-							ids.AddRange(b);
+							ids.AddRange(batchIds);
 						// The affected count is the number of ids the service returns, not the
 						// number of rows submitted.
-						count += b.Length;
+						count += batchIds.Length;
 					}
 				}
 				// Sends the remainder. For example, 450 rows go out as 200, 200 and a resized
@@ -120,10 +120,10 @@ namespace Devart.Data.Salesforce
 				if (length > 0)
 				{
           Array.Resize(ref batch, length);
-          var b = SubmitBatch(batch);
+          var batchIds = SubmitBatch(batch);
           if (HasReturning)
-            ids.AddRange(b);
-          count += b.Length;
+            ids.AddRange(batchIds);
+          count += batchIds.Length;
 				}
 
         return CreateResultSet(count, ids == null ? null : ids.ToArray());
