@@ -151,8 +151,8 @@ namespace Devart.Data.Salesforce
     /// </summary>
     protected override void CloneInternal(SqlShimParameter clone)
     {
-      SalesforceParameter oracleClone = (SalesforceParameter)clone;
-      oracleClone.sfType = sfType;
+      SalesforceParameter salesforceClone = (SalesforceParameter)clone;
+      salesforceClone.sfType = sfType;
     }
   }
 }
