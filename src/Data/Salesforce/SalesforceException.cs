@@ -78,7 +78,7 @@ namespace Devart.Data.Salesforce
     /// failed along with the per-record errors.
     /// </summary>
     internal SalesforceLoaderException(int succeded, int failed, SalesforceErrorCollection errors)
-      : base(SalesforceRes.GetString("SalesforceLoader_BulkLoadFailed"), -1, errors)
+      : base(SalesforceRes.GetString(SalesforceRes.SalesforceLoaderBulkLoadFailed), -1, errors)
     {
       RecordsSucceded = succeded;
       RecordsFailed = failed;
