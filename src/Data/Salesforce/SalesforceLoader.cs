@@ -637,19 +637,19 @@ internal sealed class SalesforceLoader : DbLoader
 		            }
 	            }
 
-	            sObject s = new sObject();
-	            s.type = ((SalesforceMetadataObject)parent.mdObject).ApiName;
-	            s.Id = id;
+	            sObject record = new sObject();
+	            record.type = ((SalesforceMetadataObject)parent.mdObject).ApiName;
+	            record.Id = id;
 	            if (fields != null)
-		            s.Any = fields.ToArray();
+		            record.Any = fields.ToArray();
 	            if (nullFields != null)
-		            s.fieldsToNull = nullFields.ToArray();
+		            record.fieldsToNull = nullFields.ToArray();
 	            // bufferSize keeps growing by this row's size even when the row is held back; the
 	            // first row of a batch is always added so an oversized row cannot loop forever.
 	            if (bufferSize > parent.BufferSize && batch.Count > 0)
 		            rewrite = true;
 	            else
-		            batch.Add(s);
+		            batch.Add(record);
 	            // Submission is requested once 200 objects are queued or the size reaches
 	            // BufferSize.
 	            return batch.Count >= BATCH_SIZE || !(bufferSize < parent.BufferSize);
@@ -664,14 +664,14 @@ internal sealed class SalesforceLoader : DbLoader
 
         public void Submit()
         {
-            sObject[] s = batch.ToArray();
+            sObject[] records = batch.ToArray();
             batch.Clear();
             this.bufferSize = 0;
-            if (s.Length > 0)
+            if (records.Length > 0)
             {
                 if (mode == SalesforceLoaderMode.Insert || mode == SalesforceLoaderMode.Update)
                 {
-                    SaveResult[] res = mode == SalesforceLoaderMode.Insert ? this.parent.service.Create(assignmentRuleId, s) : this.parent.service.Update(assignmentRuleId, s);
+                    SaveResult[] res = mode == SalesforceLoaderMode.Insert ? this.parent.service.Create(assignmentRuleId, records) : this.parent.service.Update(assignmentRuleId, records);
                     foreach (SaveResult r in res)
                     {
                         SalesforceLoaderResult result = new SalesforceLoaderResult { Id = r.id, Success = r.success };
@@ -684,7 +684,7 @@ internal sealed class SalesforceLoader : DbLoader
                 }
                 else if (mode == SalesforceLoaderMode.Upsert)
                 {
-                    UpsertResult[] res = this.parent.service.Upsert(((SalesforceMetadataField)this.parent.mdExternalId).ApiName, assignmentRuleId, s);
+                    UpsertResult[] res = this.parent.service.Upsert(((SalesforceMetadataField)this.parent.mdExternalId).ApiName, assignmentRuleId, records);
                     foreach (UpsertResult r in res)
                     {
                         SalesforceLoaderResult result = new SalesforceLoaderResult { Id = r.id, Success = r.success };
@@ -697,7 +697,7 @@ internal sealed class SalesforceLoader : DbLoader
                 }
                 else if (mode == SalesforceLoaderMode.Delete || mode == SalesforceLoaderMode.HardDelete)
                 {
-                    DeleteResult[] res = this.parent.service.Delete(s);
+                    DeleteResult[] res = this.parent.service.Delete(records);
                     foreach (DeleteResult r in res)
                     {
                         SalesforceLoaderResult result = new SalesforceLoaderResult { Id = r.id, Success = r.success };
