@@ -47,9 +47,8 @@ namespace Devart.Data.Salesforce
     private static readonly string[] validKeywords = new string[52];
 
     /// <summary>
-    /// Maps every accepted spelling of a keyword to its slot index. Utils.CreateHashtable(true) is
-    /// given a flag, presumably for case-insensitive lookup, which would let "server" and "Server"
-    /// match the same entry.
+    /// Maps every accepted spelling of a keyword to its slot index. The table ignores case, so
+    /// "server" and "Server" match the same entry.
     /// </summary>
     private static readonly Hashtable keywords = Utils.CreateHashtable(true);
 
