@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 using Devart.Connectivity;
+using Devart.Data.Internal.PartnerService;
 
 namespace Devart.Data.Salesforce
 {
@@ -44,10 +45,10 @@ namespace Devart.Data.Salesforce
         case System.Data.DbType.String:
         case System.Data.DbType.AnsiStringFixedLength:
         case System.Data.DbType.StringFixedLength:
-          // For fields with native type 13, the text is used only when it is 15 or 18 characters
+          // For id fields, the text is used only when it is 15 or 18 characters
           // long. Any other length is replaced by eighteen zeros, so a badly sized value is still
           // quoted and does not break the query.
-          if (mdField != null && mdField.NativeType == 13)
+          if (mdField != null && mdField.NativeType == (int)fieldType.id)
           {
             string text = value.ToString();
             if (text.Length != 15 && text.Length != 18) text = "000000000000000000";
@@ -60,10 +61,10 @@ namespace Devart.Data.Salesforce
           // A comma decimal separator is turned into a point before parsing, so "1,5" and "1.5"
           // both give 1.5, written as "1.5". A whole number such as 3 is written as "3.0". Text
           // that still cannot be parsed throws a FormatException.
-          string wkt = value.ToString().Replace(',', '.');
-          double d = double.Parse(wkt, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
-          wkt = d.ToString("0.0################", System.Globalization.CultureInfo.InvariantCulture);
-          return wkt;
+          string number = value.ToString().Replace(',', '.');
+          double d = double.Parse(number, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+          number = d.ToString("0.0################", System.Globalization.CultureInfo.InvariantCulture);
+          return number;
       }
       // Types not handled here, such as dates and booleans, use the base formatter with the
       // formats and literals set in the constructor.
