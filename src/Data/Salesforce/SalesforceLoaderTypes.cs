@@ -134,7 +134,7 @@ namespace Devart.Data.Salesforce
 
   /// <summary>
   /// The describe flags that the loader reads from a field's ProviderFlags, in the bits that
-  /// SalesforceMetaData writes there (FieldFlags).
+  /// SalesforceMetadata writes there (FieldFlags).
   /// </summary>
   [System.Flags]
   internal enum SalesforceFlags
