@@ -23,8 +23,8 @@ namespace Devart.Data.Salesforce
         throw new ArgumentNullException(nameof(service));
 
       Service = service;
-      Cache = ((IService)service).Cache;
-      Metadata = ((IService)service).Metadata;
+      Cache = service.Cache;
+      Metadata = service.Metadata;
     }
 
     /// <summary>
