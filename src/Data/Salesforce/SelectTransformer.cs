@@ -952,9 +952,9 @@ namespace Devart.Data.Salesforce
 				{
 					for (;;)
 					{
-						SqlSelect valueSelect = (SqlSelect)complexSelect.Accept(rewriter);
-						if (valueSelect != null)
-							return valueSelect;
+						SqlSelect result = (SqlSelect)complexSelect.Accept(rewriter);
+						if (result != null)
+							return result;
 						// Once Where is already null, another pass would fail the same way, so the
 						// loop stops here instead of spinning.
 						if (complexSelect.Where != null)
